@@ -1,0 +1,4 @@
+/// <summary>
+/// Kinds of lap boundary a marker can represent.
+/// </summary>
+public enum LapType { lapEnd, lapEndStart, lapMiddle};

@@ -1,0 +1,4 @@
+/// <summary>
+/// Kinds of item a pickup can grant.
+/// </summary>
+public enum PickupType { Health, FuelCell}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Stars : MonoBehaviour
+{
+	public Texture2D star_on;
+	public Texture2D star_off;
+	public GUITexture[] stars;
+
+	public void SetStarNumber(int num)
+	{
+		// Values outside 0..5 are ignored, leaving the current stars unchanged; stars needs at
+		// least five entries.
+		if (num < 0)
+			return;
+		if (num > 5)
+			return;
+		
+		var count = 0;
+		for (count=0; count < num; count++)
+			stars[count].texture = star_on;
+		
+		// Continues from where the lit stars ended, so for 3 stars entries 3 and 4 are turned off.
+		for (; count < 5; count++)
+			stars[count].texture = star_off;
+	}
+	
+	public void SetGray()
+	{
+		for (var i=0; i < 5; i++)
+		{
+			stars[i].color = new Vector4(.3f, .3f, .3f, .1f);
+		}
+	}
+	
+}
