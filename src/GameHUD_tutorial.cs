@@ -338,7 +338,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 	public virtual void OnGUI()
 	{
 		UnityEngine.Vector2 mousePos = UnityEngine.Event.current.mousePosition;
-		if (this.parentController.mark == MarkType.ResetWord)
+		if (this.parentController.mark == ParentInteractionController.MarkType.ResetWord)
 		{
 			this.PlayAudio(2, 0);
 		}

@@ -155,7 +155,7 @@ public class SelectPassengerScreen : MonoBehaviour
         }
         if (name == "Ok")
         {
-            if (this.nameEntered != string.Empty)
+            if (Global.DriverInfo.CheckName(this.nameEntered))
             {
                 this.okButton.enabled = false;
                 this.popUpQuitButton.enabled = false;

@@ -112,8 +112,8 @@ UnityEngine.AudioSource.PlayClipAtPoint(addDriverSound, new UnityEngine.Vector3(
 }
 else if (name == "Ok")
 {
-// An empty name is ignored and leaves the prompt open.
-if (nameEntered != string.Empty)
+// A name without a letter (or an empty one) is ignored and leaves the prompt open.
+if (Global.DriverInfo.CheckName(nameEntered))
 {
 okButton.enabled = false;
 popUpQuitButton.enabled = false;

@@ -152,8 +152,8 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 				this.audioSource.Play();
 			}
 		}
-		// Return submits only the driver name. The passenger step needs the OK button.
-		if((UnityEngine.Event.current.Equals(UnityEngine.Event.KeyboardEvent("return")) && ((bool)this.enterNewDriver.enabled))){
+		// Return presses OK while it shows, for the driver and the passenger name alike.
+		if((UnityEngine.Event.current.Equals(UnityEngine.Event.KeyboardEvent("return")) && ((bool)this.okButton.enabled))){
 			screen.ButtonClick("popupOK");
 		}
 		UnityEngine.GUI.skin.settings.cursorColor = UnityEngine.Color.black;

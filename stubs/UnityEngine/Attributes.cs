@@ -1,0 +1,54 @@
+// Plain stand-in for the Unity engine (no engine here): the script attributes (AddComponentMenu,
+// RequireComponent, ExecuteInEditMode) and the small engine enums used by scripts.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenuAttribute : Attribute
+    {
+        public readonly string componentMenu;
+
+        public AddComponentMenuAttribute(string menuName) { componentMenu = menuName; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponentAttribute : Attribute
+    {
+        public readonly Type m_Type0;
+
+        public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditModeAttribute : Attribute
+    {
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+
+    public enum PlayMode
+    {
+        StopSameLayer = 0,
+        StopAll = 4
+    }
+}

@@ -1,0 +1,89 @@
+// The tutorial level0 (job 21): started from the menus as a new user starts it, driven through
+// the host (continue, back and skip are IMGUI buttons clicked at their screen points), asserting
+// on the prompts and pictures the HUD shows, the narration, the exits and Global.tutorialComplete.
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TutorialTests
+    {
+        private const string Team = "1\tstring\tAnna\n2\tstring\tBen\n";
+        private const string Continue = "click 961 676", Back = "click 65 676", Skip = "click 960 744", Boost = "click 522 580";
+
+        private static TestGame FromMainMenu()
+        {
+            TestGame game = new TestGame();
+            game.Run("click level0", "wait 1.5");
+            return game;
+        }
+
+        // Steers left and right at the steering prompt; the car drives on until the ball prompt.
+        private static string Steer(TestGame game)
+        {
+            return game.Run("axis Horizontal -1", "wait 0.3", "axis Horizontal 1", "wait 0.3", "axis Horizontal 0", "wait 4", "show");
+        }
+
+        // Runs until the screen shows the text; returns that screen.
+        private static string WaitFor(TestGame game, string text, float seconds = 20)
+        {
+            for (float t = 0; t < seconds; t += 0.5f)
+            {
+                string shown = game.Run("show");
+                if (shown.Contains(text)) return shown;
+                game.Run("wait 0.5");
+            }
+            Assert.Fail("never shown: " + text + "\n" + game.Run("show"));
+            return null;
+        }
+
+        // Clicks the enabled letter tiles of the screen in the order of the word.
+        private static void Spell(TestGame game, string shown, string word)
+        {
+            var tiles = Regex.Matches(shown, "Label \"([A-Z])\" \\((\\d+), (\\d+), 54, 54\\) style ButtonAnswer\\r?\\n")
+                .Cast<Match>().GroupBy(m => m.Groups[2].Value).Select(g => g.First()).ToList();
+            foreach (char c in word.ToUpper())
+            {
+                Match tile = tiles.First(m => m.Groups[1].Value == c.ToString());
+                tiles.Remove(tile);
+                game.Run("click " + (int.Parse(tile.Groups[2].Value) + 27) + " " + (int.Parse(tile.Groups[3].Value) + 27));
+            }
+        }
+
+        [Fact]
+        public void FromWelcomeTheLessonsLeadToTheEnd()
+        {
+            using (TestGame game = new TestGame(Team))
+            {
+                game.Run("click play", "click DriverName_1", "click Continue", "click DriverName_2", "click Continue", "click Tutorial", "wait 1.5");
+                Assert.Equal("level0", game.Scene);
+                Assert.Contains("\"Welcome to the tutorial!", game.Run("show"));
+                string log = game.Run(Continue, "wait 2", Continue, "show");
+                Assert.Contains("sound: tutorial_start_3", log);
+                Assert.Contains("\"Driver: steer left and right!\"", log);
+                Assert.Contains("\"Great steering! A word ball is coming.\"", Steer(game));
+                game.Run(Continue);
+                string shown = WaitFor(game, "\"You collected a word! Now it is the passenger's turn.\"");
+                Assert.Contains("sound: word_good", game.Output.ToString());
+                Assert.Contains("Label \"CAT\"", shown);
+                shown = game.Run(Continue, Continue, "show");
+                Assert.Contains("\"Passenger: click the letters in the right order to spell the word.\"", shown);
+                Spell(game, shown, "cat");
+                Assert.Contains("\"Well done! Keep collecting", game.Run("show"));
+                Spell(game, WaitFor(game, "Label \"CAR\""), "car");
+                Spell(game, WaitFor(game, "Label \"COW\""), "cow");
+                WaitFor(game, "\"Three words unscrambled! The boost meter is full.\"");
+                WaitFor(game, "\"Passenger: click the boost button!\"");
+                Assert.Contains("sound: speed_boost", game.Run(Boost));
+                Assert.Contains("\"Zoom!\"", game.Run("show"));
+                Assert.False(Global.tutorialComplete);
+                log = game.Run("wait 10");
+                Assert.Contains("sound: tutorial_end_1", log);
+                Assert.Equal("welcome", game.Scene);
+                Assert.True(Global.tutorialComplete);
+            }
+        }
+    }
+}
