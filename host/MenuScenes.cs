@@ -255,7 +255,7 @@ namespace Host
             score.speedboostBreakdownOffset = new Vector2(600, 300);
             score.speedboostScoreOffset = new Vector2(800, 300);
             score.totalScoreOffset = new Vector2(750, 370);
-            score.trackOffset = new Vector2(60, 100);
+            score.trackOffset = new Vector2(60, 300);
             score.wordsX = new[] { 40, 160, 280, 400, 540, 660, 780, 900 };
             score.wordsY = 440;
             // Collected words fill columns 0-3, unscrambled words 4-7, five a column.

@@ -333,9 +333,8 @@ namespace Host
         }
 
         // Job 24: a booster pad on the car's line before the first lapEnd, billboards turned to the
-        // camera, a TV camera following the car and the art root whose materials get reassigned.
-        // Test (the debug boost on Fire1) stays out: Fire1 is also the left mouse button, so every
-        // click on a letter tile or the boost button would boost the car and add 250 again.
+        // camera, a TV camera following the car, the art root whose materials get reassigned and
+        // Test, the debug boost on the host's virtual button Fire1.
         private static void Extras(GameObject car)
         {
             GameObject booster = Obj("Booster");
@@ -356,6 +355,7 @@ namespace Host
             GameObject tv = Obj("TVCamera", scenery.transform);
             tv.transform.position = new Vector3(-10, 8, 50);
             tv.AddComponent<SmoothLookAt>().target = car.transform;
+            Obj("Debug").AddComponent<Test>();
         }
 
         // ---- pieces ----

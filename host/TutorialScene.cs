@@ -121,7 +121,7 @@ namespace Host
                 "The letters of the word are mixed up.",
                 "Passenger: click the letters in the right order to spell the word.",
                 "Well done! Keep collecting and unscrambling words to fill the boost meter.",
-                "Passenger: remember to unscramble the words!");
+                "Passenger: remember to unscramble the words!", "extra");
             Lesson("tutorial_boost", out hud.prompt3, out hud.prompt3_audio, out hud.prompt3_text,
                 "The boost meter is full.",
                 "Three words unscrambled! The boost meter is full.",

@@ -104,19 +104,15 @@ namespace UnityEngine
         internal static bool mousePressed;
         internal static Vector2 mouse;
 
-        // Held axis values; "Fire1" is also held by the left mouse button (the engine's default input).
+        // Held axis values; a virtual button reads 1 in the frame it is pressed.
         public static float GetAxis(string axisName)
         {
             float value;
             if (axes.TryGetValue(axisName, out value)) return value;
-            if (axisName == "Fire1" && (mouseHeld || buttonsDown.Contains(axisName))) return 1f;
-            return 0f;
+            return buttonsDown.Contains(axisName) ? 1f : 0f;
         }
 
-        public static bool GetButtonDown(string buttonName)
-        {
-            return buttonsDown.Contains(buttonName) || (buttonName == "Fire1" && mousePressed);
-        }
+        public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 

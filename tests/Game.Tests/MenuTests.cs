@@ -214,19 +214,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_ChooseCar_PickShowsFrameAndMovie_LockedCarsAbsorb_ContinueStopsMusic()
+        public void Job10_ChooseCar_PickShowsFrameAndMovie_CarsOfIncompleteChampionshipsLocked_ContinueStopsMusic()
         {
-            using (TestGame game = Team())
+            // Keith complete (three stars on tracks 1-7) wins car 3; the cars of the others stay locked.
+            using (TestGame game = Team("1_1_1=1600 1_1_2=1600 1_1_3=1600 1_1_4=1600 1_1_5=1600 1_1_6=1600 1_1_7=1600"))
             {
                 string shown = game.Run("click Play", "click Keith", "click 1", "show");
-                Assert.Equal("car_locked", Shown(shown, "3"));
-                Assert.NotNull(Shown(shown, "CarLocked_8"));
-                game.Run("click 3");
+                Assert.Equal("3", Shown(shown, "3"));
+                Assert.Null(Shown(shown, "CarLocked_3"));
+                Assert.Equal("car_locked", Shown(shown, "4"));
+                Assert.NotNull(Shown(shown, "CarLocked_4"));
+                game.Run("click 4");
                 Assert.Equal(0, GameState.car);
-                string picked = game.Run("click 2", "show");
-                Assert.Equal(2, GameState.car);
-                Assert.Equal("car_movie2", Shown(picked, "CarMovie_2"));
-                Assert.NotNull(Shown(picked, "Selected_2"));
+                string picked = game.Run("click 3", "show");
+                Assert.Equal(3, GameState.car);
+                Assert.Equal("car_movie3", Shown(picked, "CarMovie_3"));
+                Assert.NotNull(Shown(picked, "Selected_3"));
                 Assert.Null(Shown(picked, "ContinueInactive"));
                 Assert.Contains("level0", game.Run("click Continue"));
                 Assert.False(Global.SoundLib.menuBackground.isPlaying);

@@ -353,7 +353,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job24_BoosterPushesTheCar_BillboardsFaceTheCamera_TvCameraFollows_WaypointsNumbered()
+        public void Job24_BoosterPushesTheCar_Fire1Boosts_BillboardsFaceTheCamera_TvCameraFollows_WaypointsNumbered()
         {
             using (TestGame game = Race(2))
             {
@@ -367,6 +367,8 @@ namespace Game.Tests
                 Vector3 toCamera = Camera.main.transform.position - sign.position;
                 Assert.True(Vector3.Angle(sign.forward, new Vector3(toCamera.x, 0, toCamera.z)) < 5);
                 Assert.True(Vector3.Angle(fan.forward, Camera.main.transform.position - fan.position) < 10);
+                Assert.Contains("sound: speed_boost", game.Run("button Fire1"));
+                Assert.True(Driver.IsBoosted());
                 Until(() => Car.position.z > 114);
                 float speed = Car.rigidbody.velocity.magnitude;
                 Until(() => Car.position.z > 116);

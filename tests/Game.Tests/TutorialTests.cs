@@ -20,10 +20,10 @@ namespace Game.Tests
             return game;
         }
 
-        // Steers left and right at the steering prompt; the car drives on until the ball prompt.
+        // Steers left, then right until the car heads straight on again; it drives on to the ball prompt.
         private static string Steer(TestGame game)
         {
-            return game.Run("axis Horizontal -1", "wait 0.3", "axis Horizontal 1", "wait 0.3", "axis Horizontal 0", "wait 4", "show");
+            return game.Run("axis Horizontal -1", "wait 0.5", "axis Horizontal 1", "wait 0.3", "axis Horizontal 0", "wait 4", "show");
         }
 
         // Runs until the screen shows the text; returns that screen.
@@ -42,13 +42,12 @@ namespace Game.Tests
         // Clicks the enabled letter tiles of the screen in the order of the word.
         private static void Spell(TestGame game, string shown, string word)
         {
-            var tiles = Regex.Matches(shown, "Label \"([A-Z])\" \\((\\d+), (\\d+), 54, 54\\) style ButtonAnswer\\r?\\n")
-                .Cast<Match>().GroupBy(m => m.Groups[2].Value).Select(g => g.First()).ToList();
+            var tiles = Regex.Matches(shown, "Button \"\" \\((\\d+), (\\d+), 54, 54\\) style button\\r?\\n  Label \"([A-Z])\"").Cast<Match>().ToList();
             foreach (char c in word.ToUpper())
             {
-                Match tile = tiles.First(m => m.Groups[1].Value == c.ToString());
+                Match tile = tiles.First(m => m.Groups[3].Value == c.ToString());
                 tiles.Remove(tile);
-                game.Run("click " + (int.Parse(tile.Groups[2].Value) + 27) + " " + (int.Parse(tile.Groups[3].Value) + 27));
+                game.Run("click " + (int.Parse(tile.Groups[1].Value) + 27) + " " + (int.Parse(tile.Groups[2].Value) + 27));
             }
         }
 
@@ -83,6 +82,73 @@ namespace Game.Tests
                 Assert.Contains("sound: tutorial_end_1", log);
                 Assert.Equal("welcome", game.Scene);
                 Assert.True(Global.tutorialComplete);
+            }
+        }
+
+        // Skip leaves at once, to where the tutorial was started from, and does not count as done.
+        [Theory]
+        [InlineData("", "click level0", "main_menu")]
+        [InlineData(Team, "click play|click DriverName_1|click Continue|click DriverName_2|click Continue|click Play|click Keith|click 1|click 1|click Continue", "level1")]
+        public void SkipLeavesToWhereItWasStarted(string prefs, string route, string exit)
+        {
+            using (TestGame game = new TestGame(prefs))
+            {
+                game.Run(route.Split('|'));
+                game.Run("wait 1.5");
+                Assert.Equal("level0", game.Scene);
+                game.Run(Skip, "wait 2.2");
+                Assert.Equal(exit, game.Scene);
+                Assert.False(Global.tutorialComplete);
+            }
+        }
+
+        // Back is offered from slide 2 on and replays the slide before; continue moves on until the
+        // stop slide of the prompt (length - 2), which hands the car back to the driver.
+        [Fact]
+        public void ContinueAndBackStepThroughTheSlides()
+        {
+            using (TestGame game = FromMainMenu())
+            {
+                string shown = game.Run("show");
+                Assert.Contains("\"Welcome to the tutorial!", shown);
+                Assert.DoesNotContain("style back ", shown);
+                shown = game.Run(Continue, "show");
+                Assert.Contains("\"Driver: use the left and right arrow keys to steer.\"", shown);
+                Assert.Contains("style back ", shown);
+                Assert.Contains("\"Passenger: use the mouse", WaitFor(game, "Passenger: use the mouse"));
+                string log = game.Run(Back, "show");
+                Assert.Contains("sound: tutorial_start_2", log);
+                Assert.Contains("\"Driver: use the left and right arrow keys to steer.\"", log);
+                WaitFor(game, "Passenger: use the mouse");
+                shown = game.Run(Continue, "show");
+                Assert.Contains("\"Driver: steer left and right!\"", shown);
+                Assert.DoesNotContain("style button ", shown);
+                Assert.DoesNotContain("style back ", shown);
+            }
+        }
+
+        // In the unscramble lesson the passenger's picture turns to the wrong one while the letters
+        // clicked do not begin the word, and back again when the unscramble back button undoes them.
+        [Fact]
+        public void TheUnscrambleLessonShowsThePassengerWhetherTheSpellingIsRight()
+        {
+            using (TestGame game = FromMainMenu())
+            {
+                game.Run(Continue, "wait 2", Continue);
+                Steer(game);
+                game.Run(Continue);
+                WaitFor(game, "You collected a word!");
+                string shown = game.Run(Continue, Continue, "show");
+                Assert.Contains("background passenger_spelling", shown);
+                Spell(game, shown, "a");
+                shown = game.Run("show");
+                Assert.Contains("background passenger_wrong", shown);
+                Assert.Contains("Label \"A\" (606, 510, 54, 54) style ButtonAnswer", shown);
+                shown = game.Run("click 663 632", "show");
+                Assert.Contains("sound: tile_back", shown);
+                Assert.Contains("background passenger_spelling", shown);
+                Spell(game, shown, "c");
+                Assert.Contains("background passenger_spelling", game.Run("show"));
             }
         }
     }
