@@ -1,8 +1,9 @@
 // The tutorial track level0 (scenes.md section 7): GameHUD_tutorial narrates the lessons,
 // StartRace_tutorial starts them and the parts on "TutorialTool" run them (steer, drive through
 // "cat", unscramble "car"/"cow", boost). No word spawner and no lap markers: the parts spawn the
-// lesson balls themselves at the spot nearest a point ahead of the car, and the shared trigger
-// sits on that spot to notice a car that passed the ball.
+// lesson balls themselves at the spot nearest a point ahead of the car and move the shared trigger
+// onto it; the car leaving the trigger has passed the ball (a miss in lesson 1, the next ball in
+// lesson 2).
 using UnityEngine;
 
 namespace Host
@@ -52,7 +53,7 @@ namespace Host
             tool.AddComponent<Part3t>().trigger = gate;
         }
 
-        // A gate across the track: the car leaving it reports a ball driven past (trigger.cs).
+        // A gate across the track under the ball (trigger.cs reports the car leaving it).
         private static GameObject TutorialTrigger()
         {
             GameObject gate = Obj("trigger");
@@ -104,37 +105,37 @@ namespace Host
             hud.missAudio = Clips("tutorial_miss", 2);
             hud.instructionPrompt = 0;
             // The lengths fix where each prompt hands back to driving (scenes.md section 7).
-            Lesson("tutorial_start", out hud.startprompt, out hud.startprompt_audio, out hud.startprompt_text,
+            TutorialPrompt("tutorial_start", out hud.startprompt, out hud.startprompt_audio, out hud.startprompt_text,
                 "Let's learn to play!",
                 "Welcome to the tutorial! The driver steers the car and the passenger unscrambles the words.",
                 "Driver: use the left and right arrow keys to steer.",
                 "Passenger: use the mouse to click the letters and the buttons.",
                 "Driver: steer left and right!");
-            Lesson("tutorial_drive", out hud.prompt1, out hud.prompt1_audio, out hud.prompt1_text,
+            TutorialPrompt("tutorial_drive", out hud.prompt1, out hud.prompt1_audio, out hud.prompt1_text,
                 "Oops, you missed the word. Try again!",
                 "Great steering! A word ball is coming.",
                 "Drive through the word ball to collect the word.",
                 "Drive through the word!");
-            Lesson("tutorial_unscramble", out hud.prompt2, out hud.prompt2_audio, out hud.prompt2_text,
+            TutorialPrompt("tutorial_unscramble", out hud.prompt2, out hud.prompt2_audio, out hud.prompt2_text,
                 "Not quite, try again.",
                 "You collected a word! Now it is the passenger's turn.",
                 "The letters of the word are mixed up.",
                 "Passenger: click the letters in the right order to spell the word.",
                 "Well done! Keep collecting and unscrambling words to fill the boost meter.",
-                "Passenger: remember to unscramble the words!", "extra");
-            Lesson("tutorial_boost", out hud.prompt3, out hud.prompt3_audio, out hud.prompt3_text,
+                "Passenger: remember to unscramble the words!");
+            TutorialPrompt("tutorial_boost", out hud.prompt3, out hud.prompt3_audio, out hud.prompt3_text,
                 "The boost meter is full.",
                 "Three words unscrambled! The boost meter is full.",
                 "Passenger: click the boost button!",
                 "Zoom!");
-            Lesson("tutorial_end", out hud.prompt4, out hud.prompt4_audio, out hud.prompt4_text,
+            TutorialPrompt("tutorial_end", out hud.prompt4, out hud.prompt4_audio, out hud.prompt4_text,
                 "The end.",
                 "Well done! You finished the tutorial.",
                 "Now you are ready to race!");
         }
 
         // One prompt: a picture, a narration clip and a line of text for each slide.
-        private static void Lesson(string name, out Texture2D[] images, out AudioClip[] audio, out string[] text, params string[] lines)
+        private static void TutorialPrompt(string name, out Texture2D[] images, out AudioClip[] audio, out string[] text, params string[] lines)
         {
             images = new Texture2D[lines.Length];
             audio = new AudioClip[lines.Length];

@@ -114,7 +114,11 @@ namespace UnityEngine
                 if (isActive == value) return;
                 isActive = value;
                 if (value) EngineHost.AwakeObject(this);
-                else EngineHost.StopCoroutines(this);
+                else
+                {
+                    EngineHost.StopCoroutines(this);
+                    Physics.Forget(this);
+                }
             }
         }
 

@@ -314,6 +314,14 @@ namespace UnityEngine
             foreach (Action m in messages) m();
         }
 
+        // A deactivated object leaves its overlaps without an exit message, as in the engine.
+        internal static void Forget(GameObject go)
+        {
+            Predicate<Pair> gone = p => ((Component)p.a).gameObject == go || ((Component)p.b).gameObject == go;
+            triggers.RemoveAll(gone);
+            touches.RemoveAll(gone);
+        }
+
         private static void Collide(Collider self, Collider other, Rigidbody selfBody, Rigidbody otherBody, Vector3 point, Vector3 normal)
         {
             Collision collision = new Collision { collider = other, rigidbody = otherBody, contacts = new[] { new ContactPoint { point = point, normal = normal } } };

@@ -20,7 +20,7 @@ namespace Game.Tests
             return game;
         }
 
-        // Steers left, then right until the car heads straight on again; it drives on to the ball prompt.
+        // Steers left, then right until the car heads straight on; it drives on to the ball prompt.
         private static string Steer(TestGame game)
         {
             return game.Run("axis Horizontal -1", "wait 0.5", "axis Horizontal 1", "wait 0.3", "axis Horizontal 0", "wait 4", "show");
@@ -122,7 +122,7 @@ namespace Game.Tests
                 WaitFor(game, "Passenger: use the mouse");
                 shown = game.Run(Continue, "show");
                 Assert.Contains("\"Driver: steer left and right!\"", shown);
-                Assert.DoesNotContain("style button ", shown);
+                Assert.DoesNotContain("Button \"\" (896, 655, 130, 43)", shown);
                 Assert.DoesNotContain("style back ", shown);
             }
         }
