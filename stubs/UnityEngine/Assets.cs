@@ -1,6 +1,6 @@
 // Part of the plain stand-in for the Unity engine: assets and rendering data - textures, movie
 // textures, fonts, text assets, materials, meshes, MeshFilter, Renderer, legacy Animation and
-// AnimationState, the legacy ParticleEmitter, and Resources (reads .wav/.txt/.png from
+// AnimationState, the legacy ParticleEmitter, and Resources (reads .wav clips from
 // EngineHost.ResourcesPath). Nothing is drawn or animated on screen; the objects hold their data.
 using System;
 using System.Collections;
@@ -30,10 +30,9 @@ namespace UnityEngine
         }
     }
 
-    // A movie has no frames here: it is playing from Play until Stop.
+    // A movie has no frames here: Play does nothing.
     public class MovieTexture : Texture
     {
-        private bool playing;
         public bool loop;
 
         // Not an engine member: the host makes placeholder movies of a given size.
@@ -43,14 +42,14 @@ namespace UnityEngine
             texHeight = height;
         }
 
-        public bool isPlaying { get { return playing; } }
+        internal bool playing;
+
+        // Nothing is rendered: a playing movie is shown as such by the host's `show`.
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
     public class Font : Object
     {
-        public Font() { }
     }
 
     public class TextAsset : Object
@@ -66,7 +65,6 @@ namespace UnityEngine
     {
         public Texture mainTexture;
 
-        public Material() { }
         public Material(Material source)
         {
             name = source.name;
@@ -162,15 +160,7 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get { return playing && Done ? 0f : Raw; }
-            set
-            {
-                baseTime = value;
-                startedAt = Time.time;
-            }
-        }
+        public float time { get { return playing && Done ? 0f : Raw; } }
 
         public bool enabled
         {
@@ -210,8 +200,6 @@ namespace UnityEngine
         {
             get { return states.Find(s => s.name == name); }
         }
-
-        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
         // A clip added under a name already in use replaces that state.
         public void AddClip(AnimationClip clip, string newName)
@@ -277,7 +265,6 @@ namespace UnityEngine
         public Vector3 position;
         public Color color;
         public float energy;
-        public float size;
     }
 
     public class ParticleEmitter : Component
@@ -311,7 +298,7 @@ namespace UnityEngine
                 p.position = at;
                 p.color = Color.white;
                 p.energy = Random.Range(minEnergy, maxEnergy);
-                p.size = Random.Range(minSize, maxSize);
+                Random.Range(minSize, maxSize); // the size draw: keeps the random sequence
                 live.Add(p);
             }
         }
@@ -326,83 +313,31 @@ namespace UnityEngine
         }
     }
 
-    // Assets are files under EngineHost.ResourcesPath: <name>.wav an AudioClip (length from the
-    // header), <name>.txt a TextAsset, <name>.png a Texture2D (size from the header). Loading the
-    // same unchanged file again gives the same object, as in the engine.
+    // Assets are <name>.wav AudioClips under EngineHost.ResourcesPath (length from the header).
+    // Loading the same unchanged file again gives the same object, as in the engine.
     public static class Resources
     {
-        private static readonly string[] extensions = { ".wav", ".txt", ".png" };
-        private static readonly Dictionary<string, KeyValuePair<DateTime, Object>> cache = new Dictionary<string, KeyValuePair<DateTime, Object>>();
+        private static readonly Dictionary<string, KeyValuePair<DateTime, AudioClip>> cache = new Dictionary<string, KeyValuePair<DateTime, AudioClip>>();
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string basePath = Path.Combine(EngineHost.ResourcesPath, path);
-            foreach (string ext in extensions)
-                if (systemTypeInstance.IsAssignableFrom(AssetType(ext)) && File.Exists(basePath + ext))
-                {
-                    Object asset = LoadFile(basePath + ext);
-                    if (asset) return asset;
-                }
-            return null;
+            string file = Path.Combine(EngineHost.ResourcesPath, path) + ".wav";
+            return systemTypeInstance.IsAssignableFrom(typeof(AudioClip)) && File.Exists(file) ? LoadFile(file) : null;
         }
 
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> found = new List<Object>();
-            string folder = Path.Combine(EngineHost.ResourcesPath, path);
-            if (Directory.Exists(folder))
-            {
-                string[] files = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
-                Array.Sort(files, StringComparer.Ordinal);
-                foreach (string file in files)
-                {
-                    Type type = AssetType(Path.GetExtension(file).ToLowerInvariant());
-                    if (type == null || !systemTypeInstance.IsAssignableFrom(type)) continue;
-                    Object asset = LoadFile(file);
-                    if (asset) found.Add(asset);
-                }
-            }
-            else
-            {
-                Object asset = Load(path, systemTypeInstance);
-                if (asset) found.Add(asset);
-            }
-            return found.ToArray();
-        }
+        // src asks only for Materials and Texture2Ds, and there are none of those.
+        public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
 
-        private static Type AssetType(string ext)
-        {
-            switch (ext)
-            {
-                case ".wav": return typeof(AudioClip);
-                case ".txt": return typeof(TextAsset);
-                case ".png": return typeof(Texture2D);
-                default: return null;
-            }
-        }
-
-        private static Object LoadFile(string file)
+        private static AudioClip LoadFile(string file)
         {
             string full = Path.GetFullPath(file);
             DateTime stamp = File.GetLastWriteTimeUtc(full);
-            KeyValuePair<DateTime, Object> cached;
+            KeyValuePair<DateTime, AudioClip> cached;
             if (cache.TryGetValue(full, out cached) && cached.Key == stamp && cached.Value) return cached.Value;
-            string name = Path.GetFileNameWithoutExtension(full);
-            Object asset = null;
-            try
-            {
-                switch (Path.GetExtension(full).ToLowerInvariant())
-                {
-                    case ".wav": asset = ReadWav(full, name); break;
-                    case ".png": asset = ReadPng(full, name); break;
-                    case ".txt":
-                        asset = new TextAsset(File.ReadAllText(full));
-                        asset.name = name;
-                        break;
-                }
-            }
+            AudioClip asset = null;
+            try { asset = ReadWav(full, Path.GetFileNameWithoutExtension(full)); }
             catch (IOException e) { Debug.LogWarning("Could not read asset " + full + ": " + e.Message); }
-            if (asset) cache[full] = new KeyValuePair<DateTime, Object>(stamp, asset);
+            if (asset) cache[full] = new KeyValuePair<DateTime, AudioClip>(stamp, asset);
             else Debug.LogWarning("Not a readable asset: " + full);
             return asset;
         }
@@ -442,21 +377,5 @@ namespace UnityEngine
         }
 
         private static string Tag(BinaryReader r) { return Encoding.ASCII.GetString(r.ReadBytes(4)); }
-
-        // A PNG starts with its 8-byte signature and the IHDR chunk: width and height, big-endian.
-        private static Texture2D ReadPng(string file, string name)
-        {
-            byte[] head = new byte[24];
-            using (FileStream f = File.OpenRead(file))
-                if (f.ReadAtLeast(head, 24, false) < 24) return null;
-            byte[] signature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
-            for (int i = 0; i < 8; i++) if (head[i] != signature[i]) return null;
-            if (Encoding.ASCII.GetString(head, 12, 4) != "IHDR") return null;
-            Texture2D texture = new Texture2D(BigEndian(head, 16), BigEndian(head, 20));
-            texture.name = name;
-            return texture;
-        }
-
-        private static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
     }
 }

@@ -7,17 +7,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenuAttribute : Attribute
     {
-        public readonly string componentMenu;
-
-        public AddComponentMenuAttribute(string menuName) { componentMenu = menuName; }
+        public AddComponentMenuAttribute(string menuName) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponentAttribute : Attribute
     {
-        public readonly Type m_Type0;
-
-        public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponentAttribute(Type requiredComponent) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

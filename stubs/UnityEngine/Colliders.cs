@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         // The nearest Rigidbody up the parent chain, as in the engine.
@@ -25,7 +24,7 @@ namespace UnityEngine
 
         public new Rigidbody rigidbody { get { return attachedRigidbody; } }
 
-        internal bool Live { get { return !destroyed && enabled && owner != null && !owner.destroyed && owner.active && !owner.isAsset; } }
+        internal bool Live { get { return !destroyed && owner != null && !owner.destroyed && owner.active && !owner.isAsset; } }
 
         // Centre and size in the object's own space; false when the collider has no solid box.
         internal virtual bool LocalBox(out Vector3 center, out Vector3 size)
@@ -122,8 +121,6 @@ namespace UnityEngine
             RaycastHit ray;
             if (!Physics.Cast(WorldCenter - down * lift, down, out ray, lift + Reach + extra, attachedRigidbody)) return false;
             hit.collider = ray.collider;
-            hit.point = ray.point;
-            hit.normal = ray.normal;
             distance = ray.distance - lift;
             return true;
         }

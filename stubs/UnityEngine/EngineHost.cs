@@ -134,7 +134,6 @@ namespace UnityEngine
                 AsyncOperation op = pendingAsync;
                 pendingAsync = null;
                 Load(op.scene);
-                op.isDone = true;
             }
             else if (pendingLoad != null)
             {
@@ -279,8 +278,6 @@ namespace UnityEngine
             }
             object current = c.routine.Current;
             c.resumeAt = current is WaitForSeconds ? Time.time + ((WaitForSeconds)current).seconds : 0;
-            c.waitFor = current as Coroutine;
-            c.waitAsync = current as AsyncOperation;
         }
 
         private static void RunCoroutines()
@@ -288,7 +285,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.done || c.frame == Time.frameCount || Time.time + 0.0001f < c.resumeAt) continue;
-                if ((c.waitFor != null && !c.waitFor.done) || (c.waitAsync != null && !c.waitAsync.isDone)) continue;
                 if (c.owner.destroyed || !c.owner.gameObject.active) c.done = true;
                 else Step(c);
             }
@@ -303,30 +299,26 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    // src yields only WaitForSeconds and null.
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal bool done;
         internal int frame;
         internal float resumeAt;
-        internal Coroutine waitFor;
-        internal AsyncOperation waitAsync;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class AsyncOperation : YieldInstruction
+    public sealed class AsyncOperation
     {
         internal string scene;
         internal int frame;
-        public bool isDone { get; internal set; }
     }
 
     public static class Time

@@ -5,15 +5,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, KeyDown = 4, Repaint = 7, Layout = 8, Used = 12 }
+    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, Repaint = 7, Layout = 8, Used = 12 }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, End = 279
-    }
+    public enum KeyCode { None = 0, Backspace = 8, Return = 13 }
 
     public sealed class Event
     {
@@ -41,50 +35,27 @@ namespace UnityEngine
             return new Event { type = EventType.KeyDown, keyCode = code, character = character };
         }
 
-        // Key names as the engine knows them: "return", "backspace", "escape", "a", "1"...
+        // The key names src and the host use: "return" and "backspace" (typed text goes as characters).
         internal static bool KeyName(string key, out KeyCode code, out char character)
         {
             code = KeyCode.None;
             character = '\0';
-            if (string.IsNullOrEmpty(key)) return false;
-            if (key.Length == 1)
-            {
-                char c = char.ToLowerInvariant(key[0]);
-                if ((c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || c == ' ') code = (KeyCode)c;
-                character = key[0];
-                return true;
-            }
-            switch (key.ToLowerInvariant())
+            switch ((key ?? "").ToLowerInvariant())
             {
                 case "return": code = KeyCode.Return; character = '\n'; return true;
-                case "enter": code = KeyCode.KeypadEnter; character = '\n'; return true;
                 case "backspace": code = KeyCode.Backspace; character = '\b'; return true;
-                case "tab": code = KeyCode.Tab; character = '\t'; return true;
-                case "escape": code = KeyCode.Escape; return true;
-                case "space": code = KeyCode.Space; character = ' '; return true;
-                case "delete": code = KeyCode.Delete; return true;
-                case "up": code = KeyCode.UpArrow; return true;
-                case "down": code = KeyCode.DownArrow; return true;
-                case "left": code = KeyCode.LeftArrow; return true;
-                case "right": code = KeyCode.RightArrow; return true;
-                case "home": code = KeyCode.Home; return true;
-                case "end": code = KeyCode.End; return true;
             }
             return false;
         }
 
         public override bool Equals(object obj)
         {
+            // src compares only with KeyboardEvent(..): a key event equals one of the same key.
             Event other = obj as Event;
-            if (other == null || type != other.type) return false;
-            if (type == EventType.KeyDown) return keyCode == other.keyCode;
-            if (type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove) return mousePosition == other.mousePosition;
-            return true;
+            return other != null && type == other.type && (type != EventType.KeyDown || keyCode == other.keyCode);
         }
 
         public override int GetHashCode() { return ((int)type * 397) ^ (int)keyCode; }
-
-        public override string ToString() { return "Event:" + type + (type == EventType.KeyDown ? " " + keyCode : ""); }
     }
 
     public class GUIStyleState
@@ -127,8 +98,6 @@ namespace UnityEngine
 
         // A style given by name is looked up in the current skin.
         public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
-
-        public override string ToString() { return "GUIStyle '" + name + "'"; }
     }
 
     public class GUISettings
@@ -141,11 +110,8 @@ namespace UnityEngine
         private GUIStyle[] styles = new GUIStyle[0];
         private readonly System.Collections.Generic.HashSet<string> warned = new System.Collections.Generic.HashSet<string>();
 
-        public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
         public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
-        public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };
-        public GUIStyle label { get; set; } = new GUIStyle { name = "label" };
-        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
+        public GUIStyle label { get; } = new GUIStyle { name = "label" };
         public GUISettings settings { get; } = new GUISettings();
 
         public GUIStyle[] customStyles
@@ -156,19 +122,12 @@ namespace UnityEngine
 
         public GUISkin() { name = ""; }
 
-        // Case-insensitive; a custom style wins over a built-in one of the same name.
+        // Case-insensitive; a custom style wins over the built-in button (the only one src asks for by name).
         public GUIStyle GetStyle(string styleName)
         {
             for (int i = styles.Length - 1; i >= 0; i--)
                 if (styles[i] != null && string.Equals(styles[i].name, styleName, StringComparison.OrdinalIgnoreCase)) return styles[i];
-            switch ((styleName ?? "").ToLowerInvariant())
-            {
-                case "box": return box;
-                case "button": return button;
-                case "toggle": return toggle;
-                case "label": return label;
-                case "textfield": return textField;
-            }
+            if (string.Equals(styleName, "button", StringComparison.OrdinalIgnoreCase)) return button;
             // The engine warns on every lookup; once per name keeps the log readable.
             if (warned.Add(styleName ?? "")) Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
             return new GUIStyle();

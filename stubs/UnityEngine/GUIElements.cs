@@ -116,9 +116,6 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 
-        // Screen pixels, origin at the bottom left.
-        public static Vector3 mousePosition { get { return new Vector3(mouse.x, Screen.height - mouse.y, 0f); } }
-
         internal static void Reset()
         {
             axes.Clear();

@@ -41,7 +41,7 @@ namespace UnityEngine
         public static void QueueMousePress() { queue.Enqueue(new Queued { kind = Kind.Press }); }
         public static void QueueMouseRelease() { queue.Enqueue(new Queued { kind = Kind.Release }); }
 
-        // A key by name ("return", "backspace", "escape", "a"...); false for an unknown name.
+        // A key by name ("return" or "backspace"); false for an unknown name.
         public static bool QueueKey(string key)
         {
             KeyCode code;
@@ -270,7 +270,8 @@ namespace UnityEngine
         private static string TextureName(Texture t)
         {
             if ((object)t == null) return "none";
-            return string.IsNullOrEmpty(t.name) ? "unnamed" : t.name;
+            string name = string.IsNullOrEmpty(t.name) ? "unnamed" : t.name;
+            return t is MovieTexture && ((MovieTexture)t).playing ? name + " (playing)" : name;
         }
 
         private static string Format(Rect r)

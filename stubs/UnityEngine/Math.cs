@@ -2,7 +2,6 @@
 // Vector2/3/4, Quaternion, Matrix4x4, Color, Rect, Bounds, Resolution, Mathf and Random.
 // Left-handed, y up, z forward; Euler angles in degrees, applied Z, then X, then Y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -13,13 +12,7 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
     }
 
     public struct Vector3
@@ -33,11 +26,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -50,8 +40,6 @@ namespace UnityEngine
                 return m > 1e-5f ? this / m : zero;
             }
         }
-
-        public void Normalize() { this = normalized; }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
@@ -75,21 +63,13 @@ namespace UnityEngine
             return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg);
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
     }
 
     public struct Vector4
@@ -255,12 +235,6 @@ namespace UnityEngine
             return Normalized(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 0.999999f ? 0f : (float)(2.0 * Math.Acos(d) * Mathf.Rad2Deg);
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -277,9 +251,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
     }
 
     public struct Matrix4x4
@@ -348,33 +319,12 @@ namespace UnityEngine
             return FromArray(r);
         }
 
-        public Vector3 MultiplyPoint(Vector3 v)
-        {
-            float px = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-            float py = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-            float pz = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-            float pw = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-            if (pw != 0f && pw != 1f)
-            {
-                px /= pw; py /= pw; pz /= pw;
-            }
-            return new Vector3(px, py, pz);
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 v)
         {
             return new Vector3(
                 m00 * v.x + m01 * v.y + m02 * v.z + m03,
                 m10 * v.x + m11 * v.y + m12 * v.z + m13,
                 m20 * v.x + m21 * v.y + m22 * v.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
         }
 
         public Matrix4x4 inverse
@@ -424,16 +374,10 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
     }
 
     public struct Rect
@@ -451,59 +395,19 @@ namespace UnityEngine
         public float width { get { return rw; } set { rw = value; } }
         public float height { get { return rh; } set { rh = value; } }
 
-        public float xMin { get { return rx; } }
-        public float yMin { get { return ry; } }
-        public float xMax { get { return rx + rw; } }
-        public float yMax { get { return ry + rh; } }
-
         public bool Contains(Vector2 point)
         {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", rx, ry, rw, rh);
+            return point.x >= rx && point.x < rx + rw && point.y >= ry && point.y < ry + rh;
         }
     }
 
     public struct Bounds
     {
-        private Vector3 boundsCenter;
-        private Vector3 boundsExtents;
+        private Vector3 boundsSize;
 
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            boundsCenter = center;
-            boundsExtents = size * 0.5f;
-        }
+        public Bounds(Vector3 center, Vector3 size) { boundsSize = size; }
 
-        public Vector3 center { get { return boundsCenter; } set { boundsCenter = value; } }
-        public Vector3 size { get { return boundsExtents * 2f; } set { boundsExtents = value * 0.5f; } }
-        public Vector3 extents { get { return boundsExtents; } set { boundsExtents = value; } }
-        public Vector3 min { get { return boundsCenter - boundsExtents; } }
-        public Vector3 max { get { return boundsCenter + boundsExtents; } }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds other)
-        {
-            Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-        }
-
-        public void Encapsulate(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            lo = new Vector3(Math.Min(lo.x, point.x), Math.Min(lo.y, point.y), Math.Min(lo.z, point.z));
-            hi = new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z));
-            boundsCenter = (lo + hi) * 0.5f;
-            boundsExtents = (hi - lo) * 0.5f;
-        }
+        public Vector3 size { get { return boundsSize; } }
     }
 
     public struct Resolution
@@ -518,49 +422,19 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
         public const float Rad2Deg = (float)(180.0 / Math.PI);
-        public const float Epsilon = float.Epsilon;
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
-        public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
         public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Round(float f) { return (float)Math.Round(f); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f);
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
 
         public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float d = Repeat(target - current, 360f);
-            if (d > 180f) d -= 360f;
-            return d;
         }
     }
 

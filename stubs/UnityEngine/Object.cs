@@ -25,7 +25,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && IsNull(this); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { if (obj) EngineHost.destroyQueue.Add(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj); }
@@ -86,7 +85,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -95,16 +93,12 @@ namespace UnityEngine
             if (!isAsset) EngineHost.objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
         public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
-        public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
         public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
         public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
         public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
-        public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
         public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
-        public GUIText guiText { get { return (GUIText)GetComponent(typeof(GUIText)); } }
 
         public bool active
         {
@@ -238,22 +232,19 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public Transform transform { get { return owner.transform; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
-        public Collider collider { get { return owner.collider; } }
-        public AudioSource audio { get { return owner.audio; } }
+        public Collider collider { get { return (Collider)owner.GetComponent(typeof(Collider)); } }
         public Animation animation { get { return owner.animation; } }
         public Renderer renderer { get { return owner.renderer; } }
-        public Camera camera { get { return owner.camera; } }
+        public Camera camera { get { return (Camera)owner.GetComponent(typeof(Camera)); } }
         public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-        public GUIText guiText { get { return owner.guiText; } }
+        public GUIText guiText { get { return (GUIText)owner.GetComponent(typeof(GUIText)); } }
         public bool active { get { return owner.active; } set { owner.active = value; } }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
         public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
         // Instantiate: copies every field below Component, pointing references into the copied
         // hierarchy at the copies.

@@ -30,7 +30,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -39,8 +38,6 @@ namespace UnityEngine
     public struct WheelHit
     {
         public Collider collider;
-        public Vector3 point;
-        public Vector3 normal;
     }
 
     public struct ContactPoint
@@ -73,7 +70,7 @@ namespace UnityEngine
             public bool Is(Object x, Object y) { return (ReferenceEquals(a, x) && ReferenceEquals(b, y)) || (ReferenceEquals(a, y) && ReferenceEquals(b, x)); }
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
         {
             return Cast(origin, direction, out hitInfo, distance, null);
         }
@@ -115,10 +112,7 @@ namespace UnityEngine
                 if ((object)skip != null && ReferenceEquals(c.attachedRigidbody, skip)) continue;
                 found = true;
                 best = enter;
-                Vector3 normal = Vector3.zero;
-                Set(ref normal, axis, Get(dir, axis) > 0f ? -1f : 1f);
                 hitInfo.point = origin + dir * enter;
-                hitInfo.normal = normal;
                 hitInfo.distance = enter;
                 hitInfo.collider = c;
             }

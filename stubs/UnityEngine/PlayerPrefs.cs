@@ -14,11 +14,10 @@ namespace UnityEngine
         private static readonly SortedDictionary<string, object> entries = new SortedDictionary<string, object>(System.StringComparer.Ordinal);
         private static string loadedPath;
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
+        public static int GetInt(string key)
         {
             object value;
-            return Entries().TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+            return Entries().TryGetValue(key, out value) && value is int ? (int)value : 0;
         }
 
         public static string GetString(string key)
@@ -30,16 +29,9 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-        public static bool HasKey(string key) { return Entries().ContainsKey(key); }
-
-        public static void DeleteAll()
+        private static void Set(string key, object value)
         {
-            Entries().Clear();
-            Save();
-        }
-
-        public static void Save()
-        {
+            Entries()[key] = value;
             StringBuilder text = new StringBuilder();
             foreach (KeyValuePair<string, object> e in Entries())
             {
@@ -50,12 +42,6 @@ namespace UnityEngine
             string dir = Path.GetDirectoryName(loadedPath);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllText(loadedPath, text.ToString());
-        }
-
-        private static void Set(string key, object value)
-        {
-            Entries()[key] = value;
-            Save();
         }
 
         private static SortedDictionary<string, object> Entries()

@@ -66,7 +66,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 point) { return localToWorld.MultiplyPoint3x4(point); }
         public Vector3 InverseTransformPoint(Vector3 point) { return localToWorld.inverse.MultiplyPoint3x4(point); }

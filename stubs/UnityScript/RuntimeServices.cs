@@ -7,8 +7,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
-namespace Boo.Lang { internal static class BooLangNamespaceMarker { } }
-
 namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
@@ -54,7 +52,6 @@ namespace Boo.Lang.Runtime
                 switch (op)
                 {
                     case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y; case "op_Division": return x / y;
                     case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
                     case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
                 }
@@ -65,7 +62,6 @@ namespace Boo.Lang.Runtime
                 switch (op)
                 {
                     case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y; case "op_Division": return x / y;
                     case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
                     case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
                 }
@@ -76,7 +72,6 @@ namespace Boo.Lang.Runtime
                 switch (op)
                 {
                     case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y; case "op_Division": return x / y;
                     case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
                     case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
                 }
@@ -87,7 +82,6 @@ namespace Boo.Lang.Runtime
                 switch (op)
                 {
                     case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y; case "op_Division": return x / y;
                     case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
                     case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
                 }

@@ -1,7 +1,6 @@
 // Plain stand-in for the UnityScript/Boo runtime (not available from any package registry):
 // UnityScript.Lang Extensions, UnityBuiltins and UnityRuntimeServices (late-bound calls, enumeration, value-type write-back).
 using System.Collections;
-using System.Globalization;
 using Boo.Lang.Runtime;
 
 namespace UnityScript.Lang
@@ -15,14 +14,6 @@ namespace UnityScript.Lang
     public static class UnityBuiltins
     {
         public static float parseFloat(int value) { return value; }
-
-        public static float parseFloat(string value)
-        {
-            string s = (value ?? "").Trim();
-            for (int len = s.Length; len > 0; len--)
-                if (float.TryParse(s.Substring(0, len), NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
-            return float.NaN;
-        }
 
         public static int parseInt(string value)
         {
