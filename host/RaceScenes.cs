@@ -28,18 +28,7 @@ namespace Host
             GameObject car = PlayerCar(Vector3.zero);
             Ground(new Vector3(0, -0.5f, 750), new Vector3(30, 1, 1600));
             // The tracker wakes before the spawner: its Awake makes the word lists the spawner fills.
-            Tracker();
-            LevelStatus status = Obj("LevelStatus").AddComponent<LevelStatus>();
-            status.levelNumber = level;
-            status.lapsNeeded = 3;
-            status.averageSpeed = 9;
-            status.timeToFinish = 90;
-            status.numWordsNeeded = 20;
-            status.readOn = true;
-            ParentController();
-            SoundPlayerObjects();
-            RaceCamera(car.transform.Find("cameraLookAt"));
-            Lightning();
+            TrackBasics(car, level);
             Hud();
             Starter();
             Words(car.transform);
@@ -91,6 +80,19 @@ namespace Host
 
         // scenes.md section 6: /AllLevelItems/playerControlledCar with the parts PlayerSpawn swaps
         // for those of the chosen car.
+        // What every track holds, the tutorial's too: the tracker, the level's status (laps, speed
+        // and time keep their defaults: 3, 9 and 90 s), the passenger's controller, the sound
+        // players, the camera on the car and the lightning.
+        public static void TrackBasics(GameObject car, int level)
+        {
+            Tracker();
+            Obj("LevelStatus").AddComponent<LevelStatus>().levelNumber = level;
+            ParentController();
+            SoundPlayerObjects();
+            RaceCamera(car.transform.Find("cameraLookAt"));
+            Lightning();
+        }
+
         public static GameObject PlayerCar(Vector3 position)
         {
             GameObject items = GameObject.Find("/AllLevelItems");

@@ -19,17 +19,7 @@ namespace Host
         {
             GameObject car = PlayerCar(Vector3.zero);
             Ground(new Vector3(0, -0.5f, 250), new Vector3(100, 1, 540));
-            Tracker();
-            LevelStatus status = Obj("LevelStatus").AddComponent<LevelStatus>();
-            status.levelNumber = 0;
-            status.lapsNeeded = 1;
-            status.averageSpeed = 9;
-            status.timeToFinish = 90;
-            status.readOn = true;
-            ParentController();
-            SoundPlayerObjects();
-            RaceCamera(car.transform.Find("cameraLookAt"));
-            Lightning();
+            TrackBasics(car, 0);
             // Made before TutorialTool so it wakes before Part1t switches it off.
             GameObject gate = TutorialTrigger();
             TutorialHud();
