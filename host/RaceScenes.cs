@@ -348,6 +348,10 @@ namespace Host
             GameObject scenery = Obj("Scenery");
             GameObject sign = MeshObj("sign", scenery.transform, new Vector3(4, 2, 0.1f));
             sign.transform.position = new Vector3(-8, 2, 60);
+            Material paint = new Material();
+            paint.name = "sign";
+            paint.mainTexture = Tex("sign");
+            sign.renderer.sharedMaterial = paint;
             sign.AddComponent<FaceCam>();
             GameObject crowd = Obj("crowd", scenery.transform);
             crowd.transform.position = new Vector3(12, 0, 100);

@@ -65,6 +65,8 @@ namespace UnityEngine
     {
         public Texture mainTexture;
 
+        public Material() { }
+
         public Material(Material source)
         {
             name = source.name;
@@ -313,33 +315,69 @@ namespace UnityEngine
         }
     }
 
-    // Assets are <name>.wav AudioClips under EngineHost.ResourcesPath (length from the header).
-    // Loading the same unchanged file again gives the same object, as in the engine.
+    // Assets under EngineHost.ResourcesPath: <name>.wav AudioClips (length from the header),
+    // <name>.png Texture2Ds (size from the header) and <name>.mat Materials, a text file whose line
+    // names the resource path of its main texture. Loading the same unchanged file again gives
+    // the same object, as in the engine.
     public static class Resources
     {
-        private static readonly Dictionary<string, KeyValuePair<DateTime, AudioClip>> cache = new Dictionary<string, KeyValuePair<DateTime, AudioClip>>();
+        private static readonly Dictionary<string, KeyValuePair<DateTime, Object>> cache = new Dictionary<string, KeyValuePair<DateTime, Object>>();
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string file = Path.Combine(EngineHost.ResourcesPath, path) + ".wav";
-            return systemTypeInstance.IsAssignableFrom(typeof(AudioClip)) && File.Exists(file) ? LoadFile(file) : null;
+            string file = Path.Combine(EngineHost.ResourcesPath, path) + Extension(systemTypeInstance);
+            return File.Exists(file) ? LoadFile(file) : null;
         }
 
-        // src asks only for Materials and Texture2Ds, and there are none of those.
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string folder = Path.Combine(EngineHost.ResourcesPath, path);
+            if (!Directory.Exists(folder)) return new Object[0];
+            List<Object> assets = new List<Object>();
+            foreach (string file in Directory.GetFiles(folder, "*" + Extension(systemTypeInstance), SearchOption.AllDirectories))
+                if (LoadFile(file)) assets.Add(LoadFile(file));
+            return assets.ToArray();
+        }
 
-        private static AudioClip LoadFile(string file)
+        private static string Extension(Type type)
+        {
+            if (type.IsAssignableFrom(typeof(AudioClip))) return ".wav";
+            return type.IsAssignableFrom(typeof(Material)) ? ".mat" : ".png";
+        }
+
+        private static Object LoadFile(string file)
         {
             string full = Path.GetFullPath(file);
             DateTime stamp = File.GetLastWriteTimeUtc(full);
-            KeyValuePair<DateTime, AudioClip> cached;
+            KeyValuePair<DateTime, Object> cached;
             if (cache.TryGetValue(full, out cached) && cached.Key == stamp && cached.Value) return cached.Value;
-            AudioClip asset = null;
-            try { asset = ReadWav(full, Path.GetFileNameWithoutExtension(full)); }
+            string name = Path.GetFileNameWithoutExtension(full);
+            Object asset = null;
+            try { asset = full.EndsWith(".wav") ? ReadWav(full, name) : full.EndsWith(".png") ? ReadPng(full) : ReadMaterial(full); }
             catch (IOException e) { Debug.LogWarning("Could not read asset " + full + ": " + e.Message); }
-            if (asset) cache[full] = new KeyValuePair<DateTime, AudioClip>(stamp, asset);
+            if (asset)
+            {
+                asset.name = name;
+                cache[full] = new KeyValuePair<DateTime, Object>(stamp, asset);
+            }
             else Debug.LogWarning("Not a readable asset: " + full);
             return asset;
+        }
+
+        // The width and height stand big-endian in the IHDR chunk, 16 bytes into the file.
+        private static Texture2D ReadPng(string file)
+        {
+            byte[] head = new byte[24];
+            using (Stream s = File.OpenRead(file))
+                if (s.Read(head, 0, 24) < 24 || Encoding.ASCII.GetString(head, 12, 4) != "IHDR") return null;
+            return new Texture2D(head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19], head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23]);
+        }
+
+        private static Material ReadMaterial(string file)
+        {
+            Material material = new Material();
+            material.mainTexture = (Texture)Load(File.ReadAllText(file).Trim(), typeof(Texture2D));
+            return material;
         }
 
         // Walks the RIFF chunks: "fmt " gives channels, sample rate and bits, "data" the byte count.

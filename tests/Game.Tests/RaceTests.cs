@@ -353,7 +353,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job24_BoosterPushesTheCar_Fire1Boosts_BillboardsFaceTheCamera_TvCameraFollows_WaypointsNumbered()
+        public void Job24_BoosterPushesTheCar_Fire1Boosts_BillboardsFaceTheCamera_TvCameraFollows_MaterialsReassigned_WaypointsNumbered()
         {
             using (TestGame game = Race(2))
             {
@@ -364,6 +364,7 @@ namespace Game.Tests
                 Go(game);
                 Transform sign = GameObject.Find("Scenery/sign").transform, fan = GameObject.Find("crowd/fan1").transform;
                 Transform tv = GameObject.Find("TVCamera").transform;
+                Assert.Equal(16, sign.renderer.sharedMaterial.mainTexture.width);
                 Vector3 toCamera = Camera.main.transform.position - sign.position;
                 Assert.True(Vector3.Angle(sign.forward, new Vector3(toCamera.x, 0, toCamera.z)) < 5);
                 Assert.True(Vector3.Angle(fan.forward, Camera.main.transform.position - fan.position) < 10);
