@@ -124,7 +124,15 @@ namespace Host
         private static void DriverStats()
         {
             DriverStatsScreen stats = Menu<DriverStatsScreen>("driver_stats");
-            Btn("Back", 30, 30, 220, 70);
+            // Back is a Button2: its hover and pressed pictures are textures of their own beneath it.
+            GUITexture back = Art("Back", 30, 30, 220, 70, Front);
+            back.gameObject.tag = "Button";
+            Button2 button = back.gameObject.AddComponent<Button2>();
+            button.buttonName = "Back";
+            button.receiver = menuRoot;
+            button.hoverTexture = Art("Back_hover", 30, 30, 220, 70, Below);
+            button.activeTexture = Art("Back_pressed", 30, 30, 220, 70, Below);
+            Hint(back.gameObject, "Back");
             stats.stars = new GUITexture[5];
             Texture2D starOff = Tex("star_off", 64, 64);
             for (int i = 0; i < 5; i++) stats.stars[i] = Gui("Star_" + (i + 1), menuButtons, starOff, 0, 0, Front, new Rect(312 + i * 80, 300, 64, 64));
@@ -217,7 +225,15 @@ namespace Host
             ScoreScreen score = Menu<ScoreScreen>("score");
             score.playAgainButton = Btn("PlayAgain", 30, 30, 220, 70);
             Btn("MainMenu", 280, 30, 220, 70);
-            score.continueButton = Btn("Continue", 774, 30, 220, 70, Front, false);
+            // Continue after a championship's last track: the older NextTrack button, unmuted.
+            score.continueButton = Art("Continue", 774, 30, 220, 70, Front, false);
+            score.continueButton.gameObject.tag = "Button";
+            NextTrack older = score.continueButton.gameObject.AddComponent<NextTrack>();
+            older.buttonName = "Continue";
+            older.receiver = menuRoot;
+            older.hoverTexture = Tex("Continue_hover");
+            older.pressedTexture = Tex("Continue_pressed");
+            Hint(score.continueButton.gameObject, "Continue");
             GUITexture next = Art("NextTrack", 774, 30, 220, 70, Front, false);
             next.gameObject.tag = "Button";
             NextTrackButton nextTrack = next.gameObject.AddComponent<NextTrackButton>();

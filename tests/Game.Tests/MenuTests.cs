@@ -170,6 +170,7 @@ namespace Game.Tests
                 Assert.Equal("star_off", Shown(shown, "Star_5"));
                 Assert.NotNull(Shown(shown, "Car_1"));
                 Assert.Null(Shown(shown, "Car_2"));
+                Assert.NotNull(Shown(game.Run("move 140 700", "show"), "Back_hover"));
                 game.Run("click Back");
                 Assert.Equal("welcome", game.Scene);
             }

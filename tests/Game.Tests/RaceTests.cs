@@ -476,6 +476,8 @@ namespace Game.Tests
                 Assert.Contains("GUITexture UnlockedCarPopup", shown);
                 game.Run("click Ok");
                 Assert.DoesNotContain("GUITexture UnlockedCarPopup", game.Run("show"));
+                game.Run("click Continue");
+                Assert.Equal("choose_challenge", game.Scene);
             }
         }
     }
