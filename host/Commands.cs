@@ -1,4 +1,4 @@
-// The host's commands (design.md "The start"): show, click, move, type, key, axis, button, wait,
+// The host's commands: show, click, move, type, key, axis, button, wait,
 // resolution, quit. Input goes to the engine one event a frame.
 using System;
 using System.Globalization;
