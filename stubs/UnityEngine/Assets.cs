@@ -12,10 +12,14 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        internal int texWidth;
-        internal int texHeight;
+        private readonly int texWidth;
+        private readonly int texHeight;
 
-        protected Texture() { }
+        protected Texture(int width, int height)
+        {
+            texWidth = width;
+            texHeight = height;
+        }
 
         public int width { get { return texWidth; } }
         public int height { get { return texHeight; } }
@@ -23,24 +27,16 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            texWidth = width;
-            texHeight = height;
-        }
+        public Texture2D(int width, int height) : base(width, height) { }
     }
 
-    // A movie has no frames here: Play does nothing.
+    // A movie has no frames here: Play only marks it playing.
     public class MovieTexture : Texture
     {
         public bool loop;
 
         // Not an engine member: the host makes placeholder movies of a given size.
-        public MovieTexture(int width, int height)
-        {
-            texWidth = width;
-            texHeight = height;
-        }
+        public MovieTexture(int width, int height) : base(width, height) { }
 
         internal bool playing;
 
@@ -335,7 +331,10 @@ namespace UnityEngine
             if (!Directory.Exists(folder)) return new Object[0];
             List<Object> assets = new List<Object>();
             foreach (string file in Directory.GetFiles(folder, "*" + Extension(systemTypeInstance), SearchOption.AllDirectories))
-                if (LoadFile(file)) assets.Add(LoadFile(file));
+            {
+                Object asset = LoadFile(file);
+                if (asset) assets.Add(asset);
+            }
             return assets.ToArray();
         }
 

@@ -94,12 +94,14 @@ namespace UnityEngine
         internal float wheelRpm;
 
         public float rpm { get { return wheelRpm; } }
-        public bool isGrounded { get { WheelHit hit; float d; return Probe(0f, out hit, out d) && d <= Reach; } }
+        public bool isGrounded { get { WheelHit hit; float d; return Grounded(out hit, out d); } }
 
-        public bool GetGroundHit(out WheelHit hit)
+        public bool GetGroundHit(out WheelHit hit) { float d; return Grounded(out hit, out d); }
+
+        // The ground within the wheel's reach, and the distance to it (see Probe).
+        internal bool Grounded(out WheelHit hit, out float distance)
         {
-            float d;
-            if (Probe(0f, out hit, out d) && d <= Reach) return true;
+            if (Probe(0f, out hit, out distance) && distance <= Reach) return true;
             hit = default(WheelHit);
             return false;
         }

@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static bool buildingAsset;
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly Stopwatch frameClock = new Stopwatch();
         private static string pendingLoad;
         private static AsyncOperation pendingAsync;
@@ -77,7 +77,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             GUIHost.BeginFrame();
             foreach (MonoBehaviour b in behaviours.ToArray())
-                if (Live(b) && b.awoken && !b.started && b.enabled)
+                if (Live(b) && !b.started && b.enabled)
                 {
                     b.started = true;
                     Call(b, "Start", null);
@@ -111,6 +111,16 @@ namespace UnityEngine
         internal static float FrameRealTime { get { return (float)frameClock.Elapsed.TotalSeconds; } }
 
         internal static IEnumerable<GameObject> SceneObjects() { return objects; }
+
+        // The components of type T on active scene objects, in scene order. Not a copy: no script
+        // may run while it is walked.
+        internal static IEnumerable<T> SceneComponents<T>() where T : Component
+        {
+            foreach (GameObject go in objects)
+                if (go.active)
+                    foreach (Component c in go.components)
+                        if (c is T) yield return (T)c;
+        }
 
         internal static void LoadLevel(string name) { pendingLoad = name; }
 
@@ -217,13 +227,12 @@ namespace UnityEngine
 
         internal static MethodInfo Method(Type type, string name)
         {
-            string key = type.FullName + "." + name;
             MethodInfo found;
-            if (methods.TryGetValue(key, out found)) return found;
+            if (methods.TryGetValue((type, name), out found)) return found;
             for (Type t = type; found == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (m.Name == name && m.GetParameters().Length <= 1) { found = m; break; }
-            methods[key] = found;
+            methods[(type, name)] = found;
             return found;
         }
 

@@ -61,12 +61,8 @@ namespace UnityEngine
 
         internal static Camera Find(bool tagged)
         {
-            foreach (GameObject go in EngineHost.SceneObjects())
-            {
-                if (!go.active || go.destroyed || (tagged && go.tag != "MainCamera")) continue;
-                foreach (Component c in go.components)
-                    if (c is Camera && ((Camera)c).enabled && !c.destroyed) return (Camera)c;
-            }
+            foreach (Camera c in EngineHost.SceneComponents<Camera>())
+                if (c.enabled && (!tagged || c.gameObject.tag == "MainCamera")) return c;
             return null;
         }
     }

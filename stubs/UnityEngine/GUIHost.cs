@@ -122,15 +122,8 @@ namespace UnityEngine
         // Enabled GUITextures on active scene objects, top-most (highest z, then latest) first.
         private static List<GUITexture> Textures()
         {
-            List<GUITexture> found = new List<GUITexture>();
-            foreach (GameObject go in EngineHost.SceneObjects())
-            {
-                if (!go.active || go.destroyed) continue;
-                foreach (Component c in go.components)
-                    if (c is GUITexture && ((GUITexture)c).enabled && !c.destroyed) found.Add((GUITexture)c);
-            }
-            return found.Select((t, i) => new { t, i }).OrderByDescending(p => p.t.transform.position.z)
-                .ThenByDescending(p => p.i).Select(p => p.t).ToList();
+            return EngineHost.SceneComponents<GUITexture>().Where(t => t.enabled).Select((t, i) => new { t, i })
+                .OrderByDescending(p => p.t.transform.position.z).ThenByDescending(p => p.i).Select(p => p.t).ToList();
         }
 
         private static GameObject HitTest(Vector2 topLeft)
@@ -196,9 +189,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             Input.buttonsDown.Clear();
-            Input.mousePressed = false;
-            released = false;
-            frameEvent = null;
             lastFields = passFields;
             Event.current = new Event { mousePosition = Input.mouse };
         }

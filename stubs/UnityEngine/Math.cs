@@ -195,11 +195,10 @@ namespace UnityEngine
 
         private static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        private static Quaternion Normalized(Quaternion q)
+        internal static Quaternion Normalized(Quaternion q)
         {
             float n = (float)Math.Sqrt(Dot(q, q));
-            if (n < 1e-12f) return identity;
-            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            return n > 1e-12f ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : identity;
         }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)

@@ -31,9 +31,12 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            GameObject go = GameObjectOf(target);
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
+
+        // The object itself or the one a component is on; null for anything else.
+        private static GameObject GameObjectOf(Object o) { return o as GameObject ?? (o as Component)?.gameObject; }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -48,15 +51,14 @@ namespace UnityEngine
             {
                 if (!go.active) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) found.Add(c);
+                found.AddRange(go.GetComponents(type));
             }
             return found.ToArray();
         }
 
         public static Object Instantiate(Object original)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = GameObjectOf(original);
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = source.CloneTree(null, map);
             copy.name = source.name + "(Clone)";
@@ -69,7 +71,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object copy = Instantiate(original);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
+            Transform t = GameObjectOf(copy).transform;
             t.position = position;
             t.rotation = rotation;
             return copy;
@@ -246,14 +248,16 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 
-        // Instantiate: copies every field below Component, pointing references into the copied
-        // hierarchy at the copies.
+        // Instantiate: copies every field below Component (but MonoBehaviour's own: the copy starts its
+        // own life), pointing references into the copied hierarchy at the copies.
         internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map)
         {
             for (Type t = source.GetType(); t != typeof(Component); t = t.BaseType)
-                if (t != typeof(MonoBehaviour))
+            {
+                if (t == typeof(MonoBehaviour)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     f.SetValue(this, CopyValue(f.GetValue(source), map));
+            }
         }
 
         internal static object CopyValue(object value, Dictionary<Object, Object> map)
@@ -267,7 +271,7 @@ namespace UnityEngine
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map), i);
                 return copy;
             }
-            return value is System.Array ? ((System.Array)value).Clone() : value;
+            return array != null ? array.Clone() : value;
         }
     }
 

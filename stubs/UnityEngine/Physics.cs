@@ -23,8 +23,6 @@ namespace UnityEngine
         public void AddForce(Vector3 force) { this.force += force; }
         public void AddRelativeForce(Vector3 force) { this.force += transform.rotation * force; }
         public void AddRelativeTorque(Vector3 torque) { this.torque += transform.rotation * torque; }
-
-        internal bool Live { get { return !destroyed && owner != null && !owner.destroyed && owner.active && !owner.isAsset; } }
     }
 
     public struct RaycastHit
@@ -84,11 +82,9 @@ namespace UnityEngine
             if (dir.sqrMagnitude == 0f) return false;
             bool found = false;
             float best = distance;
-            foreach (GameObject go in EngineHost.SceneObjects())
-            foreach (Component part in go.components)
+            foreach (Collider c in EngineHost.SceneComponents<Collider>())
             {
-                Collider c = part as Collider;
-                if (c == null || c.isTrigger || !c.Live) continue;
+                if (c.isTrigger) continue;
                 Vector3 min, max;
                 if (!c.WorldBox(out min, out max)) continue;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
@@ -122,19 +118,16 @@ namespace UnityEngine
         // One fixed step: bodies move, then triggers and collisions are reported.
         internal static void Step(float dt)
         {
-            List<Collider> colliders = new List<Collider>(LiveColliders());
-            foreach (GameObject go in new List<GameObject>(EngineHost.SceneObjects()))
-                foreach (Component c in go.components.ToArray())
-                {
-                    Rigidbody body = c as Rigidbody;
-                    if (body == null || !body.Live) continue;
-                    if (body.isKinematic) { body.force = body.torque = Vector3.zero; continue; }
-                    List<WheelCollider> wheels = new List<WheelCollider>();
-                    foreach (Collider w in colliders)
-                        if (w is WheelCollider && ReferenceEquals(w.attachedRigidbody, body)) wheels.Add((WheelCollider)w);
-                    Move(body, wheels, dt);
-                }
-            Report();
+            List<Collider> colliders = new List<Collider>(EngineHost.SceneComponents<Collider>());
+            foreach (Rigidbody body in EngineHost.SceneComponents<Rigidbody>())
+            {
+                if (body.isKinematic) { body.force = body.torque = Vector3.zero; continue; }
+                List<WheelCollider> wheels = new List<WheelCollider>();
+                foreach (Collider w in colliders)
+                    if (w is WheelCollider && ReferenceEquals(w.attachedRigidbody, body)) wheels.Add((WheelCollider)w);
+                Move(body, wheels, dt);
+            }
+            Report(colliders);
         }
 
         private static void Move(Rigidbody body, List<WheelCollider> wheels, float dt)
@@ -151,13 +144,14 @@ namespace UnityEngine
             {
                 WheelHit hit;
                 float d;
-                if (wheel.Probe(0f, out hit, out d) && d <= wheel.Reach) { grounded.Add(wheel); depth.Add(d); }
+                if (wheel.Grounded(out hit, out d)) { grounded.Add(wheel); depth.Add(d); }
             }
             if (body.useGravity && grounded.Count == 0) v += gravity * dt;
             v *= 1f / (1f + Math.Max(body.drag, 0f) * dt);
             w *= 1f / (1f + Math.Max(body.angularDrag, 0f) * dt);
             if (grounded.Count > 0) DriveWheels(body, wheels, grounded, depth, ref v, ref w, dt);
-            else foreach (WheelCollider wheel in wheels) if (wheel.brakeTorque > 0f) wheel.wheelRpm = 0f;
+            // A braked wheel off the ground stops turning.
+            foreach (WheelCollider wheel in wheels) if (wheel.brakeTorque > 0f && !grounded.Contains(wheel)) wheel.wheelRpm = 0f;
             if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
 
             Vector3 step = v * dt;
@@ -182,7 +176,7 @@ namespace UnityEngine
             }
             t.position += step;
             if (!body.freezeRotation && w.sqrMagnitude > 0f)
-                t.rotation = Normalize(Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation);
+                t.rotation = Quaternion.Normalized(Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation);
             body.velocity = v;
             body.angularVelocity = w;
         }
@@ -230,9 +224,7 @@ namespace UnityEngine
             }
             float spin = Vector3.Dot(w, up);
             w += up * (yaw + (spin - yaw) * YawGrip - spin);
-            foreach (WheelCollider wheel in wheels)
-                if (grounded.Contains(wheel)) wheel.wheelRpm = next / (2f * Mathf.PI * (wheel.radius > 0.01f ? wheel.radius : 0.01f)) * 60f;
-                else if (wheel.brakeTorque > 0f) wheel.wheelRpm = 0f;
+            foreach (WheelCollider wheel in grounded) wheel.wheelRpm = next / (2f * Mathf.PI * (wheel.radius > 0.01f ? wheel.radius : 0.01f)) * 60f;
         }
 
         // Distance between the front-most and rear-most wheel along the car's forward.
@@ -251,12 +243,12 @@ namespace UnityEngine
         // Trigger Enter/Stay/Exit for every trigger pair with a body on one side (to both colliders'
         // objects); collision Enter once per pair of bodies (or body and static collider) whose solid
         // boxes start to overlap (to the colliders' objects and their bodies' objects).
-        private static void Report()
+        private static void Report(List<Collider> colliders)
         {
             List<Collider> solids = new List<Collider>();
             List<Rigidbody> bodies = new List<Rigidbody>();
             List<Vector3> mins = new List<Vector3>(), maxs = new List<Vector3>();
-            foreach (Collider c in LiveColliders())
+            foreach (Collider c in colliders)
             {
                 Vector3 min, max;
                 if (!c.WorldBox(out min, out max)) continue;
@@ -328,14 +320,6 @@ namespace UnityEngine
             if (go != null && go.active) EngineHost.SendToObject(go, message, arg);
         }
 
-        private static IEnumerable<Collider> LiveColliders()
-        {
-            foreach (GameObject go in new List<GameObject>(EngineHost.SceneObjects()))
-                if (go.active && !go.destroyed)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is Collider && ((Collider)c).Live) yield return (Collider)c;
-        }
-
         private static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
         {
             return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z;
@@ -361,11 +345,5 @@ namespace UnityEngine
 
         private static float Get(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
         private static void Set(ref Vector3 v, int i, float value) { if (i == 0) v.x = value; else if (i == 1) v.y = value; else v.z = value; }
-
-        private static Quaternion Normalize(Quaternion q)
-        {
-            float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return n > 1e-12f ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : Quaternion.identity;
-        }
     }
 }

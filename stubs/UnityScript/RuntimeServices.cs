@@ -32,13 +32,8 @@ namespace Boo.Lang.Runtime
             if (lhs == null && IsNumber(rhs)) lhs = 0;
             if (rhs == null && IsNumber(lhs)) rhs = 0;
             if (IsNumber(lhs) && IsNumber(rhs)) return Arith(op, lhs, rhs);
-            var cands = new System.Collections.Generic.List<MethodInfo>();
-            foreach (var o in new[] { lhs, rhs })
-                if (o != null)
-                    foreach (var m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                        if (m.Name == op && m.GetParameters().Length == 2) cands.Add(m);
             var args = new[] { lhs, rhs };
-            var best = Resolve(cands, args);
+            var best = Resolve(Operators(op, args), args);
             if (best == null) throw new InvalidOperationException("Operator " + op + " not applicable to " + TypeName(lhs) + " and " + TypeName(rhs));
             return Call(best, null, args);
         }
@@ -46,45 +41,19 @@ namespace Boo.Lang.Runtime
         static object Arith(string op, object a, object b)
         {
             TypeCode ca = Type.GetTypeCode(a.GetType()), cb = Type.GetTypeCode(b.GetType());
-            if (ca >= TypeCode.Double || cb >= TypeCode.Double)
+            if (ca >= TypeCode.Double || cb >= TypeCode.Double) return Arith(op, Convert.ToDouble(a), Convert.ToDouble(b));
+            if (ca == TypeCode.Single || cb == TypeCode.Single) return Arith(op, Convert.ToSingle(a), Convert.ToSingle(b));
+            if (ca >= TypeCode.UInt32 || cb >= TypeCode.UInt32) return Arith(op, Convert.ToInt64(a), Convert.ToInt64(b));
+            return Arith(op, Convert.ToInt32(a), Convert.ToInt32(b));
+        }
+
+        static object Arith<T>(string op, T x, T y) where T : System.Numerics.INumber<T>
+        {
+            switch (op)
             {
-                double x = Convert.ToDouble(a), y = Convert.ToDouble(b);
-                switch (op)
-                {
-                    case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
-                    case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
-                }
-            }
-            else if (ca == TypeCode.Single || cb == TypeCode.Single)
-            {
-                float x = Convert.ToSingle(a), y = Convert.ToSingle(b);
-                switch (op)
-                {
-                    case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
-                    case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
-                }
-            }
-            else if (ca >= TypeCode.UInt32 || cb >= TypeCode.UInt32)
-            {
-                long x = Convert.ToInt64(a), y = Convert.ToInt64(b);
-                switch (op)
-                {
-                    case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
-                    case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
-                }
-            }
-            else
-            {
-                int x = Convert.ToInt32(a), y = Convert.ToInt32(b);
-                switch (op)
-                {
-                    case "op_Addition": return x + y; case "op_Subtraction": return x - y;
-                    case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
-                    case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
-                }
+                case "op_Addition": return x + y; case "op_Subtraction": return x - y;
+                case "op_GreaterThan": return x > y; case "op_LessThan": return x < y;
+                case "op_GreaterThanOrEqual": return x >= y; case "op_LessThanOrEqual": return x <= y;
             }
             throw new InvalidOperationException("Unsupported operator " + op);
         }
@@ -94,15 +63,22 @@ namespace Boo.Lang.Runtime
             if (ReferenceEquals(lhs, rhs)) return true;
             if (IsNumber(lhs) && IsNumber(rhs)) return (bool)Arith("op_GreaterThanOrEqual", lhs, rhs) && (bool)Arith("op_LessThanOrEqual", lhs, rhs);
             // user-defined == (e.g. UnityEngine.Object: destroyed objects equal null)
-            var cands = new System.Collections.Generic.List<MethodInfo>();
-            foreach (var o in new[] { lhs, rhs })
-                if (o != null && !(o is string))
-                    foreach (var m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                        if (m.Name == "op_Equality" && m.ReturnType == typeof(bool) && m.GetParameters().Length == 2) cands.Add(m);
             var args = new[] { lhs, rhs };
-            var best = cands.Count > 0 ? Resolve(cands, args) : null;
+            var best = Resolve(Operators("op_Equality", args), args);
             if (best != null) return (bool)Call(best, null, args);
             return lhs != null && lhs.Equals(rhs);
+        }
+
+        // The binary operator methods named op of the operands' types. Strings are left out: their +
+        // is handled above and their == is Equals.
+        static System.Collections.Generic.List<MethodInfo> Operators(string op, object[] operands)
+        {
+            var cands = new System.Collections.Generic.List<MethodInfo>();
+            foreach (var o in operands)
+                if (o != null && !(o is string))
+                    foreach (var m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
+                        if (m.Name == op && m.GetParameters().Length == 2) cands.Add(m);
+            return cands;
         }
 
         public static bool ToBool(object o)
