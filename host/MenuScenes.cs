@@ -53,12 +53,10 @@ namespace Host
             team.popUpQuitButton = Btn("PopUpQuit", 762, 484, 40, 40, PopupButton, false);
             team.nameEntered = "";
             team.nameEnteredPos = new Vector2(337, 330);
-            team.instructionStyle = new GUIStyle();
             team.titleAudio = Clip("team_title", 1);
             team.descriptionAudio = Clip("team_description", 1);
             team.driverAudio = Clip("enter_driver_name");
             team.passengerAudio = Clip("enter_passenger_name");
-            team.addDriverSound = Clip("add_driver");
             team.quitMessage = QuitDialog();
         }
 
@@ -80,7 +78,6 @@ namespace Host
             team.noButton = roster.noButton;
             team.nameEntered = "";
             team.nameEnteredPos = new Vector2(337, 330);
-            team.instructionStyle = new GUIStyle();
             team.addDriverSound = Clip("add_driver");
             team.quitMessage = QuitDialog();
         }
@@ -104,7 +101,6 @@ namespace Host
             team.noButton = roster.noButton;
             team.nameEntered = "";
             team.nameEnteredPos = new Vector2(337, 330);
-            team.instructionStyle = new GUIStyle();
             team.addDriverSound = Clip("add_passenger");
             team.quitMessage = QuitDialog();
         }
@@ -133,9 +129,7 @@ namespace Host
             button.hoverTexture = Art("Back_hover", 30, 30, 220, 70, Below);
             button.activeTexture = Art("Back_pressed", 30, 30, 220, 70, Below);
             Hint(back.gameObject, "Back");
-            stats.stars = new GUITexture[5];
-            Texture2D starOff = Tex("star_off", 64, 64);
-            for (int i = 0; i < 5; i++) stats.stars[i] = Gui("Star_" + (i + 1), menuButtons, starOff, 0, 0, Front, new Rect(312 + i * 80, 300, 64, 64));
+            stats.stars = StarRow("Star_", menuButtons, Tex("star_off", 64, 64), 312, 300, 80);
             stats.star_on = Tex("star_on", 64, 64);
             stats.cars = new GUITexture[6];
             for (int i = 0; i < 6; i++) stats.cars[i] = Art("Car_" + (i + 1), 87 + i * 150, 150, 100, 60, Front);
@@ -176,13 +170,10 @@ namespace Host
             track.overlay.gameObject.AddComponent<ButtonOverlay>().parentButton = picture;
             track.lockedBox = Art("Locked_" + number, x, y, 200, 150, Popup, false, parent);
             track.trackIcon = Art("Lock_" + number, x + 68, y + 43, 64, 64, PopupButton, false, parent);
-            track.lockedPics = new Texture2D[0];
             track.starControl = Obj("Stars_" + number, parent).AddComponent<Stars>();
             track.starControl.star_on = Tex("star_on", 32, 32);
             track.starControl.star_off = Tex("star_off", 32, 32);
-            track.starControl.stars = new GUITexture[5];
-            for (int i = 0; i < 5; i++)
-                track.starControl.stars[i] = Gui("Star_" + number + "_" + (i + 1), track.starControl.transform, track.starControl.star_off, 0, 0, Front, new Rect(x + i * 40, y - 40, 32, 32));
+            track.starControl.stars = StarRow("Star_" + number + "_", track.starControl.transform, track.starControl.star_off, x, y - 40, 40);
             return track;
         }
 
@@ -223,7 +214,7 @@ namespace Host
         private static void Score()
         {
             ScoreScreen score = Menu<ScoreScreen>("score");
-            score.playAgainButton = Btn("PlayAgain", 30, 30, 220, 70);
+            Btn("PlayAgain", 30, 30, 220, 70);
             Btn("MainMenu", 280, 30, 220, 70);
             // Continue after a championship's last track: the older NextTrack button, unmuted.
             score.continueButton = Art("Continue", 774, 30, 220, 70, Front, false);
@@ -250,9 +241,7 @@ namespace Host
             score.unlockedOkButton = Btn("Ok", 437, 200, 150, 60, PopupButton, false);
             score.trackTexture = Art("TrackPicture", 40, 480, 240, 180, Front);
             score.trackPics = Texs("track", 8);
-            score.starsTexture = new GUITexture[5];
-            Texture2D starOff = Tex("star_off", 50, 50);
-            for (int i = 0; i < 5; i++) score.starsTexture[i] = Gui("Star_" + (i + 1), menuButtons, starOff, 0, 0, Front, new Rect(330 + i * 60, 600, 50, 50));
+            score.starsTexture = StarRow("Star_", menuButtons, Tex("star_off", 50, 50), 330, 600, 60);
             score.star_on = Tex("star_on", 50, 50);
             score.carMovies = new MovieTexture[6];
             for (int i = 0; i < 6; i++) score.carMovies[i] = Movie("unlocked_car" + (i + 3));
@@ -309,6 +298,14 @@ namespace Host
             button.pressedTexture = Tex(name + "_pressed", (int)w, (int)h);
             Hint(gui.gameObject, name);
             return gui;
+        }
+
+        // Five stars in a row, each showing star_off at its size; the screen lights the first ones.
+        private static GUITexture[] StarRow(string name, Transform parent, Texture2D off, float x, float y, float step)
+        {
+            GUITexture[] stars = new GUITexture[5];
+            for (int i = 0; i < 5; i++) stars[i] = Gui(name + (i + 1), parent, off, 0, 0, Front, new Rect(x + i * step, y, off.width, off.height));
+            return stars;
         }
 
         private static void Hint(GameObject button, string name)
@@ -381,13 +378,8 @@ namespace Host
                     select.onHoverTexture = Tex("driver_name_on_hover");
                     select.onActiveTexture = Tex("driver_name_on_pressed");
                     Btn("Delete_" + slot, 222, 8, 45, 45, tag: null, parent: row).transform.position = at;
-                    selected[i] = RowPart("DriverNameSelected_" + slot, row, -6, -6, 224, 73, Below);
-                    selected[i].enabled = false;
-                    if (passenger)
-                    {
-                        disabled[i] = RowPart("DriverNameDisabled_" + slot, row, 0, 0, 267, 61, Cover);
-                        disabled[i].enabled = false;
-                    }
+                    selected[i] = RowPart("DriverNameSelected_" + slot, row, -6, -6, 224, 73, Below, false);
+                    if (passenger) disabled[i] = RowPart("DriverNameDisabled_" + slot, row, 0, 0, 267, 61, Cover, false);
                 }
                 Btn("Back", 30, 30, 220, 70);
                 Btn("NewDriver", 402, 30, 220, 70);
@@ -402,9 +394,9 @@ namespace Host
                 noButton = Btn("No", 542, 260, 180, 80, PopupButton, false);
             }
 
-            private static GUITexture RowPart(string name, Transform row, float x, float y, float w, float h, float z)
+            private static GUITexture RowPart(string name, Transform row, float x, float y, float w, float h, float z, bool enabled = true)
             {
-                GUITexture part = Art(name, x, y, w, h, z, true, row);
+                GUITexture part = Art(name, x, y, w, h, z, enabled, row);
                 part.transform.position = new Vector3(row.position.x, row.position.y, z);
                 return part;
             }

@@ -25,7 +25,7 @@ namespace Host
 
         private static void Race(int level)
         {
-            GameObject car = PlayerCar(Vector3.zero);
+            GameObject car = PlayerCar();
             Ground(new Vector3(0, -0.5f, 750), new Vector3(30, 1, 1600));
             // The tracker wakes before the spawner: its Awake makes the word lists the spawner fills.
             TrackBasics(car, level);
@@ -62,8 +62,6 @@ namespace Host
                 explode.y_axis_position = 1.5f;
                 explode.animationSpeed = 1;
                 Pickup pickup = root.AddComponent<Pickup>();
-                pickup.pickupType = PickupType.FuelCell;
-                pickup.amount = 10;
                 pickup.soundGood = Clip("word_good");
                 pickup.soundBad = Clip("word_bad");
                 pickup.incorrectSound = Clips("incorrect", 2);
@@ -78,8 +76,6 @@ namespace Host
             });
         }
 
-        // scenes.md section 6: /AllLevelItems/playerControlledCar with the parts PlayerSpawn swaps
-        // for those of the chosen car.
         // What every track holds, the tutorial's too: the tracker, the level's status (laps, speed
         // and time keep their defaults: 3, 9 and 90 s), the passenger's controller, the sound
         // players, the camera on the car and the lightning.
@@ -93,12 +89,11 @@ namespace Host
             Lightning();
         }
 
-        public static GameObject PlayerCar(Vector3 position)
+        // scenes.md section 6: /AllLevelItems/playerControlledCar at the start, with the parts
+        // PlayerSpawn swaps for those of the chosen car. It drives itself (control stays false).
+        public static GameObject PlayerCar()
         {
-            GameObject items = GameObject.Find("/AllLevelItems");
-            if (items == null) items = Obj("AllLevelItems");
-            GameObject car = Obj("playerControlledCar", items.transform, "Player");
-            car.transform.position = position;
+            GameObject car = Obj("playerControlledCar", Obj("AllLevelItems").transform, "Player");
             car.AddComponent<Rigidbody>();
             Capsule(car);
             WheelCollider[] wheels = CarParts(car.transform, Obj("Car", car.transform).transform, "level_car");
@@ -108,35 +103,27 @@ namespace Host
             drive.BackLeftWheel = wheels[2];
             drive.BackRightWheel = wheels[3];
             drive.GearRatio = Gears();
-            drive.control = false;
             drive.idleSound = Clips("idle_prompt", 2);
-            drive.spinOutSound = Clip("spin_out");
             drive.speedBoostSound = Clip("speed_boost");
-            ThirdPersonStatus status = car.AddComponent<ThirdPersonStatus>();
-            status.struckSound = Clip("struck");
-            status.deathSound = Clip("death");
+            car.AddComponent<ThirdPersonStatus>();
             PlayerSpawn spawn = car.AddComponent<PlayerSpawn>();
             spawn.cars = new GameObject[8];
             for (int i = 0; i < 8; i++) spawn.cars[i] = CarPrefab(i + 1);
             return car;
         }
 
-        // scenes.md section 6: tag MainCamera, Camera + GUILayer, the follow script and the fade.
-        public static Camera RaceCamera(Transform target)
+        // scenes.md section 6: tag MainCamera, Camera + GUILayer, the follow script (its distance
+        // and height keep their defaults, 3 and 0.4) and the fade.
+        public static void RaceCamera(Transform target)
         {
             Camera camera = MainCamera();
-            camera.fieldOfView = 60;
             camera.transform.position = target.position + new Vector3(0, 0.4f, -3);
-            CustomSmoothFollow follow = camera.gameObject.AddComponent<CustomSmoothFollow>();
-            follow.target = target;
-            follow.distance = 3;
-            follow.height = 0.4f;
+            camera.gameObject.AddComponent<CustomSmoothFollow>().target = target;
             camera.gameObject.AddComponent<FadeOut>().fadeTexture = Tex("fade_black");
-            return camera;
         }
 
         // The six players SoundPlayers finds by name (SoundPlayers.cs:22-27).
-        public static SoundPlayers SoundPlayerObjects()
+        public static void SoundPlayerObjects()
         {
             GameObject root = Obj("SoundPlayers");
             Player("musicPlayer", root, Clip("race_music", 120), true);
@@ -145,7 +132,7 @@ namespace Host
             Player("carSounds", root, Clip("engine", 1), true);
             Player("effectSounds", root, null, false);
             Player("POPlayer", root, null, false);
-            return root.AddComponent<SoundPlayers>();
+            root.AddComponent<SoundPlayers>();
         }
 
         // scenes.md section 9. The tutorial's guiSkin has no Cloud or passengerHighlight.
@@ -199,20 +186,17 @@ namespace Host
         }
 
         // Ground the wheels stand on and the word balls settle on (tag "track").
-        public static GameObject Ground(Vector3 center, Vector3 size)
+        public static void Ground(Vector3 center, Vector3 size)
         {
             GameObject ground = Obj("ground", null, "track");
             ground.transform.position = center;
             ground.AddComponent<BoxCollider>().size = size;
-            return ground;
         }
 
-        public static ParentInteractionController ParentController()
+        // Boost after 3 words, words up to 5 letters and 2 red herrings: the controller's defaults.
+        public static void ParentController()
         {
             ParentInteractionController parent = Obj("ParentInteraction").AddComponent<ParentInteractionController>();
-            parent.numWordsRequiredForBoost = 3;
-            parent.maxWordLength = 5;
-            parent.numRedHerrings = 2;
             parent.buttonClick = Clip("tile_click");
             parent.goodSound = Clip("unscramble_good");
             parent.badSound = Clip("unscramble_bad");
@@ -221,17 +205,13 @@ namespace Host
             parent.speedBoostAudio = Clip("boost_ready");
             // A word collected while the passenger works on one waits, so Skip has one to go to.
             parent.queueUpWords = true;
-            return parent;
         }
 
         // On its own object: PhonicsTracker keeps its object across loads for the score scene.
-        public static PhonicsTracker Tracker()
+        // Its phonics files feed nothing the game uses, so it gets none.
+        public static void Tracker()
         {
-            PhonicsTracker tracker = Obj("PhonicsTracker").AddComponent<PhonicsTracker>();
-            TextAsset easy = new TextAsset("");
-            easy.name = "easy";
-            tracker.phonicsTextFiles = new[] { easy };
-            return tracker;
+            Obj("PhonicsTracker").AddComponent<PhonicsTracker>().phonicsTextFiles = new TextAsset[0];
         }
 
         // ---- race parts ----
@@ -253,7 +233,6 @@ namespace Host
             hud.scorePointPopUpImage = Tex("points_100");
             hud.unscramblePointPopUpImage = Tex("points_50");
             hud.speedBoostPointPopUpImage = Tex("points_250");
-            hud.wrongWayImage = Tex("wrong_way");
             // In GameHUD's 1600x1200 layout: music and phonic buttons under the quit/screen/pause
             // column, clear of skip and back; the passenger glow around the letter tiles; the point
             // pop-ups rising over the driver's view, the tiles and the boost button.
@@ -288,6 +267,7 @@ namespace Host
         }
 
         // Eight spawn markers 3 above the road on the car's line; the balls drop onto the ground.
+        // The spawner's 15 words a lap are capped to the 8 markers.
         private static void Words(Transform car)
         {
             WordSpawner spawner = Obj("WordSpawner").AddComponent<WordSpawner>();
@@ -296,8 +276,6 @@ namespace Host
             spawner.batteryLocationParent = Obj("WordLocations", car);
             for (int i = 0; i < 8; i++)
                 Obj("marker" + (i + 1), spawner.batteryLocationParent.transform).transform.localPosition = new Vector3(0, 3, 20 + 10 * i);
-            spawner.numberOfWordsPerLap = 15;
-            spawner.badBatteryRatio = 0.2f;
         }
 
         // A trigger across both lanes.
@@ -330,7 +308,6 @@ namespace Host
             ai.GearRatio = Gears();
             ai.waypointContainer = waypoints;
             ai.isRacing = true;
-            ai.difficulty = 1;
             ai.collisionSound = Clip("crash");
         }
 

@@ -17,15 +17,13 @@ namespace Host
 
         private static void Tutorial()
         {
-            GameObject car = PlayerCar(Vector3.zero);
+            GameObject car = PlayerCar();
             Ground(new Vector3(0, -0.5f, 250), new Vector3(100, 1, 540));
             TrackBasics(car, 0);
             // Made before TutorialTool so it wakes before Part1t switches it off.
             GameObject gate = TutorialTrigger();
             TutorialHud();
-            StartRace_tutorial start = Obj("StartRace").AddComponent<StartRace_tutorial>();
-            start.raceStartOverlays = new Texture2D[0];
-            start.greet = new AudioClip[0];
+            Obj("StartRace").AddComponent<StartRace_tutorial>();
             GameObject tool = Obj("TutorialTool");
             tool.AddComponent<Pauser2>();
             GameObject ball = WordBallPrefab();
@@ -93,7 +91,6 @@ namespace Host
             hud.skip_po = Clip("po_skip");
             hud.back_po = Clip("po_back");
             hud.missAudio = Clips("tutorial_miss", 2);
-            hud.instructionPrompt = 0;
             // The lengths fix where each prompt hands back to driving (scenes.md section 7).
             TutorialPrompt("tutorial_start", out hud.startprompt, out hud.startprompt_audio, out hud.startprompt_text,
                 "Let's learn to play!",

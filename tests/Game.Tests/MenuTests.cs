@@ -1,7 +1,5 @@
 // The menus (jobs 1-10, 22, 23): the game booted on a fresh PlayerPrefs file and played through
 // the host's commands, asserting on what the screens show, the sounds, the saves and the loads.
-using System;
-using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -10,26 +8,6 @@ namespace Game.Tests
 {
     public class MenuTests
     {
-        // A PlayerPrefs file (stubs/UnityEngine/PlayerPrefs.cs format): the names in slots 1.., then
-        // KEY=INT entries such as "1_1_1=1600" (driver 1, championship 1, track 1) or "1total=600".
-        private static string Prefs(string names, string ints = "")
-        {
-            StringBuilder text = new StringBuilder();
-            string[] list = names.Split(',', StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < list.Length; i++) text.Append(i + 1).Append("\tstring\t").Append(list[i]).Append('\n');
-            foreach (string entry in ints.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-                text.Append(entry.Split('=')[0]).Append("\tint\t").Append(entry.Split('=')[1]).Append('\n');
-            return text.ToString();
-        }
-
-        // Ann drives and Bob rides: picked on select_team and select_passenger, so at welcome.
-        private static TestGame Team(string scores = "")
-        {
-            TestGame game = new TestGame(Prefs("Ann,Bob", scores));
-            game.Run("click play", "click DriverName_1", "click Continue", "click DriverName_2", "click Continue");
-            return game;
-        }
-
         // The texture an object shows in `show` output; null when no enabled GUITexture of it shows.
         private static string Shown(string show, string name)
         {
@@ -60,7 +38,7 @@ namespace Game.Tests
                 game.Run("click play");
                 Assert.Equal("team_description", game.Scene);
             }
-            using (TestGame game = new TestGame(Prefs("Ann")))
+            using (TestGame game = new TestGame("Ann"))
             {
                 game.Run("click play");
                 Assert.Equal("select_team", game.Scene);
@@ -93,7 +71,7 @@ namespace Game.Tests
         [Fact]
         public void Job4_SelectTeam_PickDeleteAndAddDrivers()
         {
-            using (TestGame game = new TestGame(Prefs("Ann,Bob", "1_1_1=700")))
+            using (TestGame game = new TestGame("Ann,Bob", "1_1_1=700"))
             {
                 string rows = game.Run("click play", "show");
                 Assert.Contains("Label \"Ann\"", rows);
@@ -120,7 +98,7 @@ namespace Game.Tests
         [Fact]
         public void Job5_SelectPassenger_DriverRowHiddenAndGreyed_OkAddsThePassenger()
         {
-            using (TestGame game = new TestGame(Prefs("Ann,Bob")))
+            using (TestGame game = new TestGame("Ann,Bob"))
             {
                 string shown = game.Run("click play", "click DriverName_1", "click Continue", "show");
                 Assert.Equal("select_passenger", game.Scene);
@@ -139,7 +117,7 @@ namespace Game.Tests
         [Fact]
         public void Job6_Welcome_PlayStatsChangePlayersTutorial()
         {
-            using (TestGame game = Team())
+            using (TestGame game = TestGame.Team())
             {
                 Assert.Contains(@"Welcome\nAnn and Bob", game.Run("show"));
                 foreach (string step in new[] { "Play:choose_challenge", "Back:welcome", "DriverStats:driver_stats", "Back:welcome", "ChangePlayers:select_team" })
@@ -148,7 +126,7 @@ namespace Game.Tests
                     Assert.Equal(step.Split(':')[1], game.Scene);
                 }
             }
-            using (TestGame game = Team())
+            using (TestGame game = TestGame.Team())
             {
                 Assert.Contains("level0", game.Run("click Tutorial"));
                 Assert.Equal(-2, GameState.bucket);
@@ -160,7 +138,7 @@ namespace Game.Tests
         {
             // Ann: 4 stars on Keith 1 and 5 on Hector 1-7 (Hector complete); Bob: 5 on Keith 2.
             string hector = "1_2_1=2600 1_2_2=2600 1_2_3=2600 1_2_4=2600 1_2_5=2600 1_2_6=2600 1_2_7=2600";
-            using (TestGame game = Team("1_1_1=1600 2_1_2=2600 1total=12345 2total=1000 " + hector))
+            using (TestGame game = TestGame.Team("1_1_1=1600 2_1_2=2600 1total=12345 2total=1000 " + hector))
             {
                 string shown = game.Run("click DriverStats", "show");
                 Assert.Contains(@"Ann's and\nBob's Stats", shown);
@@ -179,7 +157,7 @@ namespace Game.Tests
         [Fact]
         public void Job8_Championships_UnlockedCountsAndPick()
         {
-            using (TestGame game = Team("1_1_1=1600 2_1_2=1200"))
+            using (TestGame game = TestGame.Team("1_1_1=1600 2_1_2=1200"))
             {
                 string shown = game.Run("click Play", "show");
                 MatchCollection counts = Regex.Matches(shown, "Label \"(\\d) of 8 tracks unlocked.\"");
@@ -195,7 +173,7 @@ namespace Game.Tests
         public void Job9_ChooseTrack_StarsFromBestScores_LockedTracksAbsorbClicks()
         {
             // Track 1: Ann's 1600 (4 stars); track 2: Bob's 1200 (3 stars) opens track 3 too.
-            using (TestGame game = Team("1_1_1=1600 2_1_2=1200"))
+            using (TestGame game = TestGame.Team("1_1_1=1600 2_1_2=1200"))
             {
                 string shown = game.Run("click Play", "click Keith", "show");
                 Assert.Contains(@"Crush It! With Keith\nChoose Track", shown);
@@ -218,7 +196,7 @@ namespace Game.Tests
         public void Job10_ChooseCar_PickShowsFrameAndMovie_CarsOfIncompleteChampionshipsLocked_ContinueStopsMusic()
         {
             // Keith complete (three stars on tracks 1-7) wins car 3; the cars of the others stay locked.
-            using (TestGame game = Team("1_1_1=1600 1_1_2=1600 1_1_3=1600 1_1_4=1600 1_1_5=1600 1_1_6=1600 1_1_7=1600"))
+            using (TestGame game = TestGame.Team("1_1_1=1600 1_1_2=1600 1_1_3=1600 1_1_4=1600 1_1_5=1600 1_1_6=1600 1_1_7=1600"))
             {
                 string shown = game.Run("click Play", "click Keith", "click 1", "show");
                 Assert.Equal("3", Shown(shown, "3"));
@@ -240,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void Job22_QuitDialog_NoCloses_ScreenSwitchesMode_YesEnds()
         {
-            using (TestGame game = Team())
+            using (TestGame game = TestGame.Team())
             {
                 game.Run("click Play");
                 string open = game.Run("click Quit", "show");
@@ -287,7 +265,7 @@ namespace Game.Tests
         [Fact]
         public void Job23_NextTrackButton_MutedDuringFeedback_ThenSaysNextTrack()
         {
-            using (TestGame game = Team())
+            using (TestGame game = TestGame.Team())
             {
                 game.Run("click Play", "click Keith", "click 1");
                 PhonicsTracker.ResetForNewRace();
@@ -313,7 +291,7 @@ namespace Game.Tests
                 Assert.NotNull(Shown(shown, "EnterNewDriver"));
                 Assert.Equal(0, Global.DriverInfo.GetPlayerCount());
             }
-            using (TestGame game = new TestGame(Prefs("Ann,Bob")))
+            using (TestGame game = new TestGame("Ann,Bob"))
             {
                 Assert.NotNull(Shown(game.Run("click play", "click NewDriver", "click Ok", "type 123", "click Ok", "show"), "EnterNewDriver"));
                 Assert.Equal("select_team", game.Scene);
@@ -327,7 +305,7 @@ namespace Game.Tests
         [Fact]
         public void Roster_EightProfilesCoverNewDriver_ADeleteFreesTheSlot()
         {
-            using (TestGame game = new TestGame(Prefs("A,B,C,D,E,F,G,H")))
+            using (TestGame game = new TestGame("A,B,C,D,E,F,G,H"))
             {
                 Assert.NotNull(Shown(game.Run("click play", "show"), "NewDriverInactive"));
                 game.Run("click NewDriver");
@@ -346,7 +324,7 @@ namespace Game.Tests
                 game.Run("click play", "click Back");
                 Assert.Equal("main_menu", game.Scene);
             }
-            using (TestGame game = new TestGame(Prefs("Ann,Bob")))
+            using (TestGame game = new TestGame("Ann,Bob"))
             {
                 string[] steps = { "play:select_team", "Back:main_menu", "play:select_team", "DriverName_1:select_team", "Continue:select_passenger",
                     "Back:select_team", "DriverName_1:select_team", "Continue:select_passenger", "DriverName_2:select_passenger", "Continue:welcome",
@@ -359,15 +337,14 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData("", "1", "level0")]
-        [InlineData("1total=600 2total=400", "1", "level1")]
-        [InlineData("1_1_1=1600 1_1_2=1600", "3", "level3")]
-        public void ChooseCar_Continue_NewTeamsOnTrack1TakeTheTutorial(string scores, string track, string level)
+        // Track 1 leads a new team to the tutorial (job 10), any other team to level1 (job 11);
+        // the other tracks load their own level.
+        [Fact]
+        public void ChooseCar_Continue_OtherTracksLoadTheirOwnLevel()
         {
-            using (TestGame game = Team(scores))
+            using (TestGame game = TestGame.Team("1_1_1=1600 1_1_2=1600"))
             {
-                Assert.Contains(level, game.Run("click Play", "click Keith", "click " + track, "click 1", "click Continue"));
+                Assert.Contains("level3", game.Run("click Play", "click Keith", "click 3", "click 1", "click Continue"));
             }
         }
     }

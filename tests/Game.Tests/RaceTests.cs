@@ -7,18 +7,17 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestGame;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     public class RaceTests
     {
-        private const string Team = "1\tstring\tAnna\n2\tstring\tBen\n";
-
-        // A race of the Keith championship for team Anna + Ben, loaded as choose_car loads it.
-        private static TestGame Race(int level, string prefs = Team)
+        // A race of the Keith championship for team Ann + Bob, loaded as choose_car loads it.
+        private static TestGame Race(int level, string ints = "")
         {
-            TestGame game = new TestGame(prefs);
+            TestGame game = new TestGame("Ann,Bob", ints);
             DriverLibrary.DriverID = 1;
             DriverLibrary.PassengerID = 2;
             GameState.bucket = 1;
@@ -39,32 +38,20 @@ namespace Game.Tests
 
         private static PlayerCar_FourWheelDrive Driver { get { return Find<PlayerCar_FourWheelDrive>(); } }
 
-        private static void Until(Func<bool> done, float seconds = 30)
-        {
-            for (int i = 0; i < seconds / EngineHost.FrameTime && !done(); i++) EngineHost.Frame();
-            Assert.True(done());
-        }
-
         // The word balls on the road, nearest first.
         private static List<Pickup> Balls()
         {
             return Object.FindObjectsOfType(typeof(Pickup)).Cast<Pickup>().OrderBy(p => p.transform.position.z).ToList();
         }
 
-        // Drives through the next ball of that kind; returns its word.
-        private static string DriveThrough(bool good)
+        // Drives through the next good word's ball; returns its word.
+        private static string DriveThroughGoodWord()
         {
-            Pickup ball = Balls().First(b => (b.amount > 0) == good && b.transform.position.z > Car.position.z + 1);
+            Pickup ball = Balls().First(b => b.amount > 0 && b.transform.position.z > Car.position.z + 1);
             float z = ball.transform.position.z;
             string word = ball.word;
             Until(() => Car.position.z > z + 1);
             return word;
-        }
-
-        private static string Center(Match m)
-        {
-            Func<int, float> n = i => float.Parse(m.Groups[i].Value);
-            return (n(1) + n(3) / 2) + " " + (n(2) + n(4) / 2);
         }
 
         private static Match Control(string shown, string style, string text = "")
@@ -78,26 +65,6 @@ namespace Game.Tests
             Match m = Control(game.Run("show"), style, text);
             Assert.True(m.Success, style + " is not live");
             return game.Run("click " + Center(m));
-        }
-
-        // The passenger's live letter tiles.
-        private static List<Match> Tiles(TestGame game)
-        {
-            return Regex.Matches(game.Run("show"), "Button \"\" \\((\\d+), (\\d+), (\\d+), (\\d+)\\) style button\\r?\\n\\s+Label \"([A-Z])\"").Cast<Match>().ToList();
-        }
-
-        // Clicks the tiles spelling `letters`.
-        private static string Spell(TestGame game, string letters)
-        {
-            List<Match> free = Tiles(game);
-            string log = "";
-            foreach (char c in letters.ToUpper())
-            {
-                Match tile = free.First(t => t.Groups[5].Value[0] == c);
-                free.Remove(tile);
-                log += game.Run("click " + Center(tile));
-            }
-            return log;
         }
 
         // Waits for the passenger's next word to be dealt onto the tiles.
@@ -125,10 +92,9 @@ namespace Game.Tests
         [Fact]
         public void Job11_FromSavedTeamTrack1_ChosenCarSwappedIn_LongIntroCountdownThenRelease()
         {
-            using (TestGame game = new TestGame(Team + "1total\tint\t600\n2total\tint\t400\n"))
+            using (TestGame game = TestGame.Team("1total=600 2total=400"))
             {
-                string log = game.Run("click play", "click DriverName_1", "click Continue", "click DriverName_2", "click Continue",
-                    "click Play", "click Keith", "click 1", "click 2", "click Continue", "wait 0.1");
+                string log = game.Run("click Play", "click Keith", "click 1", "click 2", "click Continue", "wait 0.1");
                 Assert.Equal("level1", game.Scene);
                 Assert.Contains("choice: 1", log);
                 Assert.Equal("car2_body", GameObject.Find("/AllLevelItems/playerControlledCar/Car/body").GetComponent<MeshFilter>().mesh.name);
@@ -167,7 +133,6 @@ namespace Game.Tests
                 Transform word = balls[0].transform.Find("word");
                 Assert.Equal(0, word.childCount);
                 Until(() => word.childCount == balls[0].word.Length);
-                Assert.Equal(balls[0].word.Length, balls[0].transform.Find("word").childCount);
                 game.Run("axis Horizontal 1", "wait 0.5");
                 Assert.True(Car.position.x > 0.2f);
             }
@@ -179,12 +144,12 @@ namespace Game.Tests
             using (TestGame game = Race(2))
             {
                 Go(game);
-                string word = DriveThrough(true);
+                string word = DriveThroughGoodWord();
                 string shown = game.Run("wait 0.2", "show");
                 Assert.Equal(100, Score(shown));
                 Assert.Contains("Label \"" + word.ToUpper() + "\" (0, 0, 128, 128) style driveThrough", shown);
                 Assert.True(GameObject.Find("source").particleEmitter.particleCount > 0);
-                List<char> tiles = Tiles(game).Select(t => t.Groups[5].Value[0]).ToList();
+                List<char> tiles = game.Tiles().Select(t => t.Groups[5].Value[0]).ToList();
                 Assert.All(word.ToUpper(), c => Assert.Contains(c, tiles));
             }
         }
@@ -217,8 +182,8 @@ namespace Game.Tests
             using (TestGame game = Race(2))
             {
                 Go(game);
-                DriveThrough(true);
-                string log = Spell(game, NextWord());
+                DriveThroughGoodWord();
+                string log = game.Spell(NextWord());
                 Assert.Contains("sound: unscramble_good", log);
                 string shown = game.Run("show");
                 Assert.Equal(150, Score(shown));
@@ -233,7 +198,7 @@ namespace Game.Tests
             using (TestGame game = Race(2))
             {
                 Go(game);
-                for (int i = 0; i < 3; i++) Spell(game, NextWord());
+                for (int i = 0; i < 3; i++) game.Spell(NextWord());
                 Until(() => !Driver.IsSpinning());
                 float speed = Car.rigidbody.velocity.magnitude;
                 Click(game, "boostButton", "3");
@@ -331,7 +296,7 @@ namespace Game.Tests
         [Fact]
         public void Job20_RaceEnd_ScoreSavedAndShown_DriverStatsShowBestAndTotal()
         {
-            using (TestGame game = Race(2, Team + "1total\tint\t100\n"))
+            using (TestGame game = Race(2, "1total=100"))
             {
                 Find<LevelStatus>().timeToFinish = 12;
                 Until(() => game.Scene == "score", 40);
@@ -412,11 +377,11 @@ namespace Game.Tests
                 ParentInteractionController parent = Find<ParentInteractionController>();
                 string word = NextWord();
                 Assert.False(Control(game.Run("show"), "skipOverButton").Success);
-                Assert.Contains("sound: unscramble_bad", Spell(game, new string(word.Reverse().ToArray())));
+                Assert.Contains("sound: unscramble_bad", game.Spell(new string(word.Reverse().ToArray())));
                 game.Run("wait 0.6");
                 Assert.Equal("", parent.GetCurrentUnscrambleAttempt());
                 Assert.Equal(0, PhonicsTracker.passengerScore);
-                Spell(game, word.Substring(0, 2));
+                game.Spell(word.Substring(0, 2));
                 Assert.Contains("sound: tile_back", Click(game, "backButton"));
                 Assert.Equal(word.Substring(0, 1), parent.GetCurrentUnscrambleAttempt());
                 Until(() => parent.IsSkipEnabled());
@@ -445,7 +410,7 @@ namespace Game.Tests
         [Fact]
         public void Score_BestKeptPerPlayer_TotalsAdded_ThreeStarsOfferTheNextTrackWithTheJingle()
         {
-            using (TestGame game = Race(2, Team + "1_1_2\tint\t5000\n1total\tint\t7000\n2total\tint\t300\n"))
+            using (TestGame game = Race(2, "1_1_2=5000 1total=7000 2total=300"))
             {
                 string shown = Finish(game, 1200);
                 Assert.Equal(5000, PlayerPrefs.GetInt("1_1_2"));

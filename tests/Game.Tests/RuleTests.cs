@@ -1,5 +1,5 @@
-// The rules that need no scene: DriverLibrary's stars, unlocks, slots and names, the word list
-// parsing and the race points, through the game's own classes.
+// The rules that need no scene: DriverLibrary's stars, unlocks, slots and names and the word list
+// parsing, through the game's own classes.
 using System;
 using System.IO;
 using UnityEngine;
@@ -93,7 +93,6 @@ namespace Game.Tests
         public void RacePointsAreSplitBetweenDriverAndPassenger()
         {
             PhonicsTracker tracker = new GameObject("Tracker").AddComponent<PhonicsTracker>();
-            tracker.phonicsTextFiles = new TextAsset[0];
             PhonicsTracker.ResetForNewRace();
             tracker.IncrementWordsCollected();
             tracker.IncrementWordsUnscrambled();

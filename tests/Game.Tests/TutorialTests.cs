@@ -1,16 +1,14 @@
 // The tutorial level0 (job 21): started from the menus as a new user starts it, driven through
 // the host (continue, back and skip are IMGUI buttons clicked at their screen points), asserting
 // on the prompts and pictures the HUD shows, the narration, the exits and Global.tutorialComplete.
-using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
     public class TutorialTests
     {
-        private const string Team = "1\tstring\tAnna\n2\tstring\tBen\n";
         private const string Continue = "click 961 676", Back = "click 65 676", Skip = "click 960 744", Boost = "click 522 580";
 
         private static TestGame FromMainMenu()
@@ -29,34 +27,16 @@ namespace Game.Tests
         // Runs until the screen shows the text; returns that screen.
         private static string WaitFor(TestGame game, string text, float seconds = 20)
         {
-            for (float t = 0; t < seconds; t += 0.5f)
-            {
-                string shown = game.Run("show");
-                if (shown.Contains(text)) return shown;
-                game.Run("wait 0.5");
-            }
-            Assert.Fail("never shown: " + text + "\n" + game.Run("show"));
-            return null;
-        }
-
-        // Clicks the enabled letter tiles of the screen in the order of the word.
-        private static void Spell(TestGame game, string shown, string word)
-        {
-            var tiles = Regex.Matches(shown, "Button \"\" \\((\\d+), (\\d+), 54, 54\\) style button\\r?\\n  Label \"([A-Z])\"").Cast<Match>().ToList();
-            foreach (char c in word.ToUpper())
-            {
-                Match tile = tiles.First(m => m.Groups[3].Value == c.ToString());
-                tiles.Remove(tile);
-                game.Run("click " + (int.Parse(tile.Groups[1].Value) + 27) + " " + (int.Parse(tile.Groups[2].Value) + 27));
-            }
+            Until(() => GUIHost.Show().Exists(line => line.Contains(text)), seconds);
+            return game.Run("show");
         }
 
         [Fact]
-        public void FromWelcomeTheLessonsLeadToTheEnd()
+        public void Job21_Tutorial_FromWelcomeTheLessonsLeadToTheEnd()
         {
-            using (TestGame game = new TestGame(Team))
+            using (TestGame game = TestGame.Team())
             {
-                game.Run("click play", "click DriverName_1", "click Continue", "click DriverName_2", "click Continue", "click Tutorial", "wait 1.5");
+                game.Run("click Tutorial", "wait 1.5");
                 Assert.Equal("level0", game.Scene);
                 Assert.Contains("\"Welcome to the tutorial!", game.Run("show"));
                 string log = game.Run(Continue, "wait 2", Continue, "show");
@@ -69,10 +49,12 @@ namespace Game.Tests
                 Assert.Contains("Label \"CAT\"", shown);
                 shown = game.Run(Continue, Continue, "show");
                 Assert.Contains("\"Passenger: click the letters in the right order to spell the word.\"", shown);
-                Spell(game, shown, "cat");
+                game.Spell("cat");
                 Assert.Contains("\"Well done! Keep collecting", game.Run("show"));
-                Spell(game, WaitFor(game, "Label \"CAR\""), "car");
-                Spell(game, WaitFor(game, "Label \"COW\""), "cow");
+                WaitFor(game, "Label \"CAR\"");
+                game.Spell("car");
+                WaitFor(game, "Label \"COW\"");
+                game.Spell("cow");
                 WaitFor(game, "\"Three words unscrambled! The boost meter is full.\"");
                 WaitFor(game, "\"Passenger: click the boost button!\"");
                 Assert.Contains("sound: speed_boost", game.Run(Boost));
@@ -87,11 +69,11 @@ namespace Game.Tests
 
         // Skip leaves at once, to where the tutorial was started from, and does not count as done.
         [Theory]
-        [InlineData("", "click level0", "main_menu")]
-        [InlineData(Team, "click play|click DriverName_1|click Continue|click DriverName_2|click Continue|click Play|click Keith|click 1|click 1|click Continue", "level1")]
-        public void SkipLeavesToWhereItWasStarted(string prefs, string route, string exit)
+        [InlineData(false, "click level0", "main_menu")]
+        [InlineData(true, "click Play|click Keith|click 1|click 1|click Continue", "level1")]
+        public void SkipLeavesToWhereItWasStarted(bool team, string route, string exit)
         {
-            using (TestGame game = new TestGame(prefs))
+            using (TestGame game = team ? TestGame.Team() : new TestGame())
             {
                 game.Run(route.Split('|'));
                 game.Run("wait 1.5");
@@ -140,14 +122,14 @@ namespace Game.Tests
                 WaitFor(game, "You collected a word!");
                 string shown = game.Run(Continue, Continue, "show");
                 Assert.Contains("background passenger_spelling", shown);
-                Spell(game, shown, "a");
+                game.Spell("a");
                 shown = game.Run("show");
                 Assert.Contains("background passenger_wrong", shown);
                 Assert.Contains("Label \"A\" (606, 510, 54, 54) style ButtonAnswer", shown);
                 shown = game.Run("click 663 632", "show");
                 Assert.Contains("sound: tile_back", shown);
                 Assert.Contains("background passenger_spelling", shown);
-                Spell(game, shown, "c");
+                game.Spell("c");
                 Assert.Contains("background passenger_spelling", game.Run("show"));
             }
         }
