@@ -29,8 +29,8 @@ namespace Game.Tests
             return game;
         }
 
-        // The countdown of a level other than 1 ends 7.7 s after the load.
-        private static string Go(TestGame game) { return game.Run("wait 7.8"); }
+        // The countdown of a level other than 1 ends 8.7 s after the load.
+        private static string Go(TestGame game) { return game.Run("wait 8.8"); }
 
         private static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 
@@ -100,8 +100,8 @@ namespace Game.Tests
                 Assert.Equal("car2_body", GameObject.Find("/AllLevelItems/playerControlledCar/Car/body").GetComponent<MeshFilter>().mesh.name);
                 Assert.Equal("car2_wheel", GameObject.Find("/AllLevelItems/playerControlledCar/Car/wheels/car_g_wheel_back_right").GetComponent<MeshFilter>().mesh.name);
                 Assert.Contains("Label \"Track 1\"", game.Run("show"));
-                log = game.Run("wait 3");
-                string[] intro = { "sound: intro_welcome", "sound: intro_bucket2", "sound: intro_championship1", "sound: intro_driver", "sound: intro_end", "sound: start_up" };
+                log = game.Run("wait 4");
+                string[] intro = { "sound: intro_welcome", "sound: intro_bucket2", "sound: intro_championship1", "sound: intro_driver", "sound: snd_buc01_lev01", "sound: intro_end", "sound: start_up" };
                 int[] at = intro.Select(s => log.IndexOf(s)).ToArray();
                 Assert.True(at.All(i => i >= 0) && at.SequenceEqual(at.OrderBy(i => i)), log);
                 string shown = game.Run("show");
@@ -146,6 +146,7 @@ namespace Game.Tests
                 Go(game);
                 string word = DriveThroughGoodWord();
                 string shown = game.Run("wait 0.2", "show");
+                Assert.Matches("sound: word_good\n(.*\n)*sound: " + word + "\n", game.Output.ToString());
                 Assert.Equal(100, Score(shown));
                 Assert.Contains("Label \"" + word.ToUpper() + "\" (0, 0, 128, 128) style driveThrough", shown);
                 Assert.True(GameObject.Find("source").particleEmitter.particleCount > 0);
@@ -164,12 +165,15 @@ namespace Game.Tests
                 string word = bad.word;
                 float z = bad.transform.position.z;
                 Until(() => Car.position.z > z - 3);
-                int score = PhonicsTracker.score;
+                int score = PhonicsTracker.score, mark = game.Output.GetStringBuilder().Length;
                 Until(() => Driver.IsSpinning());
                 Assert.Contains(word, PhonicsTracker.wrongWordsHit.Cast<string>());
                 Assert.Equal(score, PhonicsTracker.score);
                 Assert.Contains("Spinning Out", game.Output.ToString());
+                float start = Time.time;
                 Until(() => !Driver.IsSpinning(), 3);
+                Assert.InRange(Time.time - start, 2, 2.3f);
+                Assert.Matches("sound: " + word + "\n(.*\n)*sound: incorrect\\d\n(.*\n)*sound: short_snd_buc01_2\n", game.Output.ToString().Substring(mark));
                 z = Car.position.z;
                 game.Run("wait 1");
                 Assert.True(Car.position.z > z + 3);
@@ -284,7 +288,7 @@ namespace Game.Tests
                 Assert.False(SoundPlayers.musicPlayer.isPlaying);
                 Click(game, "musicToggle");
                 Assert.True(SoundPlayers.musicPlayer.isPlaying);
-                Assert.Contains("short_snd_buc01_2", Click(game, "phonicButton"));
+                Assert.Contains("sound: short_snd_buc01_2", Click(game, "phonicButton"));
                 Click(game, "quitButton");
                 string log = Click(game, "quitYesButton");
                 Assert.Equal("welcome", game.Scene);
