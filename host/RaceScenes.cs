@@ -13,6 +13,7 @@ namespace Host
     {
         private const float AiLane = 6f;
         private const float LapLength = 125f;
+        private const float RoadWidth = 30f;
 
         static partial void RegisterRaces()
         {
@@ -26,7 +27,7 @@ namespace Host
         private static void Race(int level)
         {
             GameObject car = PlayerCar();
-            Ground(new Vector3(0, -0.5f, 750), new Vector3(30, 1, 1600));
+            Ground(new Vector3(0, -0.5f, 750), new Vector3(RoadWidth, 1, 1600));
             // The tracker wakes before the spawner: its Awake makes the word lists the spawner fills.
             TrackBasics(car, level);
             Hud();
@@ -185,12 +186,19 @@ namespace Host
             for (int i = 0; i < 3; i++) Obj("bolt" + (i + 1), tier.transform).transform.position = new Vector3(i - 1, 0, 20);
         }
 
-        // Ground the wheels stand on and the word balls settle on (tag "track").
+        // Ground the wheels stand on and the word balls settle on (tag "track"), with a solid wall
+        // (tag "Wall") along each edge that keeps the car on it.
         public static void Ground(Vector3 center, Vector3 size)
         {
             GameObject ground = Obj("ground", null, "track");
             ground.transform.position = center;
             ground.AddComponent<BoxCollider>().size = size;
+            for (int side = -1; side <= 1; side += 2)
+            {
+                GameObject wall = Obj("wall", null, "Wall");
+                wall.transform.position = center + new Vector3(side * (size.x + 1) / 2, (size.y + 3) / 2, 0);
+                wall.AddComponent<BoxCollider>().size = new Vector3(1, 3, size.z);
+            }
         }
 
         // Boost after 3 words, words up to 5 letters and 2 red herrings: the controller's defaults.
@@ -278,14 +286,14 @@ namespace Host
                 Obj("marker" + (i + 1), spawner.batteryLocationParent.transform).transform.localPosition = new Vector3(0, 3, 20 + 10 * i);
         }
 
-        // A trigger across both lanes.
+        // A trigger across the road, from wall to wall.
         private static void Lap(string name, LapType type, float z)
         {
             GameObject lap = Obj(name);
-            lap.transform.position = new Vector3(AiLane / 2, 1, z);
+            lap.transform.position = new Vector3(0, 1, z);
             BoxCollider box = lap.AddComponent<BoxCollider>();
             box.isTrigger = true;
-            box.size = new Vector3(20, 3, 2);
+            box.size = new Vector3(RoadWidth, 3, 2);
             lap.AddComponent<LapCounter>().lapType = type;
         }
 

@@ -10,6 +10,9 @@ namespace Host
 {
     public static partial class Scenes
     {
+        private const int TutorialRoadWidth = 100;
+        private const int SpotReach = 12;
+
         static partial void RegisterTutorial()
         {
             EngineHost.RegisterScene("level0", Tutorial);
@@ -18,7 +21,7 @@ namespace Host
         private static void Tutorial()
         {
             GameObject car = PlayerCar();
-            Ground(new Vector3(0, -0.5f, 250), new Vector3(100, 1, 540));
+            Ground(new Vector3(0, -0.5f, 250), new Vector3(TutorialRoadWidth, 1, 540));
             TrackBasics(car, 0);
             // Made before TutorialTool so it wakes before Part1t switches it off.
             GameObject gate = TutorialTrigger();
@@ -41,14 +44,15 @@ namespace Host
             tool.AddComponent<Part3t>().trigger = gate;
         }
 
-        // A gate across the track under the ball (trigger.cs reports the car leaving it).
+        // A gate across the track under the ball (trigger.cs reports the car leaving it), reaching
+        // from wall to wall from any ball spot.
         private static GameObject TutorialTrigger()
         {
             GameObject gate = Obj("trigger");
             BoxCollider box = gate.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.center = new Vector3(0, 1.5f, 0);
-            box.size = new Vector3(12, 3, 1);
+            box.size = new Vector3(TutorialRoadWidth + 2 * SpotReach, 3, 1);
             gate.AddComponent<trigger>();
             return gate;
         }
@@ -60,7 +64,7 @@ namespace Host
             GameObject spots = Obj("TutorialLocations");
             spots.transform.position = new Vector3(0, 0, 15);
             for (int z = 20; z <= 500; z += 10)
-                for (int x = -12; x <= 12; x += 2)
+                for (int x = -SpotReach; x <= SpotReach; x += 2)
                     Obj("spot", spots.transform).transform.position = new Vector3(x, 0, z);
             return spots;
         }

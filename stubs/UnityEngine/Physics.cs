@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine: rigid bodies and the physics step (forces, gravity, drag,
 // wheels that drive and hold up a car), trigger and collision messages from overlapping world
-// boxes, and Physics.Raycast. No collision response.
+// boxes, and Physics.Raycast. The only collision response: a body is stopped at a static wall.
 using System;
 using System.Collections.Generic;
 
@@ -125,12 +125,12 @@ namespace UnityEngine
                 List<WheelCollider> wheels = new List<WheelCollider>();
                 foreach (Collider w in colliders)
                     if (w is WheelCollider && ReferenceEquals(w.attachedRigidbody, body)) wheels.Add((WheelCollider)w);
-                Move(body, wheels, dt);
+                Move(body, wheels, colliders, dt);
             }
             Report(colliders);
         }
 
-        private static void Move(Rigidbody body, List<WheelCollider> wheels, float dt)
+        private static void Move(Rigidbody body, List<WheelCollider> wheels, List<Collider> colliders, float dt)
         {
             Transform t = body.transform;
             float mass = body.mass > 1e-4f ? body.mass : 1e-4f;
@@ -175,10 +175,35 @@ namespace UnityEngine
                 }
             }
             t.position += step;
+            Block(body, colliders);
             if (!body.freezeRotation && w.sqrMagnitude > 0f)
                 t.rotation = Quaternion.Normalized(Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation);
             body.velocity = v;
             body.angularVelocity = w;
+        }
+
+        // A body's solid box that ran sideways into a static solid box (a wall) is pushed back out
+        // along x or z, so it slides along the wall. A box it rests on or hangs under (the
+        // shallowest way out is up or down: the ground) is left to its wheels.
+        private static void Block(Rigidbody body, List<Collider> colliders)
+        {
+            foreach (Collider own in colliders)
+            {
+                Vector3 min, max;
+                if (own.isTrigger || !ReferenceEquals(own.attachedRigidbody, body) || !own.WorldBox(out min, out max)) continue;
+                foreach (Collider wall in colliders)
+                {
+                    Vector3 lo, hi;
+                    if (wall.isTrigger || (object)wall.attachedRigidbody != null || !wall.WorldBox(out lo, out hi) || !Overlap(min, max, lo, hi)) continue;
+                    float x = hi.x - min.x < max.x - lo.x ? hi.x - min.x : lo.x - max.x;
+                    float z = hi.z - min.z < max.z - lo.z ? hi.z - min.z : lo.z - max.z;
+                    Vector3 push = Math.Abs(x) <= Math.Abs(z) ? new Vector3(x, 0f, 0f) : new Vector3(0f, 0f, z);
+                    if (push.magnitude > Math.Min(hi.y - min.y, max.y - lo.y)) continue;
+                    body.transform.position += push;
+                    min += push;
+                    max += push;
+                }
+            }
         }
 
         // Grounded wheels hold the car up, push it along its forward with motorTorque / radius / mass

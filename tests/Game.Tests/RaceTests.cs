@@ -234,6 +234,25 @@ namespace Game.Tests
             }
         }
 
+        // Steered right into the wall, the car stays on the road and slides along it; steered back
+        // to head down the road, it counts laps and hits the words of the next lap again.
+        [Fact]
+        public void TheWallsHoldTheCarOnTheRoad_SteeredBackItHitsWordsAgain()
+        {
+            using (TestGame game = Race(2))
+            {
+                ThirdPersonStatus status = Find<ThirdPersonStatus>();
+                Go(game);
+                game.Run("wait 5", "axis Horizontal 1", "wait 1", "axis Horizontal 0", "wait 4");
+                Assert.InRange(Car.position.x, 13, 15);
+                game.Run("axis Horizontal -1");
+                Until(() => Car.eulerAngles.y > 340 && Car.eulerAngles.y < 355, 3);
+                int score = PhonicsTracker.score, lap = status.GetCurrentLap();
+                game.Run("axis Horizontal 0", "wait 20");
+                Assert.True(PhonicsTracker.score > score && status.GetCurrentLap() > lap);
+            }
+        }
+
         [Fact]
         public void Job18_ClockCountsDown_TimerUnder31s_FasterLast20s_AtZeroControlsStopFadeAndScore()
         {

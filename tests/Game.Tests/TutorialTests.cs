@@ -109,6 +109,33 @@ namespace Game.Tests
             }
         }
 
+        // Steered away from the ball, the car stays between the walls and crosses the gate: the miss
+        // prompt and a new ball. Steered to the ball (continuing after each miss), the lesson goes on.
+        [Fact]
+        public void AMissedBallIsPromptedAndReplaced_DrivenThroughTheLessonGoesOn()
+        {
+            using (TestGame game = FromMainMenu())
+            {
+                game.Run(Continue, "wait 2", Continue);
+                Steer(game);
+                game.Run(Continue);
+                WaitFor(game, "\"Drive through the word!\"");
+                GameObject ball = GameObject.Find("wordBall(Clone)");
+                game.Run("axis Horizontal 1", "wait 1", "axis Horizontal 0");
+                Until(() => game.Output.ToString().Contains("sound: tutorial_drive_0"));
+                Assert.True(ball == null && GameObject.Find("wordBall(Clone)") != null);
+                Transform car = GameObject.Find("/AllLevelItems/playerControlledCar").transform;
+                for (int i = 0; i < 600 && !GUIHost.Show().Exists(line => line.Contains("You collected a word!")); i++)
+                {
+                    if (GUIHost.Show().Exists(line => line.Contains("Oops")) && !SoundPlayers.speachPlayer.isPlaying) game.Run(Continue);
+                    ball = GameObject.Find("wordBall(Clone)");
+                    float right = ball ? car.InverseTransformPoint(ball.transform.position).x : 0;
+                    game.Run("axis Horizontal " + Mathf.Clamp(right / 3, -1, 1), "wait 0.1");
+                }
+                Assert.Contains("You collected a word!", game.Run("show"));
+            }
+        }
+
         // In the unscramble lesson the passenger's picture turns to the wrong one while the letters
         // clicked do not begin the word, and back again when the unscramble back button undoes them.
         [Fact]
