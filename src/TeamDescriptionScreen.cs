@@ -87,7 +87,8 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 			this.okButton.enabled = true;
 			this.audioSource.Stop();
 			// Playing at the world origin leaves the audioSource free. Stopping it first cuts off
-			// the title or description prompt.
+			// the title or description prompt, and clearing its clip ends the chain in OnGUI.
+			this.audioSource.clip = null;
 			UnityEngine.AudioSource.PlayClipAtPoint(this.driverAudio, new UnityEngine.Vector3(((float)0), ((float)0), ((float)0)));
 		}
 		else if((name == "Back")){

@@ -12,11 +12,16 @@ public class TitleSound : MonoBehaviour
 
 	public IEnumerator PlayTitleClip()
 	{
-		// Hover hints stay muted for exactly the clip length so they do not talk over the title
-		// jingle.
+		// Hover hints stay muted for the clip length, or until the menu unloads (OnDestroy), so
+		// they do not talk over the title jingle.
 		Button.mute = true;
 		AudioSource.PlayClipAtPoint(titleClip, new Vector3(0,0,0));
 		yield return new WaitForSeconds(titleClip.length);
+		Button.mute = false;
+	}
+
+	public void OnDestroy()
+	{
 		Button.mute = false;
 	}
 }

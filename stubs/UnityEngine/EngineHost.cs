@@ -184,7 +184,7 @@ namespace UnityEngine
                 foreach (Transform t in go.transform.SelfAndDescendants())
                 {
                     t.gameObject.destroyed = true;
-                    foreach (Component part in t.gameObject.components) part.destroyed = true;
+                    foreach (Component part in t.gameObject.components) Gone(part);
                     objects.Remove(t.gameObject);
                 }
                 StopCoroutines(null);
@@ -192,10 +192,18 @@ namespace UnityEngine
             else if (c != null && !(c is Transform))
             {
                 c.gameObject.components.Remove(c);
-                c.destroyed = true;
+                Gone(c);
                 StopCoroutines(null);
             }
             else if (c == null) o.destroyed = true;
+        }
+
+        // A script that woke gets OnDestroy as it goes.
+        private static void Gone(Component c)
+        {
+            MonoBehaviour b = c as MonoBehaviour;
+            if (b != null && b.awoken && !b.destroyed) Call(b, "OnDestroy", null);
+            c.destroyed = true;
         }
 
         internal static void AwakeObject(GameObject go)

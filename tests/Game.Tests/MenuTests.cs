@@ -30,6 +30,16 @@ namespace Game.Tests
             }
         }
 
+        // Play clicked during the title jingle: leaving the menu ends the jingle's mute too.
+        [Fact]
+        public void LeavingTheMenuDuringTheJingle_TheNextScreensHintsSpeak()
+        {
+            using (TestGame game = TestGame.Team())
+            {
+                Assert.Contains("sound: say_Play", game.Run("move 512 403", "wait 0.6"));
+            }
+        }
+
         [Fact]
         public void Job2_MainMenu_PlayToFirstTeamOrDriverPick_Level0IsTheTutorial()
         {
@@ -65,6 +75,19 @@ namespace Game.Tests
                 Assert.Contains(@"Welcome\nAnn and Bob", shown);
                 Assert.Equal("Ann", PlayerPrefs.GetString("1"));
                 Assert.Equal("Bob", PlayerPrefs.GetString("2"));
+            }
+        }
+
+        // Continue during the title narration cuts it off; the description does not follow it over
+        // the name prompt.
+        [Fact]
+        public void ContinueDuringTheTitle_TheDescriptionDoesNotFollow()
+        {
+            using (TestGame game = new TestGame())
+            {
+                string log = game.Run("click play", "click Continue", "wait 2");
+                Assert.Contains("sound: enter_driver_name", log);
+                Assert.DoesNotContain("sound: team_description", log);
             }
         }
 
