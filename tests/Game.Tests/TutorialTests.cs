@@ -18,6 +18,16 @@ namespace Game.Tests
             return game;
         }
 
+        // From the main menu through the steering lesson, on to the ball.
+        private static TestGame AtTheBallLesson()
+        {
+            TestGame game = FromMainMenu();
+            game.Run(Continue, "wait 2", Continue);
+            Steer(game);
+            game.Run(Continue);
+            return game;
+        }
+
         // Steers left, then right until the car heads straight on; it drives on to the ball prompt.
         private static string Steer(TestGame game)
         {
@@ -114,11 +124,8 @@ namespace Game.Tests
         [Fact]
         public void AMissedBallIsPromptedAndReplaced_DrivenThroughTheLessonGoesOn()
         {
-            using (TestGame game = FromMainMenu())
+            using (TestGame game = AtTheBallLesson())
             {
-                game.Run(Continue, "wait 2", Continue);
-                Steer(game);
-                game.Run(Continue);
                 WaitFor(game, "\"Drive through the word!\"");
                 GameObject ball = GameObject.Find("wordBall(Clone)");
                 game.Run("axis Horizontal 1", "wait 1", "axis Horizontal 0");
@@ -141,11 +148,8 @@ namespace Game.Tests
         [Fact]
         public void TheUnscrambleLessonShowsThePassengerWhetherTheSpellingIsRight()
         {
-            using (TestGame game = FromMainMenu())
+            using (TestGame game = AtTheBallLesson())
             {
-                game.Run(Continue, "wait 2", Continue);
-                Steer(game);
-                game.Run(Continue);
                 WaitFor(game, "You collected a word!");
                 string shown = game.Run(Continue, Continue, "show");
                 Assert.Contains("background passenger_spelling", shown);
