@@ -202,7 +202,7 @@ namespace UnityEngine
         private static void Gone(Component c)
         {
             MonoBehaviour b = c as MonoBehaviour;
-            if (b != null && b.awoken && !b.destroyed) Call(b, "OnDestroy", null);
+            if (b != null && b.awoken) Call(b, "OnDestroy", null);
             c.destroyed = true;
         }
 
