@@ -97,7 +97,11 @@ namespace UnityEngine
             foreach (Event e in GUIHost.Passes())
             {
                 GUIHost.BeginPass(e);
-                foreach (MonoBehaviour b in behaviours.ToArray())
+                // As in the engine, input goes to the scripts front to back (the one painted last
+                // takes a click first), and the repaint walks them back to front.
+                MonoBehaviour[] order = behaviours.ToArray();
+                if (e.type != EventType.Repaint) Array.Reverse(order);
+                foreach (MonoBehaviour b in order)
                     if (Live(b) && b.started && b.enabled && Method(b.GetType(), "OnGUI") != null)
                     {
                         GUIHost.BeforeOnGUI();

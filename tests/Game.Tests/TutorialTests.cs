@@ -62,8 +62,10 @@ namespace Game.Tests
                 game.Spell("cat");
                 Assert.Contains("\"Well done! Keep collecting", game.Run("show"));
                 WaitFor(game, "Label \"CAR\"");
+                WaitFor(game, "Label \"R\""); // its tiles, a frame later
                 game.Spell("car");
                 WaitFor(game, "Label \"COW\"");
+                WaitFor(game, "Label \"W\"");
                 game.Spell("cow");
                 WaitFor(game, "\"Three words unscrambled! The boost meter is full.\"");
                 WaitFor(game, "\"Passenger: click the boost button!\"");
@@ -74,6 +76,18 @@ namespace Game.Tests
                 Assert.Contains("sound: tutorial_end_1", log);
                 Assert.Equal("welcome", game.Scene);
                 Assert.True(Global.tutorialComplete);
+            }
+        }
+
+        // A wrong spelling is met with the buzz, then the lesson's spoken prompt.
+        [Fact]
+        public void AWrongSpellingSaysTheUnscramblePrompt()
+        {
+            using (TestGame game = AtTheBallLesson())
+            {
+                WaitFor(game, "\"You collected a word!");
+                game.Run(Continue, Continue);
+                Assert.Matches("sound: unscramble_bad[\\s\\S]*sound: tutorial_unscramble_0", game.Spell("tca"));
             }
         }
 
