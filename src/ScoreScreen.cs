@@ -241,7 +241,8 @@ public class ScoreScreen : MonoBehaviour
             AudioClip clip = winSound[UnityEngine.Random.Range(0, 3)];
             AudioSource.PlayClipAtPoint(clip, new Vector3(0f, 0f, 0f));
             // The button click sounds are muted until the feedback clip, plus the unlock jingle if
-            // there is one, has finished, so they never overlap it.
+            // there is one, has finished, or until the screen unloads (OnDestroy), so they never
+            // overlap it.
             Button.mute = true;
             NextTrackButton.mute = true;
             yield return new WaitForSeconds(clip.length);
@@ -263,6 +264,12 @@ public class ScoreScreen : MonoBehaviour
             Button.mute = false;
             NextTrackButton.mute = false;
         }
+    }
+
+    public void OnDestroy()
+    {
+        Button.mute = false;
+        NextTrackButton.mute = false;
     }
 
     /// <summary>

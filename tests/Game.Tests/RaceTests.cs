@@ -449,6 +449,20 @@ namespace Game.Tests
             }
         }
 
+        // MainMenu clicked during the feedback clip: leaving the score screen ends its mute.
+        [Fact]
+        public void Score_LeftDuringTheFeedbackClip_TheNextScreensHintsSpeak()
+        {
+            using (TestGame game = Race(2))
+            {
+                Find<LevelStatus>().timeToFinish = 1;
+                Until(() => game.Scene == "score");
+                game.Run("click MainMenu", "wait 0.1");
+                Assert.Equal("welcome", game.Scene);
+                Assert.Contains("sound: say_Play", game.Run("move 512 403", "wait 0.6"));
+            }
+        }
+
         [Fact]
         public void Score_TwoStarsOfferNoNextTrack_Track8WinUnlocksTheCar()
         {
