@@ -22,8 +22,8 @@ namespace Host
         {
             GameObject car = PlayerCar();
             Ground(new Vector3(0, -0.5f, 250), new Vector3(TutorialRoadWidth, 1, 540));
-            // Made before the ParentInteractionController, so the HUD paints after it clears a
-            // reset mark and takes clicks after it (EngineHost): it sees the mark a tile click set.
+            // Made before the ParentInteractionController, so the HUD takes clicks after it and
+            // paints before it clears a reset mark (EngineHost): it sees the mark a tile click set.
             TutorialHud();
             TrackBasics(car, 0);
             // Made before TutorialTool so it wakes before Part1t switches it off.
