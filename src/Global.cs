@@ -58,27 +58,27 @@ public class Global : MonoBehaviour
         // Windowed mode is fixed at 1024x768.
         if (Screen.fullScreen) {
             Screen.SetResolution(1024, 768, false);
-            Camera.current.cullingMask = 0;
+            Camera.main.cullingMask = 0;
             maskCountDown = 30;
-            Camera.current.clearFlags = CameraClearFlags.SolidColor;
-            Camera.current.backgroundColor = Color.black;
+            Camera.main.clearFlags = CameraClearFlags.SolidColor;
+            Camera.main.backgroundColor = Color.black;
     
         } else {
             Screen.SetResolution(origWidth, origHeight, true);
-            Camera.current.cullingMask = 0;
+            Camera.main.cullingMask = 0;
             maskCountDown = 30;
-            Camera.current.clearFlags = CameraClearFlags.SolidColor;
-            Camera.current.backgroundColor = Color.black;
+            Camera.main.clearFlags = CameraClearFlags.SolidColor;
+            Camera.main.backgroundColor = Color.black;
         }   
     }
     
     public void OnGUI()
     {
         // turn screen mask off after countdown.
-        if ((Camera.current.cullingMask == 0) && maskCountDown <= 0)
+        if ((Camera.main.cullingMask == 0) && maskCountDown <= 0)
         {
-            Camera.current.cullingMask = -1;
-            Camera.current.clearFlags = CameraClearFlags.Skybox;
+            Camera.main.cullingMask = -1;
+            Camera.main.clearFlags = CameraClearFlags.Skybox;
             maskCountDown = 0;
         }
         if (maskCountDown > 0)

@@ -56,7 +56,7 @@ namespace UnityEngine
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main { get { return Find(true); } }
 
-        // The camera drawing now: set by the host for each OnGUI call.
+        // The camera drawing now: set by the host for each repaint OnGUI call, null on input events.
         public static Camera current { get; internal set; }
 
         internal static Camera Find(bool tagged)

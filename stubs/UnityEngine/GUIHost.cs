@@ -183,7 +183,8 @@ namespace UnityEngine
             GUI.color = Color.white;
             GUI.skin = null;
             nextControlName = null;
-            Camera.current = Camera.main ?? Camera.Find(false);
+            // As in the engine, a camera is current only while drawing: none on input events.
+            Camera.current = Event.current.type == EventType.Repaint ? Camera.main ?? Camera.Find(false) : null;
         }
 
         internal static void EndFrame()
