@@ -227,9 +227,8 @@ public class DriverLibrary : MonoBehaviour
 	
 	public string AddComma (int num)
 	{
-	    // The "0,0" format pads single digits, so 5 becomes "05" and 0 becomes "00". Only the zero
-	    // case is corrected here.
-	    string numStr = string.Format("{0:0,0}", num);
+	    // The "#,0" format groups thousands without padding, so 5 stays "5" and 0 stays "0".
+	    string numStr = string.Format("{0:#,0}", num);
         if (numStr == "00") {
             return "0";
         }

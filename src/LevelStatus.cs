@@ -158,7 +158,7 @@ using System;
 		float start = 0f;
 		float end = 100f;
 		float val = Mathf.Lerp(start, end, Time.time - timeOfLastWordUnscrambled);
-		if (val == end || timeOfLastWordDrivenThrough == 0)
+		if (val == end || timeOfLastWordUnscrambled == 0)
 		{
 			return -1f;
 		}
@@ -173,7 +173,7 @@ using System;
 		float start = 0f;
 		float end = 100f;
 		float val = Mathf.Lerp(start, end, Time.time - timeOfLastSpeedBoost);
-		if (val == end || timeOfLastWordDrivenThrough == 0)
+		if (val == end || timeOfLastSpeedBoost == 0)
 		{
 			return -1f;
 		}

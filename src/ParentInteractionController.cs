@@ -221,11 +221,10 @@ public class ParentInteractionController : MonoBehaviour {
 		for (var i = 0; i < wordToScramble.Length; i++)
 			tempArray[i] = wordToScramble[i];
 		
-		// Slots past the word's own letters are filled with random decoys from chars; the cast
-		// truncates, so the index stays below chars.Length while Random.value is under 1.
+		// Slots past the word's own letters are filled with random decoys from chars.
 		for (var j = wordToScramble.Length; j < currentEnabled.length; j++)
 		{
-			var index = (int) (Random.value * (chars.Length));
+			var index = Random.Range(0, chars.Length);
 			tempArray[j] = chars[index];
 		}
 		
@@ -397,7 +396,7 @@ public class ParentInteractionController : MonoBehaviour {
 				levelStatus.UnscrambleWord(currentWord);
 				
 				// Play a speed-up sound if we just received a boost from the above
-				if( (boostMeter == 3) && (speedBoostAudio) ) 
+				if( (boostMeter % numWordsRequiredForBoost == 0) && (speedBoostAudio) ) 
 					SoundPlayers.effectPlayer.PlayOneShot(speedBoostAudio);
 				
 				return true;
