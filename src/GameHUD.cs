@@ -371,7 +371,9 @@ public class GameHUD : MonoBehaviour {
 				boostButtonStyle.normal.background = GUI.skin.GetStyle("boostButton").normal.background;
 			}
 						
-			glowTimer = glowTimer + Time.deltaTime;
+			// Advanced on the repaint only, since OnGUI runs more than once a frame.
+			if(Event.current.type == EventType.Repaint)
+				glowTimer = glowTimer + Time.deltaTime;
 			
 			
 			
@@ -433,13 +435,14 @@ public class GameHUD : MonoBehaviour {
 		GUI.enabled = enableGUI;
 
 		//Draw Music Toggle
+		GUI.changed = false;
 		if(!startRace.IsRaceStarted())
 			GUI.Button(new Rect(musicToggleOffset.x, nativeVerticalResolution-skipButtonHeight-musicToggleOffset.y,skipButtonWidth,skipButtonHeight),"", "musicToggle");		
 		else		
 			musicIsOff = GUI.Toggle(new Rect(musicToggleOffset.x, nativeVerticalResolution-skipButtonHeight-musicToggleOffset.y,skipButtonWidth,skipButtonHeight),musicIsOff,"", "musicToggle");
 	
-		// GUI.changed can also be set by earlier controls in this OnGUI call, not only the toggle.
-		// The music state is re-applied from musicIsOff whenever anything changed.
+		// GUI.changed is cleared just before the music control, so only that control re-applies the
+		// music state from musicIsOff.
 		if (GUI.changed){
 			print("Something pressed");
 			if(musicIsOff)
@@ -474,7 +477,8 @@ public class GameHUD : MonoBehaviour {
 						SoundPlayers.effectPlayer.PlayOneShot(inactivePassengerNoise);
 				}
 			}
-			glowTimer = glowTimer + Time.deltaTime;
+			if(Event.current.type == EventType.Repaint)
+				glowTimer = glowTimer + Time.deltaTime;
 		}
 		
 		//Draw quit and fullscreen buttons

@@ -316,6 +316,19 @@ namespace Game.Tests
             }
         }
 
+        // A letter tile clicked while the music plays leaves the music running where it was.
+        [Fact]
+        public void ATileClickDoesNotRestartTheMusic()
+        {
+            using (TestGame game = Race(2))
+            {
+                Go(game);
+                string word = NextWord();
+                Assert.DoesNotContain("sound: race_music", game.Spell(word.Substring(0, 1)));
+                Assert.True(SoundPlayers.musicPlayer.isPlaying);
+            }
+        }
+
         [Fact]
         public void Job20_RaceEnd_ScoreSavedAndShown_DriverStatsShowBestAndTotal()
         {
