@@ -557,7 +557,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 				}
 				this.glowTimer = 0f;
 			}
-			else
+			else if (UnityEngine.Event.current.type == UnityEngine.EventType.Repaint)
 			{
 				this.glowTimer += UnityEngine.Time.deltaTime;
 			}
@@ -661,8 +661,8 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 			UnityEngine.GUI.Label(new UnityEngine.Rect(0f, 0f, 1600f, 1200f), string.Empty, "quitMessage");
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(559.375f, 715.625f, 206.25f, 95.3125f), string.Empty, "quitYesButton"))
 			{
-				// timeScale is global and outlives a scene load, so it is restored before leaving.
-				UnityEngine.Time.timeScale = this.oldTime;
+				// timeScale is global and outlives a scene load, so it is set back to 1 before leaving.
+				UnityEngine.Time.timeScale = 1;
 				if (GameState.bucket == -1)
 				{
 					Global.SoundLib.StartMenuBG();
@@ -1118,7 +1118,10 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 				style.normal.background = tutorialSkin.button.hover.background;
 			}
 		}
-		glowTimer += 0.02f;
+		if (UnityEngine.Event.current.type == UnityEngine.EventType.Repaint)
+		{
+			glowTimer += 0.02f;
+		}
 		if (glowTimer > 2f)
 		{
 			glowTimer = 0f;

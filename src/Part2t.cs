@@ -46,13 +46,13 @@ public class Part2t : MonoBehaviour {
 	// Update
 	public void Update() {
 		
-		// Idle prompt: SetTimer fixes a deadline 30 real seconds ahead once; when it passes, the
-		// idle clip plays and the deadline is re-armed.
+		// Idle prompt: SetTimer fixes a deadline 30 real seconds ahead once; when it and the start
+		// delay have passed, the idle clip plays and the deadline is re-armed.
 		if (HUD.instructionSlideNumber == 3 && HUD.instructionPrompt == 2 && !SoundPlayers.speachPlayer.isPlaying) {
 			SetTimer ();
 			// Real time is used because timeScale is 0 during this prompt, so scaled timers would
 			// not advance.
-			idleTimer = Time.realtimeSinceStartup + starterIdleTimer;
+			idleTimer = Time.realtimeSinceStartup - starterIdleTimer;
 			if (idleTimerUpper <= idleTimer) {
 				SoundPlayers.speachPlayer.PlayOneShot (idleSound);
 				// After the first idle clip the start delay drops to 0, so only the 30-second

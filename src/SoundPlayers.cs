@@ -79,11 +79,10 @@ public class SoundPlayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Called repeatedly to fade out; volume clamps at zero, and effectPlayer drops twice as fast
-	/// because it is lowered twice per call while music is left alone.
+	/// Called repeatedly to fade out; volume clamps at zero.
 	/// </summary>
 	public void  RaceEndMute (){
-		effectPlayer.volume -= 0.002f;
+		musicPlayer.volume -= 0.002f;
 		speachPlayer.volume -= 0.002f;
 		timerPlayer.volume -= 0.002f;
 		carPlayer.volume -= 0.002f;

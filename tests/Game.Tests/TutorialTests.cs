@@ -133,6 +133,21 @@ namespace Game.Tests
             }
         }
 
+        // Paused with the pause button, then quit with yes: the menu loads with time running.
+        [Fact]
+        public void QuitWhilePausedLeavesWithTimeRunning()
+        {
+            using (TestGame game = FromMainMenu())
+            {
+                game.Run(Continue, "wait 2", Continue);
+                game.Run("click 891 98");
+                Assert.Equal(0, Time.timeScale);
+                game.Run("click 891 20", "click 424 488", "wait 0.1");
+                Assert.Equal("main_menu", game.Scene);
+                Assert.Equal(1, Time.timeScale);
+            }
+        }
+
         // Steered away from the ball, the car stays between the walls and crosses the gate: the miss
         // prompt and a new ball. Steered to the ball (continuing after each miss), the lesson goes on.
         [Fact]
