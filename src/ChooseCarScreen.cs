@@ -123,9 +123,9 @@ public class ChooseCarScreen : MonoBehaviour
 		}
 		loading = false;
 		StretchKeepAspect();
-		// Called directly so the layout is correct on the first frame, before Unity's own OnGUI
-		// pass.
-		OnGUI();
+		// GUI calls are only allowed inside a GUI event; otherwise Unity's own OnGUI pass moves the
+		// buttons on the first frame.
+		if (Event.current != null) OnGUI();
 	}
 
 	/// <summary>

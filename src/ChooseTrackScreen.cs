@@ -108,8 +108,8 @@ public class ChooseTrackScreen : MonoBehaviour
 			trackButtons[RuntimeServices.NormalizeArrayIndex(trackButtons, num2 - 1)].Lock(GameState.bucket);
 		}
 		StretchKeepAspect();
-		// Called directly so the layout is correct before the first GUI pass.
-		OnGUI();
+		// GUI calls are only allowed inside a GUI event; the first GUI pass moves the buttons.
+		if (Event.current != null) OnGUI();
 	}
 
 	/// <summary>

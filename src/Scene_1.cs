@@ -88,10 +88,10 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
             }
         }
 
-        // Laying things out in Awake means the first frame already shows scaled artwork before the
-        // first GUI event arrives.
+        // Laying the artwork out in Awake means the first frame already shows it scaled; the labels
+        // can only be drawn inside a GUI event.
         driverStatsScreen.StretchKeepAspect();
-        driverStatsScreen.OnGUI();
+        if (UnityEngine.Event.current != null) driverStatsScreen.OnGUI();
     }
 
     public void ButtonClick(string name)
@@ -244,7 +244,7 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
         }
 
         mainMenuScreen.StretchKeepAspect();
-        mainMenuScreen.OnGUI();
+        if (UnityEngine.Event.current != null) mainMenuScreen.OnGUI();
     }
     
     public void StretchKeepAspect()

@@ -225,11 +225,11 @@ public class ScoreScreen : MonoBehaviour
                 }
             }
         }
-        // Sounds start before layout, and OnGUI is called once here so labels have positions
-        // before the first frame.
+        // Sounds start before layout. GUI calls are only allowed inside a GUI event, so outside one
+        // the labels wait for the first OnGUI pass.
         StartCoroutine_Auto(FeedbackSounds());
         StretchKeepAspect();
-        OnGUI();
+        if (Event.current != null) OnGUI();
     }
 
     public IEnumerator FeedbackSounds()

@@ -124,8 +124,8 @@ public class SelectPassengerScreen : MonoBehaviour
         // 0 means no deletion is pending.
         this.deleteSelected = 0;
         this.StretchKeepAspect();
-        // Layout is applied right away instead of waiting for the first GUI event.
-        this.OnGUI();
+        // OnGUI reads the current event, so it runs here only inside a GUI event.
+        if (Event.current != null) this.OnGUI();
     }
 
     /// <summary>

@@ -91,7 +91,7 @@ deleteSelected = 0;
 DriverLibrary.DriverID = 0;
 DriverLibrary.DriverName = string.Empty;
 StretchKeepAspect();
-OnGUI();
+if (UnityEngine.Event.current != null) OnGUI();
 }
 public void ButtonClick(System.String name)
 {

@@ -72,10 +72,10 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		this.textStyle.font = this.textFont;
 		this.textStyle.normal.textColor = UnityEngine.Color.black;
 		this.textStyle.alignment = UnityEngine.TextAnchor.MiddleLeft;
-		// Calling OnGUI directly from Awake runs the audio and layout steps once before the first
-		// frame. Event.current may not be set at that point.
+		// OnGUI reads the current event and calls GUI functions, so it runs here only inside a GUI
+		// event; otherwise the first OnGUI pass starts the title audio and moves the buttons.
 		screen.StretchKeepAspect();
-		screen.OnGUI();
+		if((UnityEngine.Event.current != null)) screen.OnGUI();
 	}
 	/// <summary>
 	/// Handles button and popup messages by name. An unknown name does nothing.

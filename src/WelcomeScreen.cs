@@ -51,8 +51,8 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		this.textStyle.normal.textColor = UnityEngine.Color.black;
 		this.textStyle.alignment = UnityEngine.TextAnchor.UpperCenter;
 		screen.StretchKeepAspect();
-		// Runs the layout once before the first frame.
-		screen.OnGUI();
+		// GUI calls are only allowed inside a GUI event.
+		if((UnityEngine.Event.current != null)) screen.OnGUI();
 	}
 	public void StretchKeepAspect(){
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
