@@ -60,8 +60,7 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
         this.titleStyle.normal.textColor = UnityEngine.Color.black;
         this.titleStyle.alignment = UnityEngine.TextAnchor.UpperCenter;
         this.scoreStyle = new UnityEngine.GUIStyle();
-        // The score style also uses TitleFont, so ScoreFont has no effect on what is drawn.
-        this.scoreStyle.font = this.TitleFont;
+        this.scoreStyle.font = this.ScoreFont;
         this.scoreStyle.normal.textColor = UnityEngine.Color.black;
         this.scoreStyle.alignment = UnityEngine.TextAnchor.UpperLeft;
         this.title = DriverLibrary.DriverName + "'s and\n" + DriverLibrary.PassengerName + "'s Stats";

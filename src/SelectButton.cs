@@ -89,6 +89,9 @@ public class SelectButton : MonoBehaviour
 		// left.
 		if (receiver)
 			receiver.SendMessage("ButtonClick", buttonName);
+		// A release after the pointer has left keeps the normal image that OnMouseExit set.
+		if (mouseState == NORMAL)
+			return;
 		
 		if (state)
 			currentTexture.texture = onHoverTexture;

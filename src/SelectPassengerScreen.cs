@@ -210,6 +210,13 @@ public class SelectPassengerScreen : MonoBehaviour
                 // deleteSelected is 1-based; 0 means no deletion is pending.
                 this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, this.deleteSelected - 1)].SetActiveRecursively(false);
                 this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, this.deleteSelected - 1)] = string.Empty;
+                // Deleting the selected passenger also clears the selection.
+                if (DriverLibrary.PassengerID == this.deleteSelected)
+                {
+                    this.driverNameSelected[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameSelected, this.deleteSelected - 1)].enabled = false;
+                    DriverLibrary.PassengerID = 0;
+                    DriverLibrary.PassengerName = string.Empty;
+                }
                 this.deleteSelected = 0;
                 // A slot has just been freed, so adding a driver becomes possible again.
                 this.newDriverInactive.enabled = false;

@@ -161,6 +161,13 @@ yesButton.enabled = false;
 noButton.enabled = false;
 drivers[deleteSelected - 1].SetActiveRecursively(false);
 driverNames[deleteSelected - 1] = string.Empty;
+// Deleting the selected driver also clears the selection.
+if (DriverLibrary.DriverID == deleteSelected)
+{
+driverNameSelected[deleteSelected - 1].enabled = false;
+DriverLibrary.DriverID = 0;
+DriverLibrary.DriverName = string.Empty;
+}
 deleteSelected = 0;
 // A slot has just been freed, so new drivers can be added again.
 newDriverInactive.enabled = false;
