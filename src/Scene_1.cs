@@ -60,8 +60,7 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
         this.titleStyle.normal.textColor = UnityEngine.Color.black;
         this.titleStyle.alignment = UnityEngine.TextAnchor.UpperCenter;
         this.scoreStyle = new UnityEngine.GUIStyle();
-        // The score style also uses TitleFont, so ScoreFont has no effect on what is drawn.
-        this.scoreStyle.font = this.TitleFont;
+        this.scoreStyle.font = this.ScoreFont;
         this.scoreStyle.normal.textColor = UnityEngine.Color.black;
         this.scoreStyle.alignment = UnityEngine.TextAnchor.UpperLeft;
         this.title = DriverLibrary.DriverName + "'s and\n" + DriverLibrary.PassengerName + "'s Stats";
@@ -88,10 +87,10 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
             }
         }
 
-        // Laying things out in Awake means the first frame already shows scaled artwork before the
-        // first GUI event arrives.
+        // Laying the artwork out in Awake means the first frame already shows it scaled; the labels
+        // can only be drawn inside a GUI event.
         driverStatsScreen.StretchKeepAspect();
-        driverStatsScreen.OnGUI();
+        if (UnityEngine.Event.current != null) driverStatsScreen.OnGUI();
     }
 
     public void ButtonClick(string name)
@@ -244,7 +243,7 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
         }
 
         mainMenuScreen.StretchKeepAspect();
-        mainMenuScreen.OnGUI();
+        if (UnityEngine.Event.current != null) mainMenuScreen.OnGUI();
     }
     
     public void StretchKeepAspect()
