@@ -47,6 +47,8 @@ public class ballExplode : MonoBehaviour  {
 	
 	private	bool inPosition = false;
 	
+	private	int deSpawnCount = 0;
+	
 	public void Awake() {
 		ballChild = transform.Find("ball").gameObject;
 		wordChild = transform.Find("word").gameObject;
@@ -100,9 +102,14 @@ public class ballExplode : MonoBehaviour  {
 	
 	public System.Collections.IEnumerator SpawnWord() {
 		word = (string)RuntimeServices.Coerce(UnityRuntimeServices.Invoke(Boo.Lang.Runtime.RuntimeServices.GetProperty(GetComponent(typeof(Pickup)), "word"), "ToUpper", new object[0], typeof(MonoBehaviour)), typeof(string));
-		// Letters appear only after this delay, and DeSpawnWord may run within it, before any
-		// letters exist.
+		// Letters appear only after this delay; a DeSpawnWord within it, before any letters exist,
+		// cancels this spawn, so leaving and coming back spawns one set of letters.
+		int deSpawnsBefore;
+		deSpawnsBefore = deSpawnCount;
 		yield return new WaitForSeconds(0.3f);
+		if (deSpawnsBefore != deSpawnCount) {
+			yield break;
+		}
 		exploded = true;
 		Boo.Lang.Runtime.RuntimeServices.Invoke(GetComponentInChildren(typeof(ParticleEmitter)), "Emit", new object[0]);
 		float[] letterWidths;
@@ -174,6 +181,7 @@ public class ballExplode : MonoBehaviour  {
 	public void DeSpawnWord() {
 		word = (string)RuntimeServices.Coerce(UnityRuntimeServices.Invoke(Boo.Lang.Runtime.RuntimeServices.GetProperty(GetComponent(typeof(Pickup)), "word"), "ToUpper", new object[0], typeof(MonoBehaviour)), typeof(string));
 		exploded = false;
+		deSpawnCount = ((int)deSpawnCount) + 1;
 		int i;
 		i = 0;
 		while (i < Boo.Lang.Runtime.RuntimeServices.UnboxInt32(wordBall.length)) {

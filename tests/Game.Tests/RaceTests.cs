@@ -139,6 +139,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job12_CarLeavesAndComesBackBeforeTheLettersShow_OneSetOfLetters()
+        {
+            using (TestGame game = Race(2))
+            {
+                Pickup ball = Balls()[0];
+                Transform word = ball.transform.Find("word");
+                Vector3 start = Car.position, near = new Vector3(start.x, start.y, ball.transform.position.z - 8);
+                Car.position = near;
+                game.Run("wait 0.1");
+                Car.position = start;
+                game.Run("wait 0.1");
+                Car.position = near;
+                game.Run("wait 1");
+                Assert.Equal(ball.word.Length, word.childCount);
+                Assert.Equal(-1.5f, word.localPosition.y, 3);
+            }
+        }
+
+        [Fact]
         public void Job13_GoodWord_Adds100_ShowsTheWord_StrikesLightning_DealsItToThePassenger()
         {
             using (TestGame game = Race(2))
