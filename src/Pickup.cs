@@ -64,7 +64,8 @@ using System.Collections;
 		Vector3 rotate = new Vector3 (0, 180, 0);
 		transform.Rotate (rotate);
 
-		if( amount <= 0 )
+		// A picked wrong word is left to PlayWordAudio, which despawns it after its clips.
+		if( amount <= 0 && !used )
 		{
 			if (Time.time > (Convert.ToSingle(emergenceTime) + Convert.ToSingle(badWordDespawnTime)))
 			{

@@ -130,7 +130,7 @@ public class ballExplode : MonoBehaviour  {
 			letter.localScale = new Vector3(1, 1, 1);
 			letter.parent = transform.Find("word");
 			letter.name = i.ToString();
-			letterWidths[i] = ((MeshFilter)letter.GetComponent(typeof(MeshFilter))).mesh.bounds.size.x;
+			letterWidths[i] = ((MeshFilter)letter.GetComponent(typeof(MeshFilter))).sharedMesh.bounds.size.x;
 			totalWidth += letterWidths[i];
 			letterArray[i] = letter.gameObject;
 			letterArray[i].layer = 9;

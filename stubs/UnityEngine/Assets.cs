@@ -80,6 +80,8 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh;
+        // The engine's mesh getter hands out a copy of its own; sharedMesh is the asset itself.
+        public Mesh sharedMesh { get { return mesh; } }
     }
 
     public class Renderer : Component
