@@ -329,6 +329,13 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 					BackLeftWheel.brakeTorque = 50;
 					BackRightWheel.brakeTorque = 50;
 					}
+					else
+					{
+					FrontLeftWheel.brakeTorque = 0;
+					FrontRightWheel.brakeTorque = 0;
+					BackLeftWheel.brakeTorque = 0;
+					BackRightWheel.brakeTorque = 0;
+					}
 				}
 				else
 				{

@@ -39,7 +39,7 @@ using System.Collections;
 			{
 				// A material named after its own texture is replaced by the same-named loaded
 				// material, then its texture by the loaded texture of that name.
-				if (childRenderer.sharedMaterial.name == childRenderer.sharedMaterial.mainTexture.name)
+				if (childRenderer.sharedMaterial.name == childRenderer.sharedMaterial.mainTexture.name && (Material)matTable[childRenderer.sharedMaterial.name])
 				{
 					childRenderer.sharedMaterial = (Material)matTable[childRenderer.sharedMaterial.name];
 					if (childRenderer.sharedMaterial.mainTexture && (Texture2D)texTable[childRenderer.sharedMaterial.mainTexture.name])

@@ -15,7 +15,7 @@ using System;
 	/// <summary>
 	/// Fire1 triggers a speed boost on the player car found at Awake.
 	/// </summary>
-	public void FixedUpdate()
+	public void Update()
 	{
 		if(Input.GetButtonDown("Fire1"))
 		{

@@ -121,9 +121,9 @@ public class lightning : MonoBehaviour  {
 			particleEmitter.ClearParticles();
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(((Transform)tar1).gameObject.GetComponent(typeof(lightning)))) {
 				Boo.Lang.Runtime.RuntimeServices.Invoke(((Transform)tar1).gameObject.GetComponent(typeof(lightning)), "StopLightning", new object[0]);
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((int)tier), ((int)0)) == false)) {
-					Boo.Lang.Runtime.RuntimeServices.Invoke(((Transform)tar2).gameObject.GetComponent(typeof(lightning)), "StopLightning", new object[0]);
-				}
+			}
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((int)tier), ((int)0)) == false) && Boo.Lang.Runtime.RuntimeServices.ToBool(((Transform)tar2).gameObject.GetComponent(typeof(lightning)))) {
+				Boo.Lang.Runtime.RuntimeServices.Invoke(((Transform)tar2).gameObject.GetComponent(typeof(lightning)), "StopLightning", new object[0]);
 			}
 		}
 	}

@@ -138,6 +138,22 @@ namespace Game.Tests
             }
         }
 
+        // A car under the player's control: the throttle let go brakes it; pressed again, even
+        // lightly, it drives on.
+        [Fact]
+        public void UnderControl_ThrottleReleasedThenPressed_TheCarDrivesOnAgain()
+        {
+            using (TestGame game = Race(2))
+            {
+                Driver.control = true;
+                Go(game);
+                game.Run("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1", "axis Vertical 0.25");
+                float z = Car.position.z;
+                game.Run("wait 1");
+                Assert.True(Car.position.z > z + 3);
+            }
+        }
+
         [Fact]
         public void Job13_GoodWord_Adds100_ShowsTheWord_StrikesLightning_DealsItToThePassenger()
         {
@@ -152,6 +168,29 @@ namespace Game.Tests
                 Assert.True(GameObject.Find("source").particleEmitter.particleCount > 0);
                 List<char> tiles = game.Tiles().Select(t => t.Groups[5].Value[0]).ToList();
                 Assert.All(word.ToUpper(), c => Assert.Contains(c, tiles));
+            }
+        }
+
+        // Bolts of tier1 fork to two targets of tier2, one of which strikes on: every bolt stops.
+        [Fact]
+        public void Lightning_ForkingBolts_AllStopWithTheStrike()
+        {
+            using (TestGame game = Race(2))
+            {
+                Func<string, Transform, GameObject> obj = (name, parent) => { GameObject go = new GameObject(name); go.transform.parent = parent; return go; };
+                Action<GameObject> bolt = go => { go.AddComponent<ParticleEmitter>(); go.AddComponent<lightning>(); };
+                Transform tier1 = GameObject.Find("tier1").transform, tier2 = obj("tier2", null).transform;
+                for (int i = 0; i < tier1.childCount; i++) bolt(tier1.GetChild(i).gameObject);
+                obj("end", tier2);
+                bolt(obj("fork", tier2));
+                obj("end", obj("tier3", null).transform);
+                lightning source = GameObject.Find("source").GetComponent<lightning>();
+                for (int i = 0; i < 10; i++)
+                {
+                    source.StartLightning();
+                    source.StopLightning();
+                    Assert.All(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => Assert.Equal(0, ((ParticleEmitter)e).particleCount));
+                }
             }
         }
 
@@ -364,6 +403,32 @@ namespace Game.Tests
                 Assert.True(Car.rigidbody.velocity.magnitude > speed + 8);
                 game.Run("wait 1");
                 Assert.True(Vector3.Angle(tv.forward, Car.position - tv.position) < 10);
+            }
+        }
+
+        // Art whose material is named after its texture but has no loaded namesake keeps it; the
+        // renderers after it are still reassigned.
+        [Fact]
+        public void ReassignMats_MaterialWithoutALoadedNamesake_IsKept_TheRestReassigned()
+        {
+            using (TestGame game = Race(2))
+            {
+                GameObject art = new GameObject("art");
+                Func<string, Renderer> paint = name =>
+                {
+                    GameObject go = new GameObject(name);
+                    go.transform.parent = art.transform;
+                    Renderer renderer = go.AddComponent<Renderer>();
+                    renderer.sharedMaterial = new Material();
+                    renderer.sharedMaterial.name = name;
+                    renderer.sharedMaterial.mainTexture = new Texture2D(64, 64);
+                    renderer.sharedMaterial.mainTexture.name = name;
+                    return renderer;
+                };
+                Renderer plain = paint("plain"), sign = paint("sign");
+                art.AddComponent<ReassignMats>();
+                Assert.Equal("plain", plain.sharedMaterial.name);
+                Assert.Equal(16, sign.sharedMaterial.mainTexture.width);
             }
         }
 
