@@ -229,9 +229,6 @@ public class DriverLibrary : MonoBehaviour
 	{
 	    // The "#,0" format groups thousands without padding, so 5 stays "5" and 0 stays "0".
 	    string numStr = string.Format("{0:#,0}", num);
-        if (numStr == "00") {
-            return "0";
-        }
         return numStr;
 	}
 	
