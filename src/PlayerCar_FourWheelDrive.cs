@@ -81,21 +81,18 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 	
 	public void Start()
 	{
-		float num = 0.05f;
-		Vector3 vector = rigidbody.centerOfMass;
-		float num2;
-		vector.y = (num2 = num);
-		Vector3 vector2;
-		rigidbody.centerOfMass = (vector2 = vector);
-		maxVelocity = (float)playerStatus.GetAverageSpeed();
+		Vector3 centerOfMass = rigidbody.centerOfMass;
+		centerOfMass.y = 0.05f;
+		rigidbody.centerOfMass = centerOfMass;
+		maxVelocity = playerStatus.GetAverageSpeed();
 		AICars = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array array = (UnityScript.Lang.Array)(System.Array)(UnityEngine.Object.FindObjectsOfType(typeof(AICar_Script)));
-		System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
+		UnityScript.Lang.Array foundCars = UnityEngine.Object.FindObjectsOfType(typeof(AICar_Script));
+		System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(foundCars);
 		while (enumerator.MoveNext())
 		{
-			AICar_Script aICar_Script = (AICar_Script)(Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(AICar_Script)));
-			AICars[AICars.length] = aICar_Script;
-			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, aICar_Script);
+			AICar_Script aiCar = (AICar_Script)(Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(AICar_Script)));
+			AICars[AICars.length] = aiCar;
+			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, aiCar);
 		}
 		if ((bool)waypointContainer)
 		{
@@ -105,12 +102,9 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 	
 	public void OnDrawGizmos()
 	{
-		float num = 0.01f;
-		Vector3 vector = rigidbody.centerOfMass;
-		float num2;
-		vector.y = (num2 = num);
-		Vector3 vector2;
-		rigidbody.centerOfMass = (vector2 = vector);
+		Vector3 centerOfMass = rigidbody.centerOfMass;
+		centerOfMass.y = 0.01f;
+		rigidbody.centerOfMass = centerOfMass;
 		Gizmos.DrawSphere(transform.TransformPoint(rigidbody.centerOfMass), 0.1f);
 	}
 	
@@ -155,7 +149,7 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 		}
 		else if(rigidbody.isKinematic == false)
 		{	
-			maxVelocity = (float)playerStatus.GetAverageSpeed();
+			maxVelocity = playerStatus.GetAverageSpeed();
 			if (isBoosted)
 			{
 				cameraFollow.camera.fieldOfView = Mathf.Lerp(cameraFollow.camera.fieldOfView, 80, Time.deltaTime * 2);
@@ -175,7 +169,7 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 			
 			// Drag grows with speed, e.g. 30 units/s gives a drag of 2, softly limiting top speed
 			// on top of the maxVelocity check.
-			rigidbody.drag = (float)(rigidbody.velocity.magnitude / 15);
+			rigidbody.drag = rigidbody.velocity.magnitude / 15;
 			// Average front wheel rpm times the current gear ratio; ShiftGears reads this to pick
 			// the next gear.
 			EngineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm) / 2 * GearRatio[CurrentGear];
@@ -196,66 +190,50 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 					rigidbody.mass = 1;
 					SoundPlayers.carPlayer.Play();
 					isSpinning = false;
-					int num = 0;
-					Vector3 vector = rigidbody.angularVelocity;
-					float num2;
-					vector.y = (num2 = num);
-					Vector3 vector2;
-					rigidbody.angularVelocity = (vector2 = vector);
-					object obj = spinStartAngle;
+					Vector3 angularVelocity = rigidbody.angularVelocity;
+					angularVelocity.y = 0;
+					rigidbody.angularVelocity = angularVelocity;
 					Vector3 eulerAngles = transform.eulerAngles;
-					float num3;
 					// Restores the heading recorded when the spin began, so the car leaves the
 					// spin facing the way it was going.
-					eulerAngles.y = (num3 = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(obj));
-					Vector3 eulerAngles2;
-					transform.eulerAngles = (eulerAngles2 = eulerAngles);
+					eulerAngles.y = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(spinStartAngle);
+					transform.eulerAngles = eulerAngles;
 				}
 				object componentsInChildren = GetComponentsInChildren(typeof(WheelAlignment_Script));
 				for (int i = 0; Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", i, Boo.Lang.Runtime.RuntimeServices.GetProperty(componentsInChildren, "length"))); i++)
 				{
 					UnityScript.Lang.UnityRuntimeServices.Invoke(Boo.Lang.Runtime.RuntimeServices.GetSlice(componentsInChildren, string.Empty, new object[] { i }), "ForceWheelSlip", new object[0], typeof(MonoBehaviour));
 				}
-				float num4 = 2f;
-				float num5 = num4 * 360f;
+				float spinTurns = 2f;
+				float spinAngle = spinTurns * 360f;
 				// Spin rate is chosen so that two full turns (720 degrees) spread over
 				// maxTimeSpinning; with 0.97 s that gives 2 * 720 / 0.9409, about 1530. It is then
 				// scaled by the time left, so rotation slows to zero as spinOutTime arrives.
-				float num6 = 2 * num5 / (maxTimeSpinning * maxTimeSpinning);
+				float spinRate = 2 * spinAngle / (maxTimeSpinning * maxTimeSpinning);
 				
 				if(!onWall)
 				{
-					transform.Rotate(Vector3.up * Time.deltaTime * num6 * Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", spinOutTime, Time.time)));	
+					transform.Rotate(Vector3.up * Time.deltaTime * spinRate * Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", spinOutTime, Time.time)));	
 				}
 
 				// Horizontal velocity is zeroed every step of the spin; the position is instead
 				// eased toward spinTargetPosition below.
-				int x = 0;
 				Vector3 velocity = rigidbody.velocity;
-				float num7;
-				velocity.x = (num7 = x);
-				Vector3 vector3;
-				rigidbody.velocity = (vector3 = velocity);
-				int z = 0;
-				Vector3 velocity2 = rigidbody.velocity;
-				float num8;
-				velocity2.z = (num8 = z);
-				Vector3 vector4;
-				rigidbody.velocity = (vector4 = velocity2);
+				velocity.x = 0;
+				rigidbody.velocity = velocity;
+				velocity = rigidbody.velocity;
+				velocity.z = 0;
+				rigidbody.velocity = velocity;
 				if(!onWall)
 				{
-					float num9 = Mathf.Lerp(transform.position.x, spinTargetPosition.x, Time.deltaTime * 2);
+					float newX = Mathf.Lerp(transform.position.x, spinTargetPosition.x, Time.deltaTime * 2);
 					Vector3 position = transform.position;
-					float num10;
-					position.x = (num10 = num9);
-					Vector3 vector5;
-					transform.position = (vector5 = position);
-					float num11 = Mathf.Lerp(transform.position.z, spinTargetPosition.z, Time.deltaTime * 2);
-					Vector3 position2 = transform.position;
-					float num12;
-					position2.z = (num12 = num11);
-					Vector3 vector6;
-					transform.position = (vector6 = position2);
+					position.x = newX;
+					transform.position = position;
+					float newZ = Mathf.Lerp(transform.position.z, spinTargetPosition.z, Time.deltaTime * 2);
+					position = transform.position;
+					position.z = newZ;
+					transform.position = position;
 				}
 			}
 			else
@@ -305,24 +283,24 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 				}
 				if (rigidbody.velocity.magnitude < maxVelocity)
 				{
-					float num13 = 1f;
+					float throttle = 1f;
 					if (control)
 					{
-						num13 = Input.GetAxis("Vertical");
+						throttle = Input.GetAxis("Vertical");
 					}
 					// Reverse input always gives half throttle backward unless boosted, overriding
 					// the uncontrolled default of full throttle.
 					if (Input.GetAxis("Vertical") < 0 && !isBoosted)
 					{
-						num13 = 0.5f * -1;
+						throttle = 0.5f * -1;
 					}
 					// Torque is divided by the gear ratio, so lower ratios give more torque.
 					// GearRatio must not be empty and its entries must not be zero.
-					FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * num13;
-					FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * num13;
-					BackLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * num13;
-					BackRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * num13;
-					if (control && num13 == 0f)
+					FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+					FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+					BackLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+					BackRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+					if (control && throttle == 0f)
 					{
 					FrontLeftWheel.brakeTorque = 50;
 					FrontRightWheel.brakeTorque = 50;
@@ -352,35 +330,29 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 				// Steering shrinks with speed. At 10 units/s the raw maximum is 16 degrees and the
 				// cap 210/17 is about 12.4; below 1 unit/s speed is treated as 1, so the raw
 				// maximum is 160 and the cap 26.25.
-				float num14 = 160f / (float)magnitude;
-				float num15 = (float)210 / (float)(magnitude + 7);
-				float num16 = num14 * Input.GetAxis("Horizontal");
-				if (num16 > num15)
+				float maxSteer = 160f / magnitude;
+				float steerLimit = 210 / (magnitude + 7);
+				float steerAngle = maxSteer * Input.GetAxis("Horizontal");
+				if (steerAngle > steerLimit)
 				{
-					num16 = (float)num15;
+					steerAngle = steerLimit;
 				}
-				if (num16 < (float)1f * -1 * num15)
+				if (steerAngle < 1f * -1 * steerLimit)
 				{
-					num16 = 1f * -1 * num15;
+					steerAngle = 1f * -1 * steerLimit;
 				}
-				FrontLeftWheel.steerAngle = num16;
-				FrontRightWheel.steerAngle = num16;
+				FrontLeftWheel.steerAngle = steerAngle;
+				FrontRightWheel.steerAngle = steerAngle;
 				BackRightWheel.steerAngle = 0;
 				BackLeftWheel.steerAngle = 0;
 				// Pitch and roll spin are cleared each step so the car cannot tip or flip while
 				// driving.
-				int num17 = 0;
 				Vector3 angularVelocity = rigidbody.angularVelocity;
-				float num18;
-				angularVelocity.x = (num18 = num17);
-				Vector3 vector7;
-				rigidbody.angularVelocity = (vector7 = angularVelocity);
-				int num19 = 0;
-				Vector3 angularVelocity2 = rigidbody.angularVelocity;
-				float num20;
-				angularVelocity2.z = (num20 = num19);
-				Vector3 vector8;
-				rigidbody.angularVelocity = (vector8 = angularVelocity2);
+				angularVelocity.x = 0;
+				rigidbody.angularVelocity = angularVelocity;
+				angularVelocity = rigidbody.angularVelocity;
+				angularVelocity.z = 0;
+				rigidbody.angularVelocity = angularVelocity;
 			}
 		}
 	}
@@ -391,14 +363,14 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 		System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(componentsInChildren);
 		while (enumerator.MoveNext())
 		{
-			Transform transform = (Transform)(enumerator.Current);
+			Transform waypoint = (Transform)(enumerator.Current);
 			// GetComponentsInChildren includes the container's own Transform, which is not a
 			// waypoint.
-			if ((UnityEngine.Object)transform != (UnityEngine.Object)waypointContainer.transform)
+			if (waypoint != waypointContainer.transform)
 			{
 				// Waypoints keep hierarchy order, which is the order they are followed.
-				waypoints[waypoints.length] = transform;
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, transform);
+				waypoints[waypoints.length] = waypoint;
+				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, waypoint);
 			}
 		}
 	}
@@ -419,7 +391,7 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 		levelStatus.CollectWord(str);
 		for (int i = 0; i < AICars.length; i++)
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke(AICars[i], "AlterSpeed", new object[] { (bool)isPositive }, typeof(MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(AICars[i], "AlterSpeed", new object[] { isPositive }, typeof(MonoBehaviour));
 		}
 		numPoints++;
 	}
@@ -502,9 +474,9 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 	{
 		if ((bool)collision.rigidbody)
 		{
-			foreach (ContactPoint contactPoint2 in collision.contacts)
+			foreach (ContactPoint contactPoint in collision.contacts)
 			{
-				Debug.DrawRay(contactPoint2.point, contactPoint2.normal, Color.white);
+				Debug.DrawRay(contactPoint.point, contactPoint.normal, Color.white);
 			}
 		}
 	}
@@ -529,35 +501,35 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 	{
 	    	// Height is replaced with the car's own, so only the flat distance to the waypoint
 	    	// counts.
-	    	Vector3 vector = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "z"))));
-		object lhs = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), transform.position);
-		float num = Vector3.Angle(transform.forward, (Vector3)lhs);
+	    	Vector3 relative = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "z"))));
+		object toWaypoint = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), transform.position);
+		float angle = Vector3.Angle(transform.forward, (Vector3)toWaypoint);
 		// Facing more than 100 degrees away from the waypoint counts as wrong-way. The loop looks
 		// up to five waypoints ahead for one within 20 units, in case the car skipped past; on a
 		// match the car moves to the next one and gains skipped waypoints plus one.
-		if (num > (float)(double)wrongWayAngle)
+		if (angle > wrongWayAngle)
 		{
-			int num2 = currentWaypoint;
-			int num3 = 0;
-			while (num3 < 5)
+			int nextWaypoint = currentWaypoint;
+			int lookAhead = 0;
+			while (lookAhead < 5)
 			{
-				num2++;
-				if (num2 >= waypoints.length)
+				nextWaypoint++;
+				if (nextWaypoint >= waypoints.length)
 				{
-					num2 = 0;
+					nextWaypoint = 0;
 				}
-				Vector3 vector2 = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[num2], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[num2], "position"), "z"))));
-				if (vector2.magnitude < 20)
+				Vector3 nextRelative = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[nextWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[nextWaypoint], "position"), "z"))));
+				if (nextRelative.magnitude < 20)
 				{
-                            		currentWaypoint = num2 + 1;
-					relativeWaypoint += num3 + 2;
+                            		currentWaypoint = nextWaypoint + 1;
+					relativeWaypoint += lookAhead + 2;
 					if (currentWaypoint >= waypoints.length)
 					{
 						currentWaypoint = 0;
 					}
 					break;
 				}
-				num3++;
+				lookAhead++;
 			}
 			wrongWayCounter++;
 		}
@@ -567,33 +539,33 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 			// within six waypoint spacings, moving progress back to match.
 			if (wrongWayCounter > wrongWayThreshhold)
 			{
-				int num4 = currentWaypoint;
-				int num5 = 0;
-				while (num5 < 5)
+				int previousWaypoint = currentWaypoint;
+				int lookBack = 0;
+				while (lookBack < 5)
 				{
-					num4--;
-					if (num4 < 0)
+					previousWaypoint--;
+					if (previousWaypoint < 0)
 					{
-						num4 = waypoints.length - 1;
+						previousWaypoint = waypoints.length - 1;
 					}
-					Vector3 vector3 = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[num4], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[num4], "position"), "z"))));
-					if (vector3.magnitude < distanceBetweenWayPoints * 6)
+					Vector3 previousRelative = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[previousWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[previousWaypoint], "position"), "z"))));
+					if (previousRelative.magnitude < distanceBetweenWayPoints * 6)
 					{
-                            			currentWaypoint = num4 + 1;
-                            			relativeWaypoint -= num5;
+                            			currentWaypoint = previousWaypoint + 1;
+                            			relativeWaypoint -= lookBack;
 						if (currentWaypoint >= waypoints.length)
 						{
 							currentWaypoint = 0;
 						}
 						break;
 					}
-					num5++;
+					lookBack++;
 				}
 			}
 			wrongWayCounter = 0;
 			// Reaching the current waypoint advances both the index, which wraps, and
 			// relativeWaypoint, which keeps counting past laps for place ranking.
-			if (vector.magnitude < distanceBetweenWayPoints)
+			if (relative.magnitude < distanceBetweenWayPoints)
 			{
 				currentWaypoint++;
 				relativeWaypoint++;
@@ -611,28 +583,28 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 	/// </summary>
 	public int GetPlace()
 	{
-		int num = 1;
-		int num2 = relativeWaypoint;
+		int place = 1;
+		int playerWaypoint = relativeWaypoint;
 		if (waypoints != null)
 		{
-			Vector3 vector = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "z"))));
+			Vector3 relative = transform.InverseTransformPoint(new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "x")), transform.position.y, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetProperty(waypoints[currentWaypoint], "position"), "z"))));
             if (AICars != null)
             {
                 for (int i = 0; i < AICars.length; i++)
                 {
-                    object obj = UnityScript.Lang.UnityRuntimeServices.Invoke(AICars[i], "GetRelativeWayPoint", new object[0], typeof(MonoBehaviour));
-                    if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", obj, num2)))
+                    object aiWaypoint = UnityScript.Lang.UnityRuntimeServices.Invoke(AICars[i], "GetRelativeWayPoint", new object[0], typeof(MonoBehaviour));
+                    if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", aiWaypoint, playerWaypoint)))
                     {
-                        num++;
+                        place++;
                     }
-                    else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, num2) && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", Boo.Lang.Runtime.RuntimeServices.Invoke(AICars[i], "GetDistanceToWayPoint", new object[0]), vector.magnitude)))
+                    else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(aiWaypoint, playerWaypoint) && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", Boo.Lang.Runtime.RuntimeServices.Invoke(AICars[i], "GetDistanceToWayPoint", new object[0]), relative.magnitude)))
                     {
-                        num++;
+                        place++;
                     }
                 }
             }
 		}
-		return num;
+		return place;
 	}
 	
 	public bool IsGoingWrongWay()
@@ -656,39 +628,35 @@ public class PlayerCar_FourWheelDrive : MonoBehaviour
 
 	public void ShiftGears()
 	{
-		int num;
+		int gear;
 		// Shifting up picks the lowest gear whose ratio keeps front-left rpm under MaxEngineRPM;
 		// if none qualifies the gear is unchanged.
 		if (EngineRPM >= MaxEngineRPM)
 		{
-			num = CurrentGear;
+			gear = CurrentGear;
 			for (int i = 0; i < GearRatio.Length; i++)
 			{
-				float rpm = FrontLeftWheel.rpm;
-				float[] array = GearRatio;
-				if (rpm * array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, i)] < MaxEngineRPM)
+				if (FrontLeftWheel.rpm * GearRatio[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(GearRatio, i)] < MaxEngineRPM)
 				{
-					num = i;
+					gear = i;
 					break;
 				}
 			}
-			CurrentGear = num;
+			CurrentGear = gear;
 		}
 		// Shifting down picks the highest gear that keeps rpm above MinEngineRPM.
 		if (EngineRPM <= MinEngineRPM)
 		{
-			num = CurrentGear;
+			gear = CurrentGear;
 			for (int i = GearRatio.Length - 1; i >= 0; i--)
 			{
-				float rpm2 = FrontLeftWheel.rpm;
-				float[] array2 = GearRatio;
-				if (rpm2 * array2[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array2, i)] > MinEngineRPM)
+				if (FrontLeftWheel.rpm * GearRatio[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(GearRatio, i)] > MinEngineRPM)
 				{
-					num = i;
+					gear = i;
 					break;
 				}
 			}
-			CurrentGear = num;
+			CurrentGear = gear;
 		}
 	}
 
