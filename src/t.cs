@@ -6,15 +6,15 @@ using System;
 {
 	public void Awake()
 	{
-		UnityScript.Lang.Array diz;
+		UnityScript.Lang.Array children;
 		
-		diz = GetComponentsInChildren(typeof(Transform));
-		print(diz.length);
-		for(int i = 0; i < diz.length; i +=1)
+		children = GetComponentsInChildren(typeof(Transform));
+		print(children.length);
+		for(int i = 0; i < children.length; i +=1)
 		{
-			String thisTeddy = "" + i;
-			Transform child = (Transform)diz[i];
-			child.gameObject.name = thisTeddy;
+			String childName = "" + i;
+			Transform child = (Transform)children[i];
+			child.gameObject.name = childName;
 			print (child.name);
 		}
 	}
