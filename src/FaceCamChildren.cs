@@ -19,20 +19,20 @@ using System;
 	
 	public void Update()
 	{
-		foreach(Transform i in builtinChildren)
+		foreach(Transform child in builtinChildren)
 		{
-			if(i != transform)
+			if(child != transform)
 			{
-				i.LookAt(lookAtTarget.transform);
+				child.LookAt(lookAtTarget.transform);
 				// With straight off, children keep full pitch and roll toward the camera.
 				if(straight)
 				{
-					Quaternion rotation = i.rotation;
+					Quaternion rotation = child.rotation;
 					rotation.x = 0;
-					i.rotation = rotation;
-					rotation = i.rotation;
+					child.rotation = rotation;
+					rotation = child.rotation;
 					rotation.z = 0;
-					i.rotation = rotation;
+					child.rotation = rotation;
 				}
 			}
 		}
