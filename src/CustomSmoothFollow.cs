@@ -33,9 +33,9 @@ public class CustomSmoothFollow : MonoBehaviour
     //Creates camera target and gets playercar, status, and soundplayers in scene
     public void Awake()
     {
-        GameObject obj = new GameObject("Camera Target");
+        GameObject cameraTarget = new GameObject("Camera Target");
         
-        camTarget = obj.transform;
+        camTarget = cameraTarget.transform;
         camTarget.parent = transform;
         // LateUpdate uses playerStatus and playerController without a null check, so the scene
         // must contain both objects.
@@ -75,8 +75,8 @@ public class CustomSmoothFollow : MonoBehaviour
         camTarget.LookAt(target, target.up);
 
         //set wasSpinning to true so this if statement won't run after the first time
-        bool IsSpinning = playerController.IsSpinning();
-        if (IsSpinning && !wasSpinning)
+        bool isSpinning = playerController.IsSpinning();
+        if (isSpinning && !wasSpinning)
         {
             // The rotation is only captured on the first spinning frame, so later frames keep the
             // heading the car had before the spin.
@@ -86,7 +86,7 @@ public class CustomSmoothFollow : MonoBehaviour
 
         //For the distance move behind the car more using the stored rotation don't look at target
         Quaternion rotation = camTarget.rotation;
-        if (IsSpinning)
+        if (isSpinning)
         {
             // While spinning, the frozen rotation replaces the look-at rotation so the camera does
             // not whirl with the car. storedRotation is always set by then, either above or by
