@@ -32,9 +32,9 @@ public class ThirdPersonStatus : MonoBehaviour
 	{
 		wordSpawner = (WordSpawner)FindObjectOfType(typeof(WordSpawner));
 		levelStateMachine = (LevelStatus)FindObjectOfType(typeof(LevelStatus));
-		if (!(bool)(UnityEngine.Object)levelStateMachine)
+		if (!(bool)levelStateMachine)
 		{
-			UnityEngine.Debug.Log((object)"No link to Level Status");
+			UnityEngine.Debug.Log("No link to Level Status");
 		}
 		// When no LevelStatus is found this line throws right after the log message.
 		lapsNeeded = levelStateMachine.lapsNeeded;
@@ -42,7 +42,7 @@ public class ThirdPersonStatus : MonoBehaviour
 
 	public virtual float GetAverageSpeed()
 	{
-		return (float)levelStateMachine.averageSpeed;
+		return levelStateMachine.averageSpeed;
 	}
 
 	public virtual int GetLapsNeeded()
@@ -98,7 +98,7 @@ public class ThirdPersonStatus : MonoBehaviour
 
 	public virtual string GetLapString()
 	{
-		return RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)currentLap, " of "), (object)lapsNeeded);
+		return RuntimeServices.op_Addition(RuntimeServices.op_Addition(currentLap, " of "), lapsNeeded);
 	}
 
 	public virtual int GetCurrentLap()
