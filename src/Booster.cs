@@ -7,7 +7,7 @@ public class Booster : UnityEngine.MonoBehaviour{
 	/// </summary>
 	public void OnTriggerStay(UnityEngine.Collider other){
 		if((bool)other.rigidbody){
-			other.rigidbody.AddRelativeForce((UnityEngine.Vector3.forward * ((int)100)));
+			other.rigidbody.AddRelativeForce((UnityEngine.Vector3.forward * 100));
 		}
 	}
 	/// <summary>
@@ -15,7 +15,7 @@ public class Booster : UnityEngine.MonoBehaviour{
 	/// </summary>
 	public void OnTriggerEnter(UnityEngine.Collider other){
 		if((bool)other.rigidbody){
-			other.rigidbody.AddRelativeForce((UnityEngine.Vector3.forward * ((int)500)));
+			other.rigidbody.AddRelativeForce((UnityEngine.Vector3.forward * 500));
 		}
 	}
 	public void Main(){
