@@ -28,15 +28,15 @@ public class PlayerSpawn : UnityEngine.MonoBehaviour
 	public virtual void Awake()
 	{
 		choice = GameState.car - 1;
-		UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("choice: ", (object)choice));
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("choice: ", choice));
 		// GameState.car counts from 1 while cars counts from 0. An out of range value or an empty
 		// slot falls back to the first car, so cars[0] must always be set.
 		if (!(choice >= 0 && choice <= cars.Length - 1) || !(bool)(UnityEngine.Object)cars[RuntimeServices.NormalizeArrayIndex((System.Array)cars, choice)])
 		{
 			choice = 0;
-			UnityEngine.Debug.Log((object)((object)"No Car"));
+			UnityEngine.Debug.Log("No Car");
 		}
-		temp = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)cars[RuntimeServices.NormalizeArrayIndex((System.Array)cars, (int)choice)]);
+		temp = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(cars[RuntimeServices.NormalizeArrayIndex(cars, choice)]);
 		currentStuff = new UnityEngine.GameObject[numberOfComponents];
 		newStuff = new UnityEngine.GameObject[numberOfComponents];
 		cameraFollow = (CustomSmoothFollow)UnityEngine.Object.FindObjectOfType(typeof(CustomSmoothFollow));
@@ -89,7 +89,7 @@ public class PlayerSpawn : UnityEngine.MonoBehaviour
 			// Swap; the body is instead reparented whole and the level's old body destroyed.
 			for (int i = 0; i < numberOfComponents - 1; i++)
 			{
-				Swap(currentStuff[RuntimeServices.NormalizeArrayIndex((System.Array)currentStuff, (int)i)], newStuff[RuntimeServices.NormalizeArrayIndex((System.Array)newStuff, (int)i)]);
+				Swap(currentStuff[RuntimeServices.NormalizeArrayIndex(currentStuff, i)], newStuff[RuntimeServices.NormalizeArrayIndex(newStuff, i)]);
 			}
 		}
 		// The car's own CapsuleCollider takes the size and center of the spawned car's capsule.
@@ -114,7 +114,7 @@ public class PlayerSpawn : UnityEngine.MonoBehaviour
 			// new component during that second.
 			yield return new UnityEngine.WaitForSeconds((float)1);
 			RuntimeServices.SetProperty(animationParent, "clip", temp.animation.clip);
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)animationParent, "AddClip", new object[] { (object)temp.animation.clip, (object)((UnityEngine.Object)temp.animation.clip).name }, typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(animationParent, "AddClip", new object[] { temp.animation.clip, temp.animation.clip.name }, typeof(UnityEngine.MonoBehaviour));
 			IEnumerator stateEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)temp.animation);
 			while (stateEnumerator.MoveNext())
 			{
@@ -124,7 +124,7 @@ public class PlayerSpawn : UnityEngine.MonoBehaviour
 					// with the default clip added just above is not added twice.
 					if (!RuntimeServices.ToBool((object)RuntimeServices.GetSlice(animationParent, string.Empty, new object[] { (object)state.name })))
 					{
-						UnityScript.Lang.UnityRuntimeServices.Invoke((object)animationParent, "AddClip", new object[] { (object)temp.animation[state.name].clip, (object)state.name }, typeof(UnityEngine.MonoBehaviour));
+						UnityScript.Lang.UnityRuntimeServices.Invoke(animationParent, "AddClip", new object[] { temp.animation[state.name].clip, state.name }, typeof(UnityEngine.MonoBehaviour));
 						UnityScript.Lang.UnityRuntimeServices.Update(stateEnumerator, state);
 					}
 					// Every copied state goes on layer 3 first; the four steering and idle states
@@ -154,7 +154,7 @@ public class PlayerSpawn : UnityEngine.MonoBehaviour
 			// exists, the check below falls back to the component's default clip when that clip is
 			// not named "idle".
 			UnityScript.Lang.UnityRuntimeServices.Invoke((object)gameObject.GetComponentInChildren(typeof(UnityEngine.Animation)), "Play", new object[] { (object)"idle", (object)UnityEngine.PlayMode.StopSameLayer }, typeof(UnityEngine.MonoBehaviour));
-			if (!RuntimeServices.EqualityOperator((object)RuntimeServices.GetProperty((object)RuntimeServices.GetProperty((object)gameObject.GetComponentInChildren(typeof(UnityEngine.Animation)), "clip"), "name"), (object)"idle"))
+			if (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(RuntimeServices.GetProperty(gameObject.GetComponentInChildren(typeof(UnityEngine.Animation)), "clip"), "name"), "idle"))
 			{
 				UnityScript.Lang.UnityRuntimeServices.Invoke((object)gameObject.GetComponentInChildren(typeof(UnityEngine.Animation)), "Play", new object[] { (object)UnityEngine.PlayMode.StopSameLayer }, typeof(UnityEngine.MonoBehaviour));
 			}
