@@ -6,17 +6,17 @@ public class Stars : MonoBehaviour
 	public Texture2D star_off;
 	public GUITexture[] stars;
 
-	public void SetStarNumber(int num)
+	public void SetStarNumber(int starNumber)
 	{
 		// Values outside 0..5 are ignored, leaving the current stars unchanged; stars needs at
 		// least five entries.
-		if (num < 0)
+		if (starNumber < 0)
 			return;
-		if (num > 5)
+		if (starNumber > 5)
 			return;
 		
 		var count = 0;
-		for (count=0; count < num; count++)
+		for (count=0; count < starNumber; count++)
 			stars[count].texture = star_on;
 		
 		// Continues from where the lit stars ended, so for 3 stars entries 3 and 4 are turned off.
