@@ -125,7 +125,7 @@ public class ChampionshipScreen : MonoBehaviour
 		// Fits the 4:3 layout inside the screen with letterbox bars. At 1920x1080 the scale is
 		// 1080/768, about 1.406, and the side inset is (1920-1440)/2 = 240.
 		float resolutionRatio 	= (float)Screen.width/(float)Screen.height;
-		float desiredRatio		= (float)4/(float)3;
+		float desiredRatio		= 4f/3f;
 		
 		//Screen is at least as wide as original, so we are vertically constraind
 		if( resolutionRatio >= desiredRatio ){ 
