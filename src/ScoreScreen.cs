@@ -76,23 +76,21 @@ public class ScoreScreen : MonoBehaviour
         backgroundOriginalInset = background.pixelInset;
         buttonTextures = (UnityScript.Lang.Array) GameObject.Find("Buttons").GetComponentsInChildren(typeof(GUITexture));
         buttonTexturesOriginalInset = new Rect[buttonTextures.length];
-        int num = 0;
-        while (num < buttonTexturesOriginalInset.Length)
+        int i = 0;
+        while (i < buttonTexturesOriginalInset.Length)
         {
-            Rect[] rectArray = buttonTexturesOriginalInset;
             // Boo runtime reflection reads pixelInset because the UnityScript Array holds untyped
             // objects. Rect is a value type, so this stores a copy of the designer layout that
             // later rescaling never overwrites.
-            rectArray[RuntimeServices.NormalizeArrayIndex(rectArray, num)] = (Rect) RuntimeServices.GetProperty(buttonTextures[num], "pixelInset");
-            num++;
+            buttonTexturesOriginalInset[RuntimeServices.NormalizeArrayIndex(buttonTexturesOriginalInset, i)] = (Rect) RuntimeServices.GetProperty(buttonTextures[i], "pixelInset");
+            i++;
         }
         buttons = (UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Button");
         buttonOriginalPosition = new Vector3[buttons.length];
         int index = 0;
         while (index < buttons.length)
         {
-            Vector3[] vectorArray = buttonOriginalPosition;
-            vectorArray[RuntimeServices.NormalizeArrayIndex(vectorArray, index)] = (Vector3) RuntimeServices.GetProperty(RuntimeServices.GetProperty(buttons[index], "transform"), "position");
+            buttonOriginalPosition[RuntimeServices.NormalizeArrayIndex(buttonOriginalPosition, index)] = (Vector3) RuntimeServices.GetProperty(RuntimeServices.GetProperty(buttons[index], "transform"), "position");
             index++;
         }
         totalScoreStyle = new GUIStyle();
@@ -107,16 +105,16 @@ public class ScoreScreen : MonoBehaviour
         trackStyle.font = trackFont;
         trackStyle.normal.textColor = Color.black;
         trackStyle.alignment = TextAnchor.UpperCenter;
-        int num3 = Global.DriverInfo.GetScore(DriverLibrary.DriverID, GameState.bucket, GameState.track);
+        int driverBest = Global.DriverInfo.GetScore(DriverLibrary.DriverID, GameState.bucket, GameState.track);
         // Driver and passenger each keep their own best for this bucket/track. Only a higher score
         // replaces it, but every race adds to the running totals.
-        if (PhonicsTracker.score > num3)
+        if (PhonicsTracker.score > driverBest)
         {
             Global.DriverInfo.SaveScoreDriver(PhonicsTracker.score);
         }
         Global.DriverInfo.AddToTotalScoreDriver(PhonicsTracker.score);
-        int num4 = Global.DriverInfo.GetScore(DriverLibrary.PassengerID, GameState.bucket, GameState.track);
-        if (PhonicsTracker.score > num4)
+        int passengerBest = Global.DriverInfo.GetScore(DriverLibrary.PassengerID, GameState.bucket, GameState.track);
+        if (PhonicsTracker.score > passengerBest)
         {
             Global.DriverInfo.SaveScorePassenger(PhonicsTracker.score);
         }
@@ -139,17 +137,17 @@ public class ScoreScreen : MonoBehaviour
             {
                 // The next track counts as newly unlocked only while its saved driver score is
                 // still under 3 stars. This stops the jingle replaying for tracks already opened.
-                int num6 = Global.DriverInfo.GetScore(DriverLibrary.DriverID, GameState.bucket, GameState.track + 1);
-                if (Global.DriverInfo.GetStars(num6) < 3)
+                int nextTrackScore = Global.DriverInfo.GetScore(DriverLibrary.DriverID, GameState.bucket, GameState.track + 1);
+                if (Global.DriverInfo.GetStars(nextTrackScore) < 3)
                 {
                     unlockedTrack = true;
                 }
             }
         }
-        // num3 and num4 are the bests read before saving. The car is offered only if one of the
+        // Both bests were read before saving. The car is offered only if one of the
         // pair had not already reached 3 stars on this track, so a replay of a finished final
         // track shows no popup.
-        if ((Global.DriverInfo.GetStars(num3) < 3) || (Global.DriverInfo.GetStars(num4) < 3))
+        if ((Global.DriverInfo.GetStars(driverBest) < 3) || (Global.DriverInfo.GetStars(passengerBest) < 3))
         {
             if ((stars >= 3) && (GameState.track == 8))
             {
@@ -163,19 +161,19 @@ public class ScoreScreen : MonoBehaviour
         }
         // track is 1-based, so picture index is track-1.
         trackTexture.texture = trackPics[RuntimeServices.NormalizeArrayIndex(trackPics, checked(GameState.track - 1))];
-        var number1 = 0;
+        var star = 0;
         // Stars fill from the left up to the earned count, capped at the five star textures.
-        while (number1 < 5)
+        while (star < 5)
         {
-            if (number1 < stars)
+            if (star < stars)
             {
-                starsTexture[RuntimeServices.NormalizeArrayIndex(starsTexture, number1)].texture = star_on;
+                starsTexture[RuntimeServices.NormalizeArrayIndex(starsTexture, star)].texture = star_on;
             }
             else
             {
                 break;
             }
-            number1++;
+            star++;
         }
         trackText = ((("Track " + GameState.track) + " of 8\n") + GameState.championshipName);
         speedboostBreakdown = (PhonicsTracker.speedBoostsUsed + " x 250");
@@ -187,41 +185,41 @@ public class ScoreScreen : MonoBehaviour
         passengerScore = Global.DriverInfo.AddComma(PhonicsTracker.passengerScore);
         passengerScoreBreakdown = (((PhonicsTracker.passengerScore / 50)).ToString() + " x 50");
         totalScore = Global.DriverInfo.AddComma(PhonicsTracker.score);
-        UnityScript.Lang.Array list2 = new UnityScript.Lang.Array();
-        int index2 = 0;
-        int num10 = 0;
+        UnityScript.Lang.Array shownWords = new UnityScript.Lang.Array();
+        int column = 0;
+        int wordsInColumn = 0;
         // Each distinct correct word is added to a column, five per column, starting at column 0.
         // More than 20 distinct words run into columns 4 and up.
-        foreach (object obj1 in PhonicsTracker.correctWordsCollected)
+        foreach (object word in PhonicsTracker.correctWordsCollected)
         {
-            if (!Contains(list2, (string)RuntimeServices.Coerce(obj1, typeof(string))))
+            if (!Contains(shownWords, (string)RuntimeServices.Coerce(word, typeof(string))))
             {
-                list2.Add(obj1);
-                words[RuntimeServices.NormalizeArrayIndex(words, index2)] = (string) RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", words[RuntimeServices.NormalizeArrayIndex(words, index2)], RuntimeServices.InvokeBinaryOperator("op_Addition", obj1, "\n")), typeof(string));
-                num10++;
-                if (num10 == 5)
+                shownWords.Add(word);
+                words[RuntimeServices.NormalizeArrayIndex(words, column)] = (string) RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", words[RuntimeServices.NormalizeArrayIndex(words, column)], RuntimeServices.InvokeBinaryOperator("op_Addition", word, "\n")), typeof(string));
+                wordsInColumn++;
+                if (wordsInColumn == 5)
                 {
-                    index2++;
-                    num10 = 0;
+                    column++;
+                    wordsInColumn = 0;
                 }
             }
         }
-        list2 = new UnityScript.Lang.Array();
+        shownWords = new UnityScript.Lang.Array();
         // Unscrambled words start at column 4, five per column. Since words[] entries are appended
         // to, any overflow from the first list shares these columns.
-        index2 = 4;
-        num10 = 0;
-        foreach (object obj2 in PhonicsTracker.wordsUnscrambled)
+        column = 4;
+        wordsInColumn = 0;
+        foreach (object word in PhonicsTracker.wordsUnscrambled)
         {
-            if (!Contains(list2, (string) RuntimeServices.Coerce(obj2, typeof(string))))
+            if (!Contains(shownWords, (string) RuntimeServices.Coerce(word, typeof(string))))
             {
-                list2.Add(obj2);
-                words[RuntimeServices.NormalizeArrayIndex(words, index2)] = (string) RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", words[RuntimeServices.NormalizeArrayIndex(words, index2)], RuntimeServices.InvokeBinaryOperator("op_Addition", obj2, "\n")), typeof(string));
-                num10++;
-                if (num10 == 5)
+                shownWords.Add(word);
+                words[RuntimeServices.NormalizeArrayIndex(words, column)] = (string) RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", words[RuntimeServices.NormalizeArrayIndex(words, column)], RuntimeServices.InvokeBinaryOperator("op_Addition", word, "\n")), typeof(string));
+                wordsInColumn++;
+                if (wordsInColumn == 5)
                 {
-                    index2++;
-                    num10 = 0;
+                    column++;
+                    wordsInColumn = 0;
                 }
             }
         }
@@ -278,9 +276,9 @@ public class ScoreScreen : MonoBehaviour
     /// </summary>
     public bool Contains(UnityScript.Lang.Array words, string word)
     {
-        foreach (var obj in words)
+        foreach (var entry in words)
         {
-            if (RuntimeServices.EqualityOperator(word, obj))
+            if (RuntimeServices.EqualityOperator(word, entry))
             {
                 return true;
             }
@@ -324,23 +322,23 @@ public class ScoreScreen : MonoBehaviour
     public void OnGUI()
     {
         StretchKeepAspect();
-        float num = (float) Screen.width / (float) Screen.height;
-        float scale = 0f;
-        float x = 0f;
-        float y = 0f;
+        float deviceAspectRatio = (float) Screen.width / (float) Screen.height;
+        float guiScaleRatio = 0f;
+        float horizontalOffset = 0f;
+        float verticalOffset = 0f;
         // This repeats the fit from StretchKeepAspect, using locals instead of scaleFactor. Both
         // must use the same 4:3 test or the GUI labels drift from the textures.
-        if (!(num < 4f / 3f))
+        if (!(deviceAspectRatio < 4f / 3f))
         {
-            scale = (float) Screen.height / targetResolutionHeight;
-            x = ((float) Screen.width - (targetResolutionWidth * scale)) / 2f;
-            y = 0f;
+            guiScaleRatio = Screen.height / targetResolutionHeight;
+            horizontalOffset = (Screen.width - (targetResolutionWidth * guiScaleRatio)) / 2f;
+            verticalOffset = 0f;
         }
-        else if (num < 4f / 3f)
+        else if (deviceAspectRatio < 4f / 3f)
         {
-            scale = (float) Screen.width / targetResolutionWidth;
-            x = 0f;
-            y = ((float) Screen.height - (targetResolutionHeight * scale)) / 2f;
+            guiScaleRatio = Screen.width / targetResolutionWidth;
+            horizontalOffset = 0f;
+            verticalOffset = (Screen.height - (targetResolutionHeight * guiScaleRatio)) / 2f;
         }
         int index = 0;
         while (index < buttons.length)
@@ -350,16 +348,16 @@ public class ScoreScreen : MonoBehaviour
             // Button transforms use viewport coordinates (0..1). Multiplying by
             // targetWidth*scale/Screen.width shrinks x in proportion, e.g. at 2048x768 it is 0.5,
             // pulling buttons toward the left. No centring offset is added here.
-            position.x = buttonOriginalPosition[index].x * targetResolutionWidth * scale / (float) Screen.width;
+            position.x = buttonOriginalPosition[index].x * targetResolutionWidth * guiScaleRatio / Screen.width;
             buttonTransform.position = position;
             position = buttonTransform.position;
-            position.y = buttonOriginalPosition[index].y * targetResolutionHeight * scale / (float) Screen.height;
+            position.y = buttonOriginalPosition[index].y * targetResolutionHeight * guiScaleRatio / Screen.height;
             buttonTransform.position = position;
             index++;
         }
         // All GUI.Label rects below are in 1024x768 design units. This matrix scales them and
         // moves them into the letterboxed area.
-        GUI.matrix = Matrix4x4.TRS(new Vector3(x, y, 0f), Quaternion.identity, new Vector3(scale, scale, 1f));
+        GUI.matrix = Matrix4x4.TRS(new Vector3(horizontalOffset, verticalOffset, 0f), Quaternion.identity, new Vector3(guiScaleRatio, guiScaleRatio, 1f));
         // Score labels are hidden while the car-unlock popup or quit message covers the screen.
         // Otherwise immediate-mode GUI would draw over those textures.
         if (!unlockedCarPopup.enabled && !quitMessage.enabled)
@@ -389,7 +387,7 @@ public class ScoreScreen : MonoBehaviour
             // entries.
             while (index < 8)
             {
-                position = new Rect((float) wordsX[index], (float) wordsY, 200f, 100f);
+                position = new Rect(wordsX[index], wordsY, 200f, 100f);
                 GUI.Label(position, words[index], wordsStyle);
                 index++;
             }
@@ -398,22 +396,18 @@ public class ScoreScreen : MonoBehaviour
 
     public void StretchKeepAspect()
     {
-        float num = (float) Screen.width / (float) Screen.height;
-        float num2 = 4f / 3f;
-        int index;
-        object obj2, obj3, obj4, obj5, obj6, obj7, obj8;
-        float num5, num6, num7;
-        float num10, num19;
+        float deviceAspectRatio = (float) Screen.width / (float) Screen.height;
+        float guiAspectRatio = 4f / 3f;
         Rect rect;
         // Screens at least as wide as 4:3 are fitted to height and centred horizontally. Narrower
         // ones are fitted to width and centred vertically, so the 1024x768 layout is never
         // cropped.
-        if (!(num < num2))
+        if (!(deviceAspectRatio < guiAspectRatio))
         {
             scaleFactor = (float) Screen.height / targetResolutionHeight;
-            float num16 = ((float) Screen.width - (targetResolutionWidth * scaleFactor)) / 2f;
+            float xPosition = (Screen.width - (targetResolutionWidth * scaleFactor)) / 2f;
             rect = background.pixelInset;
-            rect.x = num16;
+            rect.x = xPosition;
             background.pixelInset = rect;
             rect = background.pixelInset;
             rect.y = 0f;
@@ -425,49 +419,47 @@ public class ScoreScreen : MonoBehaviour
             rect = background.pixelInset;
             rect.x = 0f;
             background.pixelInset = rect;
-            float num18 = ((float) Screen.height - (targetResolutionHeight * scaleFactor)) / 2f;
+            float yPosition = (Screen.height - (targetResolutionHeight * scaleFactor)) / 2f;
             rect = background.pixelInset;
-            rect.y = num18;
+            rect.y = yPosition;
             background.pixelInset = rect;
         }
-        for (index = 0; index < buttonTextures.length; index++)
+        for (int index = 0; index < buttonTextures.length; index++)
         {
             // The scaled x is shifted by half the unused width, e.g. at 1280x768 the scale is 1
             // and the shift is (1280-1024)/2 = 128. On narrower screens the term is zero, because
             // the scaled width equals Screen.width.
-            float num3 = (buttonTexturesOriginalInset[index].x * scaleFactor) + (Screen.width - (targetResolutionWidth * scaleFactor)) / 2;
-            obj2 = buttonTextures[index];
-            obj3 = RuntimeServices.GetProperty(obj2, "pixelInset");
-            RuntimeServices.SetProperty(obj3, "x", num3);
+            float xposition = (buttonTexturesOriginalInset[index].x * scaleFactor) + (Screen.width - (targetResolutionWidth * scaleFactor)) / 2;
+            object xTexture = buttonTextures[index];
+            object xInset = RuntimeServices.GetProperty(xTexture, "pixelInset");
+            RuntimeServices.SetProperty(xInset, "x", xposition);
             // Changing x on the boxed Rect copy has no visible effect until this writes the whole
             // Rect back into pixelInset. The same write-back follows each of the other three
             // fields.
-            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(obj2, "pixelInset", obj3) });
+            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(xTexture, "pixelInset", xInset) });
             // The vertical letterbox offset works the same way. At 1024x1024 the scale is 1 and
             // the shift is (1024-768)/2 = 128; on wider screens it is zero.
-            num5 = (buttonTexturesOriginalInset[index].y * scaleFactor) + (Screen.height - (targetResolutionHeight * scaleFactor)) / 2;
-            obj4 = buttonTextures[index];
-            obj5 = RuntimeServices.GetProperty(obj4, "pixelInset");
-            RuntimeServices.SetProperty(obj5, "y", num5);
-            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(obj4, "pixelInset", obj5) });
-            num6 = buttonTexturesOriginalInset[index].width * scaleFactor;
-            obj6 = buttonTextures[index];
-            obj7 = RuntimeServices.GetProperty(obj6, "pixelInset");
-            RuntimeServices.SetProperty(obj7, "width", num6);
-            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(obj6, "pixelInset", obj7) });
-            num7 = buttonTexturesOriginalInset[index].height * scaleFactor;
-            obj8 = buttonTextures[index];
-            var obj9 = RuntimeServices.GetProperty(obj8, "pixelInset");
-            RuntimeServices.SetProperty(obj9, "height", num7);
-            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(obj8, "pixelInset", obj9) });
+            float yPosition = (buttonTexturesOriginalInset[index].y * scaleFactor) + (Screen.height - (targetResolutionHeight * scaleFactor)) / 2;
+            object yTexture = buttonTextures[index];
+            object yInset = RuntimeServices.GetProperty(yTexture, "pixelInset");
+            RuntimeServices.SetProperty(yInset, "y", yPosition);
+            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(yTexture, "pixelInset", yInset) });
+            float width = buttonTexturesOriginalInset[index].width * scaleFactor;
+            object widthTexture = buttonTextures[index];
+            object widthInset = RuntimeServices.GetProperty(widthTexture, "pixelInset");
+            RuntimeServices.SetProperty(widthInset, "width", width);
+            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(widthTexture, "pixelInset", widthInset) });
+            float height = buttonTexturesOriginalInset[index].height * scaleFactor;
+            object heightTexture = buttonTextures[index];
+            object heightInset = RuntimeServices.GetProperty(heightTexture, "pixelInset");
+            RuntimeServices.SetProperty(heightInset, "height", height);
+            UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(heightTexture, "pixelInset", heightInset) });
         }
-        num10 = backgroundOriginalInset.width * scaleFactor;
         rect = background.pixelInset;
-        rect.width = num10;
+        rect.width = backgroundOriginalInset.width * scaleFactor;
         background.pixelInset = rect;
-        num19 = backgroundOriginalInset.height * scaleFactor;
         rect = background.pixelInset;
-        rect.height = num19;
+        rect.height = backgroundOriginalInset.height * scaleFactor;
         background.pixelInset = rect;
     }
 }
