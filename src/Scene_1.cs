@@ -33,7 +33,6 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
 
     public void Awake()
     {
-        DriverStatsScreen driverStatsScreen = this;
         this.background = (UnityEngine.GUITexture)UnityEngine.GameObject.Find("Background").GetComponent(typeof(UnityEngine.GUITexture));
         // The original insets must be captured before StretchKeepAspect first writes to them;
         // later calls scale from these saved values.
@@ -42,10 +41,10 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
         // The order of GetComponentsInChildren links each texture to its saved inset by index, so
         // the buttonTextures array must not be reordered.
         this.buttonTexturesOriginalInset = new UnityEngine.Rect[this.buttonTextures.length];
-        int num = 0;
-        for (; num < this.buttonTexturesOriginalInset.Length; num++)
+        int index = 0;
+        for (; index < this.buttonTexturesOriginalInset.Length; index++)
         {
-            this.buttonTexturesOriginalInset[num] = ((UnityEngine.GUITexture)this.buttonTextures[num]).pixelInset;
+            this.buttonTexturesOriginalInset[index] = ((UnityEngine.GUITexture)this.buttonTextures[index]).pixelInset;
         }
         // Positions are stored here, but this screen never reads them back; only MainMenuScreen
         // moves the buttons.
@@ -66,15 +65,15 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
         this.title = DriverLibrary.DriverName + "'s and\n" + DriverLibrary.PassengerName + "'s Stats";
         this.totalScore = Global.DriverInfo.AddComma(Global.DriverInfo.GetTotalScore());
         this.bestScore = Global.DriverInfo.AddComma(Global.DriverInfo.GetBestScore());
-        int num2 = Global.DriverInfo.GetAverageStars();
-        num = 0;
+        int averageStars = Global.DriverInfo.GetAverageStars();
+        index = 0;
         // Only stars below the average are given star_on; the rest keep whatever texture they had
         // in the scene. stars needs at least 5 entries.
-        for (; num < 5; num++)
+        for (; index < 5; index++)
         {
-            if (num < num2)
+            if (index < averageStars)
             {
-                this.stars[num].texture = this.star_on;
+                this.stars[index].texture = this.star_on;
             }
         }
         // Tracks 1 to 6 map to cars[0] to cars[5], and a car is hidden when its track reports 8
@@ -89,8 +88,8 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
 
         // Laying the artwork out in Awake means the first frame already shows it scaled; the labels
         // can only be drawn inside a GUI event.
-        driverStatsScreen.StretchKeepAspect();
-        if (UnityEngine.Event.current != null) driverStatsScreen.OnGUI();
+        StretchKeepAspect();
+        if (UnityEngine.Event.current != null) OnGUI();
     }
 
     public void ButtonClick(string name)
@@ -103,33 +102,32 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
 
     public void OnGUI()
     {
-        DriverStatsScreen driverStatsScreen = this;
-        driverStatsScreen.StretchKeepAspect();
-        float x = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-        float num = 0f;
-        float num2 = 0f;
-        float y = 0f;
+        StretchKeepAspect();
+        float deviceAspectRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float guiScaleRatio = 0f;
+        float horizontalOffset = 0f;
+        float verticalOffset = 0f;
         // Uses the same split and formulas as StretchKeepAspect, so labels drawn in 1024x768
         // coordinates line up with the scaled textures.
-        if (!(x < 4f / 3f))
+        if (!(deviceAspectRatio < 4f / 3f))
         {
-            num = (float)UnityEngine.Screen.height / this.targetResolutionHeight;
-            num2 = ((float)UnityEngine.Screen.width - this.targetResolutionWidth * num) / 2f;
-            y = 0f;
+            guiScaleRatio = UnityEngine.Screen.height / this.targetResolutionHeight;
+            horizontalOffset = (UnityEngine.Screen.width - this.targetResolutionWidth * guiScaleRatio) / 2f;
+            verticalOffset = 0f;
         }
         else
         {
-            if (x < 4f / 3f)
+            if (deviceAspectRatio < 4f / 3f)
             {
-                num = (float)UnityEngine.Screen.width / this.targetResolutionWidth;
-                num2 = 0f;
-                y = ((float)UnityEngine.Screen.height - this.targetResolutionHeight * num) / 2f;
+                guiScaleRatio = UnityEngine.Screen.width / this.targetResolutionWidth;
+                horizontalOffset = 0f;
+                verticalOffset = (UnityEngine.Screen.height - this.targetResolutionHeight * guiScaleRatio) / 2f;
             }
         }
 
         // Every GUI call after this is drawn in design coordinates, translated by the bar offset
         // and scaled evenly on both axes.
-        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(num2, y, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(num, num, 1f));
+        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, 1f));
         // The labels are hidden while the quit message shows, so the text does not draw over it.
         if (!this.quitMessage.enabled)
         {
@@ -141,16 +139,16 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
 
     public void StretchKeepAspect()
     {
-        float f = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-        float num = 4f / 3f;
+        float deviceAspectRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float guiAspectRatio = 4f / 3f;
         // At 4:3 or wider, height sets the scale and the sides get bars; for example 1920x1080
         // gives scale 1080/768 = 1.40625 and x offset (1920-1440)/2 = 240.
-        if (!(f < num))
+        if (!(deviceAspectRatio < guiAspectRatio))
         {
             this.scaleFactor = (float)UnityEngine.Screen.height / this.targetResolutionHeight;
-            float num2 = ((float)UnityEngine.Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2f;
+            float xPosition = (UnityEngine.Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2f;
             UnityEngine.Rect pixelInset = this.background.pixelInset;
-            pixelInset.x = num2;
+            pixelInset.x = xPosition;
             this.background.pixelInset = pixelInset;
             pixelInset = this.background.pixelInset;
             pixelInset.y = 0f;
@@ -159,13 +157,13 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
         else
         {
             this.scaleFactor = (float)UnityEngine.Screen.width / this.targetResolutionWidth;
-            UnityEngine.Rect pixelInset2 = this.background.pixelInset;
-            pixelInset2.x = 0f;
-            this.background.pixelInset = pixelInset2;
-            float num3 = ((float)UnityEngine.Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2f;
-            UnityEngine.Rect pixelInset3 = this.background.pixelInset;
-            pixelInset3.y = num3;
-            this.background.pixelInset = pixelInset3;
+            UnityEngine.Rect backgroundX = this.background.pixelInset;
+            backgroundX.x = 0f;
+            this.background.pixelInset = backgroundX;
+            float yPosition = (UnityEngine.Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2f;
+            UnityEngine.Rect backgroundY = this.background.pixelInset;
+            backgroundY.y = yPosition;
+            this.background.pixelInset = backgroundY;
         }
 
         for (int n = 0; n < this.buttonTextures.length; n++)
@@ -184,15 +182,13 @@ public class DriverStatsScreen : UnityEngine.MonoBehaviour
 
         // Width and height come from the inset captured in Awake, the same way the buttons' sizes
         // do, so scaling does not accumulate across calls.
-        float num7 = this.backgroundOriginalInset.width * this.scaleFactor;
-        UnityEngine.Rect obj5 = this.background.pixelInset;
-        obj5.width = num7;
-        this.background.pixelInset = obj5;
+        UnityEngine.Rect backgroundWidth = this.background.pixelInset;
+        backgroundWidth.width = this.backgroundOriginalInset.width * this.scaleFactor;
+        this.background.pixelInset = backgroundWidth;
 
-        float num9 = this.backgroundOriginalInset.height * this.scaleFactor;
-        UnityEngine.Rect obj6 = this.background.pixelInset;
-        obj6.height = num9;
-        this.background.pixelInset = obj6;
+        UnityEngine.Rect backgroundHeight = this.background.pixelInset;
+        backgroundHeight.height = this.backgroundOriginalInset.height * this.scaleFactor;
+        this.background.pixelInset = backgroundHeight;
     }
 
     public void Main()
@@ -226,7 +222,6 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
 
     public void Awake()
     {
-        MainMenuScreen mainMenuScreen = this;
         this.background = (UnityEngine.GUITexture)UnityEngine.GameObject.Find("Background").GetComponent(typeof(UnityEngine.GUITexture));
         this.backgroundOriginalInset = this.background.pixelInset;
         this.buttonTextures = (UnityScript.Lang.Array)(System.Array)UnityEngine.GameObject.Find("Buttons").GetComponentsInChildren(typeof(UnityEngine.GUITexture));
@@ -242,20 +237,20 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
             this.buttonOriginalPosition[i] = ((UnityEngine.GameObject)this.buttons[i]).transform.position;
         }
 
-        mainMenuScreen.StretchKeepAspect();
-        if (UnityEngine.Event.current != null) mainMenuScreen.OnGUI();
+        StretchKeepAspect();
+        if (UnityEngine.Event.current != null) OnGUI();
     }
     
     public void StretchKeepAspect()
     {
-        float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-        float num = 4f / 3f;
-        if (!(aspect < num))
+        float deviceAspectRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float guiAspectRatio = 4f / 3f;
+        if (!(deviceAspectRatio < guiAspectRatio))
         {
             this.scaleFactor = (float)UnityEngine.Screen.height / this.targetResolutionHeight;
-            float x = ((float)UnityEngine.Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2f;
+            float xPosition = (UnityEngine.Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2f;
             UnityEngine.Rect pixelInset = this.background.pixelInset;
-            pixelInset.x = x;
+            pixelInset.x = xPosition;
             this.background.pixelInset = pixelInset;
             pixelInset = this.background.pixelInset;
             pixelInset.y = 0f;
@@ -264,13 +259,13 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
         else
         {
             this.scaleFactor = (float)UnityEngine.Screen.width / this.targetResolutionWidth;
-            UnityEngine.Rect pixelInset2 = this.background.pixelInset;
-            pixelInset2.x = 0f;
-            this.background.pixelInset = pixelInset2;
-            float num2 = ((float)UnityEngine.Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2f;
-            UnityEngine.Rect pixelInset3 = this.background.pixelInset;
-            pixelInset3.y = num2;
-            this.background.pixelInset = pixelInset3;
+            UnityEngine.Rect backgroundX = this.background.pixelInset;
+            backgroundX.x = 0f;
+            this.background.pixelInset = backgroundX;
+            float yPosition = (UnityEngine.Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2f;
+            UnityEngine.Rect backgroundY = this.background.pixelInset;
+            backgroundY.y = yPosition;
+            this.background.pixelInset = backgroundY;
         }
 
         for (int n = 0; n < this.buttonTextures.length; n++)
@@ -285,38 +280,35 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
             buttonTexture.pixelInset = inset;
         }
 
-        float aspect2 = this.backgroundOriginalInset.width * this.scaleFactor;
-        UnityEngine.Rect obj5 = this.background.pixelInset;
-        obj5.width = aspect2;
-        this.background.pixelInset = obj5;
+        UnityEngine.Rect backgroundWidth = this.background.pixelInset;
+        backgroundWidth.width = this.backgroundOriginalInset.width * this.scaleFactor;
+        this.background.pixelInset = backgroundWidth;
 
-        float num7 = this.backgroundOriginalInset.height * this.scaleFactor;
-        UnityEngine.Rect obj6 = this.background.pixelInset;
-        obj6.height = num7;
-        this.background.pixelInset = obj6;
+        UnityEngine.Rect backgroundHeight = this.background.pixelInset;
+        backgroundHeight.height = this.backgroundOriginalInset.height * this.scaleFactor;
+        this.background.pixelInset = backgroundHeight;
     }
     
     public void OnGUI()
     {
-        MainMenuScreen mainMenuScreen = this;
-        mainMenuScreen.StretchKeepAspect();
-        float x = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-        float scaleFactor = 0f;
-        float x2 = 0f;
-        float y = 0f;
-        if (!(x < 4f / 3f))
+        StretchKeepAspect();
+        float deviceAspectRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float guiScaleRatio = 0f;
+        float horizontalOffset = 0f;
+        float verticalOffset = 0f;
+        if (!(deviceAspectRatio < 4f / 3f))
         {
-            scaleFactor = (float)UnityEngine.Screen.height / this.targetResolutionHeight;
-            x2 = ((float)UnityEngine.Screen.width - this.targetResolutionWidth * scaleFactor) / 2f;
-            y = 0f;
+            guiScaleRatio = UnityEngine.Screen.height / this.targetResolutionHeight;
+            horizontalOffset = (UnityEngine.Screen.width - this.targetResolutionWidth * guiScaleRatio) / 2f;
+            verticalOffset = 0f;
         }
         else
         {
-            if (x < 4f / 3f)
+            if (deviceAspectRatio < 4f / 3f)
             {
-                scaleFactor = (float)UnityEngine.Screen.width / this.targetResolutionWidth;
-                x2 = 0f;
-                y = ((float)UnityEngine.Screen.height - this.targetResolutionHeight * scaleFactor) / 2f;
+                guiScaleRatio = UnityEngine.Screen.width / this.targetResolutionWidth;
+                horizontalOffset = 0f;
+                verticalOffset = (UnityEngine.Screen.height - this.targetResolutionHeight * guiScaleRatio) / 2f;
             }
         }
 
@@ -326,20 +318,20 @@ public class MainMenuScreen : UnityEngine.MonoBehaviour
             // Maps the button's original viewport coordinate through the 1024-wide design frame,
             // so at 1920x1080 (scale 1.40625) an x of 0.5 becomes 0.5*1024*1.40625/1920 = 0.375;
             // buttons keep their place in the design frame, not on the screen.
-            float scaleFactor2 = this.buttonOriginalPosition[n].x * this.targetResolutionWidth * scaleFactor / (float)UnityEngine.Screen.width;
-            UnityEngine.Vector3 position = buttonTransform.position;
-            position.x = scaleFactor2;
-            buttonTransform.position = position;
+            float xPos = this.buttonOriginalPosition[n].x * this.targetResolutionWidth * guiScaleRatio / UnityEngine.Screen.width;
+            UnityEngine.Vector3 xPosition = buttonTransform.position;
+            xPosition.x = xPos;
+            buttonTransform.position = xPosition;
 
             // Same mapping for height; in the wide branch 768*scale equals Screen.height, so y
             // stays unchanged and only x is pulled toward the middle.
-            float num2 = this.buttonOriginalPosition[n].y * this.targetResolutionHeight * scaleFactor / (float)UnityEngine.Screen.height;
-            UnityEngine.Vector3 position2 = buttonTransform.position;
-            position2.y = num2;
-            buttonTransform.position = position2;
+            float yPos = this.buttonOriginalPosition[n].y * this.targetResolutionHeight * guiScaleRatio / UnityEngine.Screen.height;
+            UnityEngine.Vector3 yPosition = buttonTransform.position;
+            yPosition.y = yPos;
+            buttonTransform.position = yPosition;
         }
 
-        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(x2, y, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(scaleFactor, scaleFactor, 1f));
+        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, 1f));
         if (this.loading)
         {
             UnityEngine.GUI.Label(new UnityEngine.Rect(this.textOffset.x, this.textOffset.y, 1024f, 768f), "Loading...", this.textStyle);
