@@ -43,11 +43,11 @@ public class Quit : MonoBehaviour
 	public void OnGUI()
 	{
 		// Example: 1280x720 gives 1.78, so height rules and scaleFactor is 720/768 = 0.9375.
-		var tempRatio = (float)Screen.width / (float)Screen.height;
+		var deviceAspectRatio = (float)Screen.width / (float)Screen.height;
 		//original ratio for the game window is 4/3
-		if(tempRatio >= 4f/3f)
+		if(deviceAspectRatio >= 4f/3f)
 			scaleFactor = (float)Screen.height/768;
-		else if(tempRatio < 4f/3f)
+		else if(deviceAspectRatio < 4f/3f)
 			scaleFactor = (float)Screen.width/1024;
 			
 		ChangeInset(quitMessage, quitMessageOriginalInset);

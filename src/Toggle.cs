@@ -59,10 +59,10 @@ public class Toggle : MonoBehaviour
 		{
 			// SendMessage takes a single argument, so the name and state are packed into one
 			// object.
-			var temp = new ToggleMessage();
-			temp.buttonName = buttonName;
-			temp.state = toggle;
-			receiver.SendMessage("ToggleClick", temp);
+			var message = new ToggleMessage();
+			message.buttonName = buttonName;
+			message.state = toggle;
+			receiver.SendMessage("ToggleClick", message);
 		}
 		SetStateTexture();
 		
