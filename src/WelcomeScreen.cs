@@ -31,7 +31,7 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		// insets.
 		this.buttonTextures = ((UnityScript.Lang.Array)(System.Array)UnityEngine.GameObject.Find("Buttons").GetComponentsInChildren(typeof(UnityEngine.GUITexture)));
 		this.buttonTexturesOriginalInset = new UnityEngine.Rect[this.buttonTextures.length];
-		{for(int i = 0;(i < UnityScript.Lang.Extensions.get_length(this.buttonTexturesOriginalInset));i = ((int)(i + 1))){
+		{for(int i = 0;(i < UnityScript.Lang.Extensions.get_length(this.buttonTexturesOriginalInset));i = i + 1){
 			ref UnityEngine.Rect originalInset = ref this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)];
 			originalInset = ((UnityEngine.Rect)Boo.Lang.Runtime.RuntimeServices.GetProperty(this.buttonTextures[i], "pixelInset"));
 		}
@@ -56,13 +56,13 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 	}
 	public void StretchKeepAspect(){
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
-		System.Single guiAspectRatio = ((float)4) / ((float)3);
+		System.Single guiAspectRatio = 4f / 3f;
 		// At 4:3 or wider the screen fits its height with side margins. Otherwise it fits its
 		// width with top and bottom margins. For example, at 800x800 the scale is 800/1024 =
 		// 0.78125 and the top margin is (800-600)/2 = 100.
 		if(!(deviceAspectRatio < guiAspectRatio)){
 			this.scaleFactor = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / this.targetResolutionHeight);
-			System.Single xPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / ((float)2));
+			System.Single xPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / 2f);
 			UnityEngine.Rect backgroundX = this.background.pixelInset;
 			backgroundX.x = xPosition;
 			this.background.pixelInset = backgroundX;
@@ -75,7 +75,7 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 			UnityEngine.Rect backgroundX = this.background.pixelInset;
 			backgroundX.x = 0;
 			this.background.pixelInset = backgroundX;
-			System.Single yPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / ((float)2));
+			System.Single yPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / 2f);
 			UnityEngine.Rect backgroundY = this.background.pixelInset;
 			backgroundY.y = yPosition;
 			this.background.pixelInset = backgroundY;
@@ -84,12 +84,12 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		for(;(i < this.buttonTextures.length);++i){
 			// The centring margin is added after scaling, so a button at authored x 0 lands on the
 			// left edge of the 4:3 area, not the screen.
-			System.Single xposition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor) + (((float)UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / ((float)2));
+			System.Single xposition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor) + (UnityEngine.Screen.width - (this.targetResolutionWidth * this.scaleFactor)) / 2f);
 			object xTexture = this.buttonTextures[i];
 			object xInset = Boo.Lang.Runtime.RuntimeServices.GetProperty(xTexture, "pixelInset");
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(xInset, "x", xposition);
 			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(xTexture, "pixelInset", xInset)});
-			System.Single yPosition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor) + (((float)UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / ((float)2));
+			System.Single yPosition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor) + (UnityEngine.Screen.height - (this.targetResolutionHeight * this.scaleFactor)) / 2f);
 			object yTexture = this.buttonTextures[i];
 			object yInset = Boo.Lang.Runtime.RuntimeServices.GetProperty(yTexture, "pixelInset");
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(yInset, "y", yPosition);
@@ -143,15 +143,15 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		System.Single guiScaleRatio = default(System.Single);
 		System.Single horizontalOffset = 0;
 		System.Single verticalOffset = 0;
-		if(!(deviceAspectRatio < (((float)4) / ((float)3)))){
+		if(!(deviceAspectRatio < (4f / 3f))){
 			guiScaleRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / this.targetResolutionHeight);
-			horizontalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * guiScaleRatio)) / ((float)2));
+			horizontalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * guiScaleRatio)) / 2f);
 			verticalOffset = 0;
 		}
-		else if((deviceAspectRatio < (((float)4) / ((float)3)))){
+		else if((deviceAspectRatio < (4f / 3f))){
 			guiScaleRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / this.targetResolutionWidth);
 			horizontalOffset = 0;
-			verticalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * guiScaleRatio)) / ((float)2));
+			verticalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * guiScaleRatio)) / 2f);
 		}
 		{for(int i = 0;(i < this.buttons.length);++i){
 			System.Single xPos = ((((this.buttonOriginalPosition[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i)].x * this.targetResolutionWidth) * guiScaleRatio) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width)));
@@ -171,13 +171,13 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		}
 }
 		// Labels below are laid out in 1024x768 units.
-		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, ((float)0)), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, ((float)1)));
-		if((bool)this.loading){
+		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, 0), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, 1));
+		if(this.loading){
 			// The label is offset up by 80 units within the full 1024x768 area.
-			UnityEngine.GUI.Label(new UnityEngine.Rect(((float)0), ((float)-80), ((float)1024), ((float)768)), "Loading...", this.loadingTextStyle);
+			UnityEngine.GUI.Label(new UnityEngine.Rect(0, -80, this.targetResolutionWidth, this.targetResolutionHeight), "Loading...", this.loadingTextStyle);
 		}
 		else{
-			UnityEngine.GUI.Label(new UnityEngine.Rect(this.textOffset.x, this.textOffset.y, ((float)1024), ((float)768)), ("Welcome\n" + this.displayText), this.textStyle);
+			UnityEngine.GUI.Label(new UnityEngine.Rect(this.textOffset.x, this.textOffset.y, this.targetResolutionWidth, this.targetResolutionHeight), ("Welcome\n" + this.displayText), this.textStyle);
 		}
 	}
 	public void Main(){
