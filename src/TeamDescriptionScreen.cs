@@ -50,7 +50,7 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		// index. The two arrays are only built together here.
 		this.buttonTextures = ((UnityScript.Lang.Array)(System.Array)UnityEngine.GameObject.Find("Buttons").GetComponentsInChildren(typeof(UnityEngine.GUITexture)));
 		this.buttonTexturesOriginalInset = new UnityEngine.Rect[this.buttonTextures.length];
-		{for(int i = 0;(i < UnityScript.Lang.Extensions.get_length(this.buttonTexturesOriginalInset));i = ((int)(i + 1))){
+		{for(int i = 0;(i < UnityScript.Lang.Extensions.get_length(this.buttonTexturesOriginalInset));i = i + 1){
 			ref UnityEngine.Rect originalInset = ref this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)];
 			originalInset = ((UnityEngine.Rect)Boo.Lang.Runtime.RuntimeServices.GetProperty(this.buttonTextures[i], "pixelInset"));
 		}
@@ -89,7 +89,7 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 			// Playing at the world origin leaves the audioSource free. Stopping it first cuts off
 			// the title or description prompt, and clearing its clip ends the chain in OnGUI.
 			this.audioSource.clip = null;
-			UnityEngine.AudioSource.PlayClipAtPoint(this.driverAudio, new UnityEngine.Vector3(((float)0), ((float)0), ((float)0)));
+			UnityEngine.AudioSource.PlayClipAtPoint(this.driverAudio, new UnityEngine.Vector3(0, 0, 0));
 		}
 		else if((name == "Back")){
 			UnityEngine.Application.LoadLevel("main_menu");
@@ -98,7 +98,7 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 			System.Boolean success = default(System.Boolean);
 			// While the driver field is shown, OK registers the driver. Otherwise OK registers the
 			// passenger. An empty name is ignored in both cases.
-			if((bool)this.enterNewDriver.enabled){
+			if(this.enterNewDriver.enabled){
 				if((this.nameEntered != string.Empty)){
 					DriverID = global::Global.DriverInfo.GetNextAvailableID();
 					UnityEngine.MonoBehaviour.print(DriverID);
@@ -116,7 +116,7 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 					// Clear the field so the passenger prompt starts empty.
 					this.nameEntered = string.Empty;
 					this.audioSource.Stop();
-					UnityEngine.AudioSource.PlayClipAtPoint(this.passengerAudio, new UnityEngine.Vector3(((float)0), ((float)0), ((float)0)));
+					UnityEngine.AudioSource.PlayClipAtPoint(this.passengerAudio, new UnityEngine.Vector3(0, 0, 0));
 				}
 			}
 			else if((this.nameEntered != string.Empty)){
@@ -148,13 +148,13 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 			this.audioSource.Play();
 		}
 		if((this.audioSource.clip == this.titleAudio)){
-			if(!((bool)this.audioSource.isPlaying)){
+			if(!(this.audioSource.isPlaying)){
 				this.audioSource.clip = this.descriptionAudio;
 				this.audioSource.Play();
 			}
 		}
 		// Return presses OK while it shows, for the driver and the passenger name alike.
-		if((UnityEngine.Event.current.Equals(UnityEngine.Event.KeyboardEvent("return")) && ((bool)this.okButton.enabled))){
+		if((UnityEngine.Event.current.Equals(UnityEngine.Event.KeyboardEvent("return")) && this.okButton.enabled)){
 			screen.ButtonClick("popupOK");
 		}
 		UnityEngine.GUI.skin.settings.cursorColor = UnityEngine.Color.black;
@@ -166,15 +166,15 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		// A screen at 4:3 or wider is fitted to its height and centred horizontally. A narrower
 		// screen is fitted to its width and centred vertically. For example, at 1920x1080 the
 		// ratio is 1080/768 = 1.406 and the side margin is (1920-1440)/2 = 240.
-		if(!(deviceAspectRatio < (((float)4) / ((float)3)))){
+		if(!(deviceAspectRatio < (4f / 3f))){
 			guiScaleRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / this.targetResolutionHeight);
-			horizontalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * guiScaleRatio)) / ((float)2));
+			horizontalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * guiScaleRatio)) / 2f);
 			verticalOffset = 0;
 		}
-		else if((deviceAspectRatio < (((float)4) / ((float)3)))){
+		else if((deviceAspectRatio < (4f / 3f))){
 			guiScaleRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / this.targetResolutionWidth);
 			horizontalOffset = 0;
-			verticalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * guiScaleRatio)) / ((float)2));
+			verticalOffset = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * guiScaleRatio)) / 2f);
 		}
 		{for(int i = 0;(i < this.buttons.length);++i){
 			// The saved x is scaled back to a fraction of the current screen width. At 1920x1080 a
@@ -197,9 +197,9 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 }
 		// GUI controls drawn after this use 1024x768 coordinates, scaled and offset like the
 		// background.
-		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, ((float)0)), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, ((float)1)));
-		if(!((bool)this.quitMessage.enabled)){
-			if((bool)this.enterNewDriver.enabled){
+		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, 0), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, 1));
+		if(!(this.quitMessage.enabled)){
+			if(this.enterNewDriver.enabled){
 				// A Return keypress can leave a lone newline in the field. Clear it so the name
 				// does not start with one.
 				if((this.nameEntered == "\n")){
@@ -207,17 +207,17 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 				}
 				UnityEngine.GUI.SetNextControlName("NamePrompt");
 				// The name is limited to 10 characters.
-				this.nameEntered = UnityEngine.GUI.TextField(new UnityEngine.Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, ((float)350), ((float)80)), this.nameEntered, ((int)10), this.nameEnteredStyle);
+				this.nameEntered = UnityEngine.GUI.TextField(new UnityEngine.Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, 350, 80), this.nameEntered, 10, this.nameEnteredStyle);
 				// Focus is forced every frame so typing always goes into the name field without a
 				// click.
 				UnityEngine.GUI.FocusControl("NamePrompt");
 			}
-			else if((bool)this.enterNewPassenger.enabled){
+			else if(this.enterNewPassenger.enabled){
 				if((this.nameEntered == "\n")){
 					this.nameEntered = string.Empty;
 				}
 				UnityEngine.GUI.SetNextControlName("NamePrompt");
-				this.nameEntered = UnityEngine.GUI.TextField(new UnityEngine.Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, ((float)350), ((float)80)), this.nameEntered, ((int)10), this.nameEnteredStyle);
+				this.nameEntered = UnityEngine.GUI.TextField(new UnityEngine.Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, 350, 80), this.nameEntered, 10, this.nameEnteredStyle);
 				UnityEngine.GUI.FocusControl("NamePrompt");
 			}
 		}
@@ -228,10 +228,10 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 	/// </summary>
 	public void StretchKeepAspect(){
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
-		System.Single guiAspectRatio = ((float)4) / ((float)3);
+		System.Single guiAspectRatio = 4f / 3f;
 		if(!(deviceAspectRatio < guiAspectRatio)){
 			this.scaleFactor = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / this.targetResolutionHeight);
-			System.Single xPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / ((float)2));
+			System.Single xPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / 2f);
 			UnityEngine.Rect backgroundX = this.background.pixelInset;
 			backgroundX.x = xPosition;
 			this.background.pixelInset = backgroundX;
@@ -244,7 +244,7 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 			UnityEngine.Rect backgroundX = this.background.pixelInset;
 			backgroundX.x = 0;
 			this.background.pixelInset = backgroundX;
-			System.Single yPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / ((float)2));
+			System.Single yPosition = ((UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / 2f);
 			UnityEngine.Rect backgroundY = this.background.pixelInset;
 			backgroundY.y = yPosition;
 			this.background.pixelInset = backgroundY;
@@ -253,12 +253,12 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		for(;(i < this.buttonTextures.length);++i){
 			// Scale the authored x, then add the centring margin. The margin is zero on the fitted
 			// axis.
-			System.Single xposition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor) + (((float)UnityEngine.Screen.width) - (this.targetResolutionWidth * this.scaleFactor)) / ((float)2));
+			System.Single xposition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor) + (UnityEngine.Screen.width - (this.targetResolutionWidth * this.scaleFactor)) / 2f);
 			object xTexture = this.buttonTextures[i];
 			object xInset = Boo.Lang.Runtime.RuntimeServices.GetProperty(xTexture, "pixelInset");
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(xInset, "x", xposition);
 			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] {new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(xTexture, "pixelInset", xInset)});
-			System.Single yPosition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor) + (((float)UnityEngine.Screen.height) - (this.targetResolutionHeight * this.scaleFactor)) / ((float)2));
+			System.Single yPosition = ((this.buttonTexturesOriginalInset[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor) + (UnityEngine.Screen.height - (this.targetResolutionHeight * this.scaleFactor)) / 2f);
 			object yTexture = this.buttonTextures[i];
 			object yInset = Boo.Lang.Runtime.RuntimeServices.GetProperty(yTexture, "pixelInset");
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(yInset, "y", yPosition);
