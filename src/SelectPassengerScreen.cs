@@ -150,7 +150,7 @@ public class SelectPassengerScreen : MonoBehaviour
             this.enterNewDriver.enabled = true;
             this.okButton.enabled = true;
             this.popUpQuitButton.enabled = true;
-            AudioSource.PlayClipAtPoint(this.addDriverSound, new Vector3((float)0, (float)0, (float)0));
+            AudioSource.PlayClipAtPoint(this.addDriverSound, new Vector3(0f, 0f, 0f));
             return;
         }
         if (name == "Ok")
@@ -282,8 +282,7 @@ public class SelectPassengerScreen : MonoBehaviour
     {
         for (int i = 0; i < 8; i++)
         {
-            string[] array = this.driverNames;
-            if (array[(int)RuntimeServices.NormalizeArrayIndex(array, i)] != string.Empty)
+            if (this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, i)] != string.Empty)
             {
                 return false;
             }
@@ -300,23 +299,23 @@ public class SelectPassengerScreen : MonoBehaviour
         }
         GUI.skin.settings.cursorColor = Color.black;
         this.StretchKeepAspect();
-        float aspect = UnityBuiltins.parseFloat(Screen.width) / UnityBuiltins.parseFloat(Screen.height);
-        float scale = 0f;
-        float offsetX = 0f;
-        float offsetY = 0f;
+        float deviceAspectRatio = UnityBuiltins.parseFloat(Screen.width) / UnityBuiltins.parseFloat(Screen.height);
+        float guiScaleRatio = 0f;
+        float horizontalOffset = 0f;
+        float verticalOffset = 0f;
         // Screens at least as wide as 4:3 scale by height and are pillarboxed. At 1920x1080, scale
-        // = 1080/768 = 1.40625, and offsetX = (1920 - 1024*1.40625)/2 = (1920 - 1440)/2 = 240.
-        if (!(aspect < 4f / 3f))
+        // = 1080/768 = 1.40625, and horizontalOffset = (1920 - 1024*1.40625)/2 = (1920 - 1440)/2 = 240.
+        if (!(deviceAspectRatio < 4f / 3f))
         {
-            scale = UnityBuiltins.parseFloat(Screen.height) / this.targetResolutionHeight;
-            offsetX = (UnityBuiltins.parseFloat(Screen.width) - this.targetResolutionWidth * scale) / 2f;
-            offsetY = 0f;
+            guiScaleRatio = UnityBuiltins.parseFloat(Screen.height) / this.targetResolutionHeight;
+            horizontalOffset = (UnityBuiltins.parseFloat(Screen.width) - this.targetResolutionWidth * guiScaleRatio) / 2f;
+            verticalOffset = 0f;
         }
-        else if (aspect < 4f / 3f)
+        else if (deviceAspectRatio < 4f / 3f)
         {
-            scale = UnityBuiltins.parseFloat(Screen.width) / this.targetResolutionWidth;
-            offsetX = 0f;
-            offsetY = (UnityBuiltins.parseFloat(Screen.height) - this.targetResolutionHeight * scale) / 2f;
+            guiScaleRatio = UnityBuiltins.parseFloat(Screen.width) / this.targetResolutionWidth;
+            horizontalOffset = 0f;
+            verticalOffset = (UnityBuiltins.parseFloat(Screen.height) - this.targetResolutionHeight * guiScaleRatio) / 2f;
         }
 
         for (int i = 0; i < this.buttons.length; i++)
@@ -324,29 +323,29 @@ public class SelectPassengerScreen : MonoBehaviour
             // This maps the stored position into the centred 4:3 area. At 1920x1080 the factor is
             // 1024*1.40625/1920 = 0.75, so a stored x of 0.5 becomes 0.375. It always starts from
             // the value captured in Awake, so repeated OnGUI calls do not compound the scaling.
-            float newX = this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i)].x * this.targetResolutionWidth * scale / UnityBuiltins.parseFloat(Screen.width);
-            object button = this.buttons[i];
-            object buttonTransform = RuntimeServices.GetProperty(button, "transform");
-            object buttonPosition = RuntimeServices.GetProperty(buttonTransform, "position");
-            RuntimeServices.SetProperty(buttonPosition, "x", newX);
+            float xPos = this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i)].x * this.targetResolutionWidth * guiScaleRatio / UnityBuiltins.parseFloat(Screen.width);
+            object xButton = this.buttons[i];
+            object xTransform = RuntimeServices.GetProperty(xButton, "transform");
+            object xPosition = RuntimeServices.GetProperty(xTransform, "position");
+            RuntimeServices.SetProperty(xPosition, "x", xPos);
             // Position is a struct read through late-bound calls. The changed copy has to be
             // written back to the transform, and the transform back to the button, or the new x is
             // lost.
             UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
             {
-                new UnityRuntimeServices.MemberValueTypeChange(buttonTransform, "position", buttonPosition),
-                new UnityRuntimeServices.MemberValueTypeChange(button, "transform", buttonTransform)
+                new UnityRuntimeServices.MemberValueTypeChange(xTransform, "position", xPosition),
+                new UnityRuntimeServices.MemberValueTypeChange(xButton, "transform", xTransform)
             });
-            float newY = this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i)].y * this.targetResolutionHeight * scale / UnityBuiltins.parseFloat(Screen.height);
-            object button2 = this.buttons[i];
-            object buttonTransform2 = RuntimeServices.GetProperty(button2, "transform");
-            object buttonPosition2 = RuntimeServices.GetProperty(buttonTransform2, "position");
-            RuntimeServices.SetProperty(buttonPosition2, "y", newY);
+            float yPos = this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i)].y * this.targetResolutionHeight * guiScaleRatio / UnityBuiltins.parseFloat(Screen.height);
+            object yButton = this.buttons[i];
+            object yTransform = RuntimeServices.GetProperty(yButton, "transform");
+            object yPosition = RuntimeServices.GetProperty(yTransform, "position");
+            RuntimeServices.SetProperty(yPosition, "y", yPos);
             // The same write-back is needed for y, for the same reason.
             UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
             {
-                new UnityRuntimeServices.MemberValueTypeChange(buttonTransform2, "position", buttonPosition2),
-                new UnityRuntimeServices.MemberValueTypeChange(button2, "transform", buttonTransform2)
+                new UnityRuntimeServices.MemberValueTypeChange(yTransform, "position", yPosition),
+                new UnityRuntimeServices.MemberValueTypeChange(yButton, "transform", yTransform)
             });
         }
         int j = 0;
@@ -356,20 +355,20 @@ public class SelectPassengerScreen : MonoBehaviour
         {
             if (this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, k)] != string.Empty)
             {
-                float x = this.buttonPos[(int)RuntimeServices.NormalizeArrayIndex(this.buttonPos, j)].x * this.targetResolutionWidth * scale / UnityBuiltins.parseFloat(Screen.width);
-                Vector3 position = this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position;
-                position.x = x;
-                this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position = position;
-                float y = this.buttonPos[(int)RuntimeServices.NormalizeArrayIndex(this.buttonPos, j)].y * this.targetResolutionHeight * scale / UnityBuiltins.parseFloat(Screen.height);
-                Vector3 position2 = this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position;
-                position2.y = y;
-                this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position = position2;
+                float x = this.buttonPos[(int)RuntimeServices.NormalizeArrayIndex(this.buttonPos, j)].x * this.targetResolutionWidth * guiScaleRatio / UnityBuiltins.parseFloat(Screen.width);
+                Vector3 xPosition = this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position;
+                xPosition.x = x;
+                this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position = xPosition;
+                float y = this.buttonPos[(int)RuntimeServices.NormalizeArrayIndex(this.buttonPos, j)].y * this.targetResolutionHeight * guiScaleRatio / UnityBuiltins.parseFloat(Screen.height);
+                Vector3 yPosition = this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position;
+                yPosition.y = y;
+                this.drivers[(int)RuntimeServices.NormalizeArrayIndex(this.drivers, k)].transform.position = yPosition;
                 j++;
             }
         }
         // Every GUI call after this point uses 1024x768 coordinates. The matrix shifts and scales
         // them into the centred area found above.
-        GUI.matrix = Matrix4x4.TRS(new Vector3(offsetX, offsetY, (float)0), Quaternion.identity, new Vector3(scale, scale, (float)1));
+        GUI.matrix = Matrix4x4.TRS(new Vector3(horizontalOffset, verticalOffset, 0f), Quaternion.identity, new Vector3(guiScaleRatio, guiScaleRatio, 1f));
         if (!this.quitMessage.enabled)
         {
             if (this.enterNewDriver.enabled)
@@ -383,7 +382,7 @@ public class SelectPassengerScreen : MonoBehaviour
                 GUI.SetNextControlName("NamePrompt");
                 // The name is capped at 10 characters. Focus is forced every frame so typing
                 // always lands in this field while the prompt is shown.
-                this.nameEntered = GUI.TextField(new Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, (float)350, (float)80), this.nameEntered, 10, this.nameEnteredStyle);
+                this.nameEntered = GUI.TextField(new Rect(this.nameEnteredPos.x, this.nameEnteredPos.y, 350f, 80f), this.nameEntered, 10, this.nameEnteredStyle);
                 GUI.FocusControl("NamePrompt");
                 // While the name prompt is open, the name labels are not drawn.
                 return;
@@ -393,20 +392,20 @@ public class SelectPassengerScreen : MonoBehaviour
                 j = 0;
                 for (int l = 0; l < 8; l++)
                 {
-                    Vector2 vector = this.driverNameOffsets[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameOffsets, l)];
+                    Vector2 labelOffset = this.driverNameOffsets[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameOffsets, l)];
                     if (this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, l)] != string.Empty)
                     {
                         // Labels are packed the same way as the buttons. An occupied slot takes
                         // the next packed offset, while an empty slot keeps its own offset and
                         // draws an empty label.
-                        vector = this.driverNameOffsets[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameOffsets, j)];
+                        labelOffset = this.driverNameOffsets[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameOffsets, j)];
                         j++;
                     }
                     // DriverID is 1-based and l is 0-based, hence the l + 1.
                     if (l + 1 != DriverLibrary.DriverID)
                     {
                         this.textStyle.normal.textColor = Color.black;
-                        GUI.Label(new Rect(vector.x, vector.y, (float)212, (float)61), this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, l)], this.textStyle);
+                        GUI.Label(new Rect(labelOffset.x, labelOffset.y, 212f, 61f), this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, l)], this.textStyle);
                         this.driverNameDisabled[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameDisabled, l)].enabled = false;
                         this.driverNameDisabled[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameDisabled, l)].active = false;
                     }
@@ -417,7 +416,7 @@ public class SelectPassengerScreen : MonoBehaviour
                         Color normal = this.textStyle.normal.textColor;
                         normal.a = 0.33f;
                         this.textStyle.normal.textColor = normal;
-                        GUI.Label(new Rect(vector.x, vector.y, (float)212, (float)61), this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, l)], this.textStyle);
+                        GUI.Label(new Rect(labelOffset.x, labelOffset.y, 212f, 61f), this.driverNames[(int)RuntimeServices.NormalizeArrayIndex(this.driverNames, l)], this.textStyle);
                         this.driverNameDisabled[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameDisabled, l)].enabled = true;
                         this.driverNameDisabled[(int)RuntimeServices.NormalizeArrayIndex(this.driverNameDisabled, l)].active = true;
                     }
@@ -431,45 +430,43 @@ public class SelectPassengerScreen : MonoBehaviour
 
     public void StretchKeepAspect()
     {
-        float aspect = UnityBuiltins.parseFloat(Screen.width) / UnityBuiltins.parseFloat(Screen.height);
-        float targetAspect = 4f / 3f;
-        if (!(aspect < targetAspect))
+        float deviceAspectRatio = UnityBuiltins.parseFloat(Screen.width) / UnityBuiltins.parseFloat(Screen.height);
+        float guiAspectRatio = 4f / 3f;
+        if (!(deviceAspectRatio < guiAspectRatio))
         {
             this.scaleFactor = UnityBuiltins.parseFloat(Screen.height) / this.targetResolutionHeight;
-            float offsetX = (UnityBuiltins.parseFloat(Screen.width) - this.targetResolutionWidth * this.scaleFactor) / 2f;
+            float xPosition = (UnityBuiltins.parseFloat(Screen.width) - this.targetResolutionWidth * this.scaleFactor) / 2f;
             // The background is centred horizontally and pinned to the bottom edge on wide
             // screens.
-            this.background.pixelInset = new Rect(offsetX, this.background.pixelInset.y, this.background.pixelInset.width, this.background.pixelInset.height);
-            int y = 0;
-            this.background.pixelInset = new Rect(this.background.pixelInset.x, (float)y, this.background.pixelInset.width, this.background.pixelInset.height);
+            this.background.pixelInset = new Rect(xPosition, this.background.pixelInset.y, this.background.pixelInset.width, this.background.pixelInset.height);
+            this.background.pixelInset = new Rect(this.background.pixelInset.x, 0f, this.background.pixelInset.width, this.background.pixelInset.height);
         }
         else
         {
             this.scaleFactor = UnityBuiltins.parseFloat(Screen.width) / this.targetResolutionWidth;
-            int x = 0;
             // The background is pinned to the left edge and centred vertically on narrow screens.
-            this.background.pixelInset = new Rect((float)x, this.background.pixelInset.y, this.background.pixelInset.width, this.background.pixelInset.height);
-            float offsetY = (UnityBuiltins.parseFloat(Screen.height) - this.targetResolutionHeight * this.scaleFactor) / 2f;
-            this.background.pixelInset = new Rect(this.background.pixelInset.x, offsetY, this.background.pixelInset.width, this.background.pixelInset.height);
+            this.background.pixelInset = new Rect(0f, this.background.pixelInset.y, this.background.pixelInset.width, this.background.pixelInset.height);
+            float yPosition = (UnityBuiltins.parseFloat(Screen.height) - this.targetResolutionHeight * this.scaleFactor) / 2f;
+            this.background.pixelInset = new Rect(this.background.pixelInset.x, yPosition, this.background.pixelInset.width, this.background.pixelInset.height);
         }
 
         for (int i = 0; i < this.buttonTextures.length; i++)
         {
             // The inset is scaled and then shifted by the same horizontal margin as the
             // background. At 1920x1080, an inset x of 100 becomes 100*1.40625 + 240 = 380.625.
-            float x2 = this.buttonTexturesOriginalInset[(int)RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor + (Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2;
+            float xposition = this.buttonTexturesOriginalInset[(int)RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].x * this.scaleFactor + (Screen.width - this.targetResolutionWidth * this.scaleFactor) / 2;
             object textureX = this.buttonTextures[i];
             object insetX = RuntimeServices.GetProperty(textureX, "pixelInset");
-            RuntimeServices.SetProperty(insetX, "x", x2);
+            RuntimeServices.SetProperty(insetX, "x", xposition);
             UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
             {
                 new UnityRuntimeServices.MemberValueTypeChange(textureX, "pixelInset", insetX)
             });
             // The vertical margin is zero on wide screens and positive on narrower ones.
-            float y2 = this.buttonTexturesOriginalInset[(int)RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor + (Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2;
+            float yPosition = this.buttonTexturesOriginalInset[(int)RuntimeServices.NormalizeArrayIndex(this.buttonTexturesOriginalInset, i)].y * this.scaleFactor + (Screen.height - this.targetResolutionHeight * this.scaleFactor) / 2;
             object textureY = this.buttonTextures[i];
             object insetY = RuntimeServices.GetProperty(textureY, "pixelInset");
-            RuntimeServices.SetProperty(insetY, "y", y2);
+            RuntimeServices.SetProperty(insetY, "y", yPosition);
             UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
             {
                 new UnityRuntimeServices.MemberValueTypeChange(textureY, "pixelInset", insetY)
@@ -493,14 +490,14 @@ public class SelectPassengerScreen : MonoBehaviour
             });
         }
 
-        Rect pixelInset = this.background.pixelInset;
+        Rect backgroundWidth = this.background.pixelInset;
         // The background size is recomputed from its original inset, so calling this every frame
         // keeps the same result.
-        pixelInset.width = this.backgroundOriginalInset.width * this.scaleFactor;
-        this.background.pixelInset = pixelInset;
-        Rect pixelInset2 = this.background.pixelInset;
-        pixelInset2.height = this.backgroundOriginalInset.height * this.scaleFactor;
-        this.background.pixelInset = pixelInset2;
+        backgroundWidth.width = this.backgroundOriginalInset.width * this.scaleFactor;
+        this.background.pixelInset = backgroundWidth;
+        Rect backgroundHeight = this.background.pixelInset;
+        backgroundHeight.height = this.backgroundOriginalInset.height * this.scaleFactor;
+        this.background.pixelInset = backgroundHeight;
     }
 
     public void Main() { }
