@@ -237,24 +237,24 @@ ButtonClick("Ok");
 }
 UnityEngine.GUI.skin.settings.cursorColor = UnityEngine.Color.black;
 StretchKeepAspect();
-float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-float scale = 0f;
-float offsetX = 0f;
-float offsetY = 0f;
+float deviceAspectRatio = (float)UnityEngine.Screen.width / UnityEngine.Screen.height;
+float guiScaleRatio = 0f;
+float horizontalOffset = 0f;
+float verticalOffset = 0f;
 // At 4:3 or wider the 1024x768 layout is fitted to the screen height and centred horizontally. At
-// 1920x1080 the scale is 1080/768 = 1.40625, the layout is 1440 px wide and offsetX is
+// 1920x1080 the scale is 1080/768 = 1.40625, the layout is 1440 px wide and horizontalOffset is
 // (1920-1440)/2 = 240.
-if (!(aspect < 4f / 3f))
+if (!(deviceAspectRatio < 4f / 3f))
 {
-scale = (float)UnityEngine.Screen.height / targetResolutionHeight;
-offsetX = ((float)UnityEngine.Screen.width - targetResolutionWidth * scale) / 2f;
-offsetY = 0f;
+guiScaleRatio = UnityEngine.Screen.height / targetResolutionHeight;
+horizontalOffset = (UnityEngine.Screen.width - targetResolutionWidth * guiScaleRatio) / 2f;
+verticalOffset = 0f;
 }
 else
 {
-scale = (float)UnityEngine.Screen.width / targetResolutionWidth;
-offsetX = 0f;
-offsetY = ((float)UnityEngine.Screen.height - targetResolutionHeight * scale) / 2f;
+guiScaleRatio = UnityEngine.Screen.width / targetResolutionWidth;
+horizontalOffset = 0f;
+verticalOffset = (UnityEngine.Screen.height - targetResolutionHeight * guiScaleRatio) / 2f;
 }
 for (int index = 0; index < buttons.length; index++)
 {
@@ -262,10 +262,10 @@ UnityEngine.Transform buttonTransform = ((UnityEngine.GameObject)buttons[index])
 UnityEngine.Vector3 position = buttonTransform.position;
 // Button positions are screen fractions, so each one is scaled by the layout width over the screen
 // width. At 1920x1080 that factor is 1440/1920 = 0.75, and an original x of 0.5 becomes 0.375.
-position.x = buttonOriginalPosition[index].x * targetResolutionWidth * scale / (float)UnityEngine.Screen.width;
+position.x = buttonOriginalPosition[index].x * targetResolutionWidth * guiScaleRatio / UnityEngine.Screen.width;
 buttonTransform.position = position;
 position = buttonTransform.position;
-position.y = buttonOriginalPosition[index].y * targetResolutionHeight * scale / (float)UnityEngine.Screen.height;
+position.y = buttonOriginalPosition[index].y * targetResolutionHeight * guiScaleRatio / UnityEngine.Screen.height;
 buttonTransform.position = position;
 }
 int shownIndex = 0;
@@ -277,19 +277,19 @@ if (driverNames[slot] != string.Empty)
 {
 UnityEngine.Transform driverTransform = drivers[slot].transform;
 UnityEngine.Vector3 position = driverTransform.position;
-position.x = buttonPos[shownIndex].x * targetResolutionWidth * scale / (float)UnityEngine.Screen.width;
+position.x = buttonPos[shownIndex].x * targetResolutionWidth * guiScaleRatio / UnityEngine.Screen.width;
 driverTransform.position = position;
 position = driverTransform.position;
-// Rows sit lower by buttonLead in screen fractions. The labels at 284 use the same lead multiplied
+// Rows sit lower by buttonLead in screen fractions. The labels below use the same lead multiplied
 // by 768, which keeps text aligned with its row.
-position.y = buttonPos[shownIndex].y * targetResolutionHeight * scale / (float)UnityEngine.Screen.height - buttonLead;
+position.y = buttonPos[shownIndex].y * targetResolutionHeight * guiScaleRatio / UnityEngine.Screen.height - buttonLead;
 driverTransform.position = position;
 shownIndex++;
 }
 }
 // From here on, GUI calls use 1024x768 layout coordinates. The matrix scales and offsets them into
 // the centred 4:3 area.
-UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(offsetX, offsetY, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(scale, scale, 1f));
+UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(horizontalOffset, verticalOffset, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(guiScaleRatio, guiScaleRatio, 1f));
 if (!quitMessage.enabled)
 {
 if (enterNewDriver.enabled)
@@ -326,17 +326,17 @@ UnityEngine.GUI.Label(new UnityEngine.Rect(labelOffset.x, labelOffset.y, 212f, 6
 }
 public void StretchKeepAspect()
 {
-float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-float targetAspect = 4f / 3f;
+float deviceAspectRatio = (float)UnityEngine.Screen.width / UnityEngine.Screen.height;
+float guiAspectRatio = 4f / 3f;
 UnityEngine.Rect inset;
-if (!(aspect < targetAspect))
+if (!(deviceAspectRatio < guiAspectRatio))
 {
 // This uses the same fit rule as OnGUI: fit the height when at least 4:3, otherwise fit the width
 // and centre vertically.
-scaleFactor = (float)UnityEngine.Screen.height / targetResolutionHeight;
-float backgroundX = ((float)UnityEngine.Screen.width - targetResolutionWidth * scaleFactor) / 2f;
+scaleFactor = UnityEngine.Screen.height / targetResolutionHeight;
+float xPosition = (UnityEngine.Screen.width - targetResolutionWidth * scaleFactor) / 2f;
 inset = background.pixelInset;
-inset.x = backgroundX;
+inset.x = xPosition;
 background.pixelInset = inset;
 inset = background.pixelInset;
 inset.y = 0f;
@@ -344,13 +344,13 @@ background.pixelInset = inset;
 }
 else
 {
-scaleFactor = (float)UnityEngine.Screen.width / targetResolutionWidth;
+scaleFactor = UnityEngine.Screen.width / targetResolutionWidth;
 inset = background.pixelInset;
 inset.x = 0f;
 background.pixelInset = inset;
-float backgroundY = ((float)UnityEngine.Screen.height - targetResolutionHeight * scaleFactor) / 2f;
+float yPosition = (UnityEngine.Screen.height - targetResolutionHeight * scaleFactor) / 2f;
 inset = background.pixelInset;
-inset.y = backgroundY;
+inset.y = yPosition;
 background.pixelInset = inset;
 }
 for (int index = 0; index < buttonTextures.length; index++)
