@@ -274,9 +274,9 @@ public class DriverLibrary : MonoBehaviour
 	public int GetBestScore()
 	{
 		int bestScore = 0;
-		for (int bucket = 1; bucket <= 6; bucket++)
+		for (int bucket = 1; bucket <= NUM_BUCKETS; bucket++)
 		{
-			for (int track = 1; track <= 8; track++)
+			for (int track = 1; track <= NUM_TRACKS; track++)
 			{
 				int curScore = GetScore(DriverID, bucket, track);
 				if (curScore > bestScore)
@@ -285,9 +285,9 @@ public class DriverLibrary : MonoBehaviour
 				}
 			}
 		}
-		for (int bucket = 1; bucket <= 6; bucket++)
+		for (int bucket = 1; bucket <= NUM_BUCKETS; bucket++)
 		{
-			for (int track = 1; track <= 8; track++)
+			for (int track = 1; track <= NUM_TRACKS; track++)
 			{
 				int curScore = GetScore(PassengerID, bucket, track);
 				if (curScore > bestScore)
@@ -306,31 +306,31 @@ public class DriverLibrary : MonoBehaviour
 	public int GetAverageStars()
 	{
 		int total = 0;
-		int num = 0;
-		for (int bucket = 1; bucket <= 6; bucket++)
+		int ratedTracks = 0;
+		for (int bucket = 1; bucket <= NUM_BUCKETS; bucket++)
 		{
-			for (int track = 1; track <= 8; track++)
+			for (int track = 1; track <= NUM_TRACKS; track++)
 			{
 				int stars = GetStars(GetScore(DriverID, bucket, track));
 				if (stars != 0)
 				{
 					total += stars;	
-					num += 1;
+					ratedTracks += 1;
 				}
 			}
 		}
-		for (int bucket = 1; bucket <= 6; bucket++)
+		for (int bucket = 1; bucket <= NUM_BUCKETS; bucket++)
 		{
-			for (int track = 1; track <= 8; track++)
+			for (int track = 1; track <= NUM_TRACKS; track++)
 			{
 				int stars = GetStars(GetScore(PassengerID, bucket, track));
 				if (stars != 0)
 				{
 					total += stars;	
-					num += 1;
+					ratedTracks += 1;
 				}
 			}
 		}
-		return (num == 0) ? 0 : (total/num);
+		return (ratedTracks == 0) ? 0 : (total/ratedTracks);
 	}
 }
