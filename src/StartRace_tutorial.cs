@@ -50,9 +50,9 @@ public class StartRace_tutorial : MonoBehaviour {
 	public IEnumerator StopGravity () {
 		yield return new WaitForSeconds (1);
 		var allObjects = FindObjectsOfType(typeof(AICar_Script));
-		foreach (AICar_Script obj in allObjects) {
-			obj.enabled = false;
-			obj.rigidbody.isKinematic = true;
+		foreach (AICar_Script aiCar in allObjects) {
+			aiCar.enabled = false;
+			aiCar.rigidbody.isKinematic = true;
 		}
 		
 		// turn player off
@@ -70,9 +70,9 @@ public class StartRace_tutorial : MonoBehaviour {
 	/// </summary>
 	public void ResumeGravity () {
 		var allObjects = FindObjectsOfType(typeof(AICar_Script));
-		foreach (AICar_Script obj in allObjects) {
-			obj.enabled = true;
-			obj.rigidbody.isKinematic = false;
+		foreach (AICar_Script aiCar in allObjects) {
+			aiCar.enabled = true;
+			aiCar.rigidbody.isKinematic = false;
 		}
 		
 		// turn player back on
