@@ -115,12 +115,12 @@ public class ParentInteractionController : MonoBehaviour {
 					
 					// Letter slots are the word length plus the decoys, capped at maxWordLength; a
 					// 4-letter word with 2 decoys and a cap of 5 gets 5 slots, so only 1 decoy.
-					int numLives = GetCurrentWord().Length;
-					numLives = numLives + numRedHerrings;
-					if (numLives > maxWordLength) 
-						numLives = maxWordLength;
+					int numSlots = GetCurrentWord().Length;
+					numSlots = numSlots + numRedHerrings;
+					if (numSlots > maxWordLength) 
+						numSlots = maxWordLength;
 					
-					for (var i = 0; i < numLives; i++)
+					for (var i = 0; i < numSlots; i++)
 						currentEnabled[i] = 0;
 					
 					ScrambleCurrentWord();
