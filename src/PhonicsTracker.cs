@@ -170,9 +170,9 @@ public class PhonicsTracker : MonoBehaviour
 					pArray.Push(textFile);
 				}
 				else{
-					UnityScript.Lang.Array p = new UnityScript.Lang.Array();
-					p.Push(textFile);
-					phonicAssociations[phonicChar] = p;
+					UnityScript.Lang.Array phonicFiles = new UnityScript.Lang.Array();
+					phonicFiles.Push(textFile);
+					phonicAssociations[phonicChar] = phonicFiles;
 				}
 			}
 		}
