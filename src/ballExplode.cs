@@ -70,7 +70,7 @@ public class ballExplode : MonoBehaviour  {
 		word = (string)RuntimeServices.Coerce(UnityRuntimeServices.Invoke(Boo.Lang.Runtime.RuntimeServices.GetProperty(GetComponent(typeof(Pickup)), "word"), "ToUpper", new object[0], typeof(MonoBehaviour)), typeof(string));
 		// The array is sized from the word read here; SpawnWord and DestroyLetter index it by the
 		// word length read later, so a longer word at that point would overrun it.
-		letterArray = new GameObject[((string)word).Length];
+		letterArray = new GameObject[word.Length];
 	}
 	
 	public void Update() {
@@ -113,12 +113,12 @@ public class ballExplode : MonoBehaviour  {
 		exploded = true;
 		Boo.Lang.Runtime.RuntimeServices.Invoke(GetComponentInChildren(typeof(ParticleEmitter)), "Emit", new object[0]);
 		float[] letterWidths;
-		letterWidths = new float[((string)word).Length];
+		letterWidths = new float[word.Length];
 		float totalWidth;
 		totalWidth = 0f;
 		int i;
 		i = 0;
-		while (i < ((string)word).Length) {
+		while (i < word.Length) {
 			string letterName;
 			letterName = word[i].ToString();
 			Transform letter;
@@ -134,13 +134,13 @@ public class ballExplode : MonoBehaviour  {
 			totalWidth += letterWidths[i];
 			letterArray[i] = letter.gameObject;
 			letterArray[i].layer = 9;
-			i = ((int)i) + 1;
+			i = i + 1;
 		}
 		// Total width is the sum of the letter widths plus one gap fewer than there are letters,
 		// e.g. widths 1, 1, 1 with spacing 1.3 give 3 + 2 × 1.3 = 5.6.
-		totalWidth += (UnityBuiltins.parseFloat(((string)word).Length) - 1f) * spacing;
+		totalWidth += (UnityBuiltins.parseFloat(word.Length) - 1f) * spacing;
 		i = 0;
-		while (i < ((string)word).Length) {
+		while (i < word.Length) {
 			if (i == 0) {
 				// The first letter's centre goes to half its width minus half the total, so the
 				// row is centred on the ball: -2.8 + 0.5 = -2.3 in the 5.6 example.
@@ -152,12 +152,12 @@ public class ballExplode : MonoBehaviour  {
 				// width plus spacing, e.g. 0.5 + 0.5 + 1.3 = 2.3.
 				letterArray[i].transform.Translate(spacing + letterWidths[i] / 2f + letterWidths[i - 1] / 2f, 0, 0);
 			}
-			i = ((int)i) + 1;
+			i = i + 1;
 		}
 		i = 0;
 		while (i < wordBall.length) {
 			((Component)wordBall[i]).renderer.enabled = false;
-			i = ((int)i) + 1;
+			i = i + 1;
 		}
 		wordChild.transform.Translate(new Vector3(0f, y_axis_position * -1, 0f));
 		wordChild.animation.Play("go");
@@ -181,7 +181,7 @@ public class ballExplode : MonoBehaviour  {
 	public void DeSpawnWord() {
 		word = (string)RuntimeServices.Coerce(UnityRuntimeServices.Invoke(Boo.Lang.Runtime.RuntimeServices.GetProperty(GetComponent(typeof(Pickup)), "word"), "ToUpper", new object[0], typeof(MonoBehaviour)), typeof(string));
 		exploded = false;
-		deSpawnCount = ((int)deSpawnCount) + 1;
+		deSpawnCount = deSpawnCount + 1;
 		int i;
 		i = 0;
 		while (i < Boo.Lang.Runtime.RuntimeServices.UnboxInt32(wordBall.length)) {
@@ -193,7 +193,7 @@ public class ballExplode : MonoBehaviour  {
 			itemRenderer = Boo.Lang.Runtime.RuntimeServices.GetProperty(item, "renderer");
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(itemRenderer, "enabled", isEnabled);
 			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[]{new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(item, "renderer", itemRenderer)});
-			i = ((int)i) + 1;
+			i = i + 1;
 		}
 		DestroyLetter();
 		// This undoes the downward move and any scale change left by the "go" animation before the
@@ -205,9 +205,9 @@ public class ballExplode : MonoBehaviour  {
 	public void DestroyLetter() {
 		int i;
 		i = 0;
-		while (i < ((string)word).Length) {
+		while (i < word.Length) {
 			UnityEngine.Object.Destroy(letterArray[RuntimeServices.NormalizeArrayIndex(letterArray, i)]);
-			i = ((int)i) + 1;
+			i = i + 1;
 		}
 	}
 	
@@ -216,7 +216,7 @@ public class ballExplode : MonoBehaviour  {
 		hit = default(RaycastHit);
 		if (Physics.Raycast(transform.position, -Vector3.up, out hit, Mathf.Infinity)) {
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.Invoke(hit.collider, "CompareTag", new object[]{"track"}))) {
-				game_position = hit.point + new Vector3(((int)0), y_axis_position, ((int)0));
+				game_position = hit.point + new Vector3(0, y_axis_position, 0);
 				transform.position = game_position;
 				inPosition = true;
 			}
