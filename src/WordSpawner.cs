@@ -61,7 +61,7 @@ public class WordSpawner : MonoBehaviour
 		levelStatus = (LevelStatus)FindObjectOfType(typeof(LevelStatus));
 		// With no location markers nothing is loaded and no words ever spawn; a later lap call
 		// would then fail on the empty lists.
-		if (!((int)batteryLocationParent.transform.childCount <= 0))
+		if (!(batteryLocationParent.transform.childCount <= 0))
 		{
 			phonicWordLocations = (Array)(System.Array)batteryLocationParent.GetComponentsInChildren(typeof(UnityEngine.Transform));
 			{
@@ -101,11 +101,11 @@ public class WordSpawner : MonoBehaviour
 		while (wordEnumerator.MoveNext())
 		{
 			word = (UnityEngine.Transform)RuntimeServices.Coerce(wordEnumerator.Current, typeof(UnityEngine.Transform));
-			if ((UnityEngine.Object)word != (UnityEngine.Object)batteryParent.transform)
+			if (word != batteryParent.transform)
 			{
 				Pickup pickup = (Pickup)word.GetComponent(typeof(Pickup));
 				UnityScript.Lang.UnityRuntimeServices.Update(wordEnumerator, word);
-				if ((bool)(UnityEngine.Object)pickup)
+				if (pickup)
 				{
 					pickup.DeSpawn();
 				}
@@ -119,7 +119,7 @@ public class WordSpawner : MonoBehaviour
 				// The chance of a wrong word starts at badBatteryRatio and grows by half of it
 				// after each correct word, and goes back to the base after each wrong word. With
 				// 0.2: 0.2, then 0.3, 0.4 and so on until a wrong word comes.
-				if ((double)UnityEngine.Random.value < (double)rateOfBadWords)
+				if (UnityEngine.Random.value < rateOfBadWords)
 				{
 					// Skips words already placed this lap. It has no bound, so the list needs more
 					// distinct words than a lap can repeat, or the index runs past the end.
@@ -129,16 +129,15 @@ public class WordSpawner : MonoBehaviour
 					}
 					rateOfBadWords = badBatteryRatio;
 					SpawnWordAtPos((string)RuntimeServices.Coerce((object)wrongWords[wrongWordIndex], typeof(string)), false, i);
-					string[] lapWords = wordsThisLap;
-					lapWords[RuntimeServices.NormalizeArrayIndex((System.Array)lapWords, (int)i)] = (string)RuntimeServices.Coerce((object)wrongWords[wrongWordIndex], typeof(string));
+					wordsThisLap[RuntimeServices.NormalizeArrayIndex(wordsThisLap, i)] = (string)RuntimeServices.Coerce((object)wrongWords[wrongWordIndex], typeof(string));
 					wrongWordIndex++;
 					// When a list is used up it is reshuffled and restarted, so words repeat
 					// across laps only after the whole list has been shown.
-					if ((int)wrongWordIndex >= wrongWords.length)
+					if (wrongWordIndex >= wrongWords.length)
 					{
 						wrongWordIndex = 0;
 						wrongWords = RandomizeArray(wrongWords);
-						MonoBehaviour.print((object)"reser wrong word list");
+						MonoBehaviour.print("reser wrong word list");
 					}
 				}
 				else
@@ -148,14 +147,13 @@ public class WordSpawner : MonoBehaviour
 						currentWordIndex++;
 					}
 					SpawnWordAtPos((string)RuntimeServices.Coerce((object)phonicWords[currentWordIndex], typeof(string)), true, i);
-					string[] lapWords = wordsThisLap;
-					lapWords[RuntimeServices.NormalizeArrayIndex((System.Array)lapWords, (int)i)] = (string)RuntimeServices.Coerce((object)phonicWords[currentWordIndex], typeof(string));
+					wordsThisLap[RuntimeServices.NormalizeArrayIndex(wordsThisLap, i)] = (string)RuntimeServices.Coerce((object)phonicWords[currentWordIndex], typeof(string));
 					currentWordIndex++;
-					if ((int)currentWordIndex >= phonicWords.length)
+					if (currentWordIndex >= phonicWords.length)
 					{
 						currentWordIndex = 0;
 						phonicWords = RandomizeArray(phonicWords);
-						MonoBehaviour.print((object)"reset good word list");
+						MonoBehaviour.print("reset good word list");
 					}
 					rateOfBadWords += badBatteryRatio / 2;
 				}
@@ -197,7 +195,7 @@ public class WordSpawner : MonoBehaviour
 		Array rails = new Array((System.Collections.IEnumerable)original);
 		Array randomList = new Array();
 		int i = 0;
-		while ((int)rails.length > 0)
+		while (rails.length > 0)
 		{
 			int randomIndex = UnityEngine.Random.Range(0, rails.length);
 			randomList[i] = rails[randomIndex];
