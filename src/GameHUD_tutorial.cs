@@ -382,8 +382,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 			// from the end.
 			int index = (int)(sec * 10 % UnityScript.Lang.Extensions.get_length((System.Array)this.speedBoostImages));
 			UnityEngine.GUIStyleState normal = this.backgroundStyle.normal;
-			UnityEngine.Texture2D[] boostImages = this.speedBoostImages;
-			normal.background = boostImages[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)boostImages, index)];
+			normal.background = this.speedBoostImages[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)this.speedBoostImages, index)];
 			UnityEngine.Rect newPos = new UnityEngine.Rect(UnityEngine.Camera.main.pixelRect);
 			newPos.y = 0f;
 			UnityEngine.GUI.Label(newPos, string.Empty, this.backgroundStyle);
@@ -432,9 +431,9 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 			else
 			{
 				UnityEngine.GUI.enabled = false;
-				UnityEngine.GUIStyle textStyle0 = new UnityEngine.GUIStyle(this.guiSkin.GetStyle("Button"));
-				textStyle0.normal.textColor = UnityEngine.Color.blue;
-				UnityEngine.GUI.Button(new UnityEngine.Rect(this.parentButtonOffset.x + i * (this.parentButtonSize + this.parentButtonSpacing), this.nativeVerticalResolution - this.parentButtonSize - this.parentButtonOffset.y, (float)this.parentButtonSize, (float)this.parentButtonSize), currentWord[i].ToString().ToUpper(), textStyle0);
+				UnityEngine.GUIStyle disabledStyle = new UnityEngine.GUIStyle(this.guiSkin.GetStyle("Button"));
+				disabledStyle.normal.textColor = UnityEngine.Color.blue;
+				UnityEngine.GUI.Button(new UnityEngine.Rect(this.parentButtonOffset.x + i * (this.parentButtonSize + this.parentButtonSpacing), this.nativeVerticalResolution - this.parentButtonSize - this.parentButtonOffset.y, (float)this.parentButtonSize, (float)this.parentButtonSize), currentWord[i].ToString().ToUpper(), disabledStyle);
 				UnityEngine.GUI.enabled = this.enableGUI;
 			}
 		}
@@ -547,7 +546,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 			}
 			if (this.glowTimer > 1)
 			{
-				if ((UnityEngine.Object)this.boostButtonStyle.normal.background == (UnityEngine.Object)this.boostGlowImage)
+				if (this.boostButtonStyle.normal.background == this.boostGlowImage)
 				{
 					this.boostButtonStyle.normal.background = UnityEngine.GUI.skin.GetStyle("boostButton").normal.background;
 				}
@@ -585,8 +584,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 			{
 				bLevel = UnityScript.Lang.Extensions.get_length((System.Array)this.boostGaugeImages) - 1;
 			}
-			UnityEngine.Texture2D[] gaugeImages = this.boostGaugeImages;
-			this.DrawImageBottomAligned(this.boostGaugeOffset, gaugeImages[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)gaugeImages, bLevel)]);
+			this.DrawImageBottomAligned(this.boostGaugeOffset, this.boostGaugeImages[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)this.boostGaugeImages, bLevel)]);
 			// Subtracting the image height cancels the one DrawImageBottomAligned subtracts. The
 			// inactive image's top then lands at 1200 - boostButtonOffset.y, the same top as the
 			// active button.
@@ -645,7 +643,7 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(gap_x, gap_y, 0f), UnityEngine.Quaternion.identity, new UnityEngine.Vector3(scale_ratio, scale_ratio, 1f));
 		UnityEngine.GUI.enabled = true;
 		UnityEngine.GUI.Label(new UnityEngine.Rect(0f, 0f, 1600f, 1200f), string.Empty, this.tutorialSkin.GetStyle("background"));
-		if ((bool)(UnityEngine.Object)this.raceStartImage)
+		if (this.raceStartImage)
 		{
 			this.DrawImageBottomAligned(this.wrongWayImageOffset, this.raceStartImage);
 		}
@@ -1134,19 +1132,19 @@ public class GameHUD_tutorial : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void POCheck(UnityEngine.Vector2 mousePos)
 	{
-		if (continueRect.Contains(mousePos) && !poSoundPlayer.isPlaying && (UnityEngine.Object)poSoundPlayer.clip != (UnityEngine.Object)continue_po && enableTutGUI && paused && !SoundPlayers.speachPlayer.isPlaying)
+		if (continueRect.Contains(mousePos) && !poSoundPlayer.isPlaying && poSoundPlayer.clip != continue_po && enableTutGUI && paused && !SoundPlayers.speachPlayer.isPlaying)
 		{
 			poSoundPlayer.clip = continue_po;
 			poSoundPlayer.Play();
 			skipReset = false;
 		}
-		else if (backRect.Contains(mousePos) && !poSoundPlayer.isPlaying && (UnityEngine.Object)poSoundPlayer.clip != (UnityEngine.Object)back_po && instructionSlideNumber > 1 && !SoundPlayers.speachPlayer.isPlaying)
+		else if (backRect.Contains(mousePos) && !poSoundPlayer.isPlaying && poSoundPlayer.clip != back_po && instructionSlideNumber > 1 && !SoundPlayers.speachPlayer.isPlaying)
 		{
 			poSoundPlayer.clip = back_po;
 			poSoundPlayer.Play();
 			skipReset = false;
 		}
-		else if (skipRect.Contains(mousePos) && !poSoundPlayer.isPlaying && (UnityEngine.Object)poSoundPlayer.clip != (UnityEngine.Object)skip_po && !SoundPlayers.speachPlayer.isPlaying)
+		else if (skipRect.Contains(mousePos) && !poSoundPlayer.isPlaying && poSoundPlayer.clip != skip_po && !SoundPlayers.speachPlayer.isPlaying)
 		{
 			poSoundPlayer.clip = skip_po;
 			poSoundPlayer.Play();
