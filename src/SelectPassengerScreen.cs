@@ -75,11 +75,11 @@ public class SelectPassengerScreen : MonoBehaviour
         }
         this.buttons = (Array)(System.Array)GameObject.FindGameObjectsWithTag("Button");
         this.buttonOriginalPosition = new Vector3[(int)this.buttons.length];
-        int i2 = 0;
-        while (i2 < this.buttons.length)
+        int buttonIndex = 0;
+        while (buttonIndex < this.buttons.length)
         {
-            this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, i2)] = (Vector3)RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.buttons[i2], "transform"), "position");
-            i2++;
+            this.buttonOriginalPosition[(int)RuntimeServices.NormalizeArrayIndex(this.buttonOriginalPosition, buttonIndex)] = (Vector3)RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.buttons[buttonIndex], "transform"), "position");
+            buttonIndex++;
         }
         this.textStyle = new GUIStyle();
         this.textStyle.font = this.textFont;
