@@ -37,7 +37,6 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		this.targetResolutionHeight = 768f;
 	}
 	public void Awake(){
-		TeamDescriptionScreen screen = this;
 		// The clip starts as driverAudio only as a marker. On the first OnGUI pass it is swapped
 		// for titleAudio, which then hands over to descriptionAudio.
 		this.audioSource = ((UnityEngine.AudioSource)UnityEngine.GameObject.Find("Background").AddComponent(typeof(UnityEngine.AudioSource)));
@@ -74,8 +73,8 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		this.textStyle.alignment = UnityEngine.TextAnchor.MiddleLeft;
 		// OnGUI reads the current event and calls GUI functions, so it runs here only inside a GUI
 		// event; otherwise the first OnGUI pass starts the title audio and moves the buttons.
-		screen.StretchKeepAspect();
-		if((UnityEngine.Event.current != null)) screen.OnGUI();
+		StretchKeepAspect();
+		if((UnityEngine.Event.current != null)) OnGUI();
 	}
 	/// <summary>
 	/// Handles button and popup messages by name. An unknown name does nothing.
@@ -139,7 +138,6 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		}
 	}
 	public void OnGUI(){
-		TeamDescriptionScreen screen = this;
 		// The clip acts as a small state machine: driverAudio leads to title, and title leads to
 		// description once it finishes. After that the clip is never driverAudio again, so the
 		// title does not replay.
@@ -155,10 +153,10 @@ public class TeamDescriptionScreen : UnityEngine.MonoBehaviour{
 		}
 		// Return presses OK while it shows, for the driver and the passenger name alike.
 		if((UnityEngine.Event.current.Equals(UnityEngine.Event.KeyboardEvent("return")) && this.okButton.enabled)){
-			screen.ButtonClick("popupOK");
+			ButtonClick("popupOK");
 		}
 		UnityEngine.GUI.skin.settings.cursorColor = UnityEngine.Color.black;
-		screen.StretchKeepAspect();
+		StretchKeepAspect();
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
 		System.Single guiScaleRatio = default(System.Single);
 		System.Single horizontalOffset = 0;

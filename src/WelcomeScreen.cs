@@ -24,7 +24,6 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		this.targetResolutionHeight = 768f;
 	}
 	public void Awake(){
-		WelcomeScreen screen = this;
 		this.background = ((UnityEngine.GUITexture)UnityEngine.GameObject.Find("Background").GetComponent(typeof(UnityEngine.GUITexture)));
 		this.backgroundOriginalInset = this.background.pixelInset;
 		// These must be captured before any scaling. StretchKeepAspect reads only the saved
@@ -50,9 +49,9 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		this.textStyle.font = this.textFont;
 		this.textStyle.normal.textColor = UnityEngine.Color.black;
 		this.textStyle.alignment = UnityEngine.TextAnchor.UpperCenter;
-		screen.StretchKeepAspect();
+		StretchKeepAspect();
 		// GUI calls are only allowed inside a GUI event.
-		if((UnityEngine.Event.current != null)) screen.OnGUI();
+		if((UnityEngine.Event.current != null)) OnGUI();
 	}
 	public void StretchKeepAspect(){
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
@@ -137,8 +136,7 @@ public class WelcomeScreen : UnityEngine.MonoBehaviour{
 		}
 	}
 	public void OnGUI(){
-		WelcomeScreen screen = this;
-		screen.StretchKeepAspect();
+		StretchKeepAspect();
 		System.Single deviceAspectRatio = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height));
 		System.Single guiScaleRatio = default(System.Single);
 		System.Single horizontalOffset = 0;
