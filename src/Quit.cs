@@ -58,30 +58,30 @@ public class Quit : MonoBehaviour
 	}
 			
 	//recalculate the insets of a gui object given the original insets and the scale factor
-	public void ChangeInset(GUITexture @object, Rect original)
+	public void ChangeInset(GUITexture texture, Rect original)
 	{
 		// The 1024x768 layout is scaled and centred; at 1280x720 the x offset is (1280 - 960) / 2
 		// = 160 pixels.
 		var xInset = original.x * scaleFactor + ((Screen.width - 1024 * scaleFactor) /2 );
 		// pixelInset is a struct, so each change is made on a copy and written back.
-		var inset = @object.pixelInset;
+		var inset = texture.pixelInset;
 		inset.x = xInset;
-		@object.pixelInset = inset;
+		texture.pixelInset = inset;
 
 		var yInset = original.y * scaleFactor + ((Screen.height - 768 * scaleFactor) /2);
-		inset = @object.pixelInset;
+		inset = texture.pixelInset;
 		inset.y = yInset;
-		@object.pixelInset = inset;
+		texture.pixelInset = inset;
 
 		var width = original.width * scaleFactor;
-		inset = @object.pixelInset;
+		inset = texture.pixelInset;
 		inset.width = width;
-		@object.pixelInset = inset;
+		texture.pixelInset = inset;
 
 		var height = original.height * scaleFactor;
-		inset = @object.pixelInset;
+		inset = texture.pixelInset;
 		inset.height = height;
-		@object.pixelInset = inset;
+		texture.pixelInset = inset;
 	}
 	
 	public void ButtonClick(string name)
