@@ -63,8 +63,8 @@ using System;
 				moveDirection *= -1;
 			}
 
-			float squareVar = 2.0f * constantVar * (bobSpeed - incrementTime);
-				myTransform.Translate(Vector3.up * Time.deltaTime   * moveDirection * squareVar );
+			float velocity = 2.0f * constantVar * (bobSpeed - incrementTime);
+				myTransform.Translate(Vector3.up * Time.deltaTime   * moveDirection * velocity );
 		}
 		if( moving )
 		{
